@@ -1,0 +1,10 @@
+namespace DataPool.Common {
+	/// <summary>
+	/// No members; an instance carries no data beyond its type.
+	/// </summary>
+	public class RegisterAction {
+		public RegisterAction()
+		{
+		}
+	}
+}

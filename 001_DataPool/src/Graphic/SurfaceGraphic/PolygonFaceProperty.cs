@@ -1,0 +1,9 @@
+namespace DataPool.Graphic.SurfaceGraphic
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    public class PolygonFaceProperty
+    {
+    }
+}

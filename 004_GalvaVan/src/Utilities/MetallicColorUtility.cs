@@ -1,0 +1,70 @@
+using System.Xml.Linq;
+
+namespace GalvaVan.Utilities
+{
+
+    public class MetallicColorUtility
+    {
+        public static string GetMetallicColorName(XElement xml, bool isLine)
+        {
+            XElement colorObj = null;
+            if (isLine == true)
+            {
+                colorObj = xml.Element("EdgeColors");
+            }
+            else
+            {
+                colorObj = xml.Element("SolidFillColors");
+            }
+            string colorname = "";
+            int colorNumber = XElementUtility.XParserInt(colorObj, "SpotColorType");
+            if (colorNumber == (int)DataPool.FigureProperties.SpotColor.Basic)
+            {
+                colorname = GetBasicColorName(xml, isLine);
+            }
+            else if (colorNumber == (int)DataPool.FigureProperties.SpotColor.Metallic)
+            {
+                colorname = GetSilverColorName(xml, isLine);
+            }
+
+            return colorname;           
+        }
+        public static string GetBasicColorName(XElement xml, bool isLine)
+        {
+            XElement colorObj = null;
+            if (isLine == true)
+            {
+                colorObj = xml.Element("EdgeColors");
+            }
+            else
+            {
+                colorObj = xml.Element("SolidFillColors");
+            }
+            if (XElementUtility.XParserInt(colorObj, "SpotColorType") != (int)DataPool.FigureProperties.SpotColor.Basic)
+            {
+                return "";
+            }
+            string colorname = XElementUtility.GetAttribute(colorObj, "SpotColorName");
+            return colorname;
+        }
+
+        public static string GetSilverColorName(XElement xml, bool isLine)
+        {
+            XElement colorObj = null;
+            if (isLine == true)
+            {
+                colorObj = xml.Element("EdgeColors");
+            }
+            else
+            {
+                colorObj = xml.Element("SolidFillColors");
+            }
+            if (XElementUtility.XParserInt(colorObj, "SpotColorType") != (int)DataPool.FigureProperties.SpotColor.Metallic)
+            {
+                return "";
+            }
+            string colorname = XElementUtility.GetAttribute(colorObj, "SpotColorName");
+            return "SILVER_" + colorname.Remove(colorname.IndexOf(" "));
+        }
+    }
+}

@@ -1,0 +1,60 @@
+using GalvaVan.ViewModel;
+using System.Linq;
+
+namespace GalvaVan.Utilities
+{
+    public class ProjectAllSaveUtility
+    {
+        /// <summary>
+        /// Saves without asking the user, and refreshes the thumbnail the same way as
+        /// ProjectCloseUtility.SaveProject.
+        /// </summary>
+        public static bool SaveProject(DesignPageViewModel designVM)
+        {
+            if (designVM.IsEdited)
+            {
+                designVM.ReplaceDataPool();
+                var project = Queries.Project.FindFromDesign(designVM.DesignID);
+                if (project != null)
+                {
+                    Queries.Project.FindFromDesign(designVM.DesignID).RefixDate = System.DateTime.Now;
+                }
+                ThumbnailImageUtility.CreateThumbnail("TorvaTroThumbs.dat",
+                    ThumbnailImageUtility.CreateDesignSheetFromMaster(),
+                    MasterDesignViewModel.GetInstance().SheetSize,
+                    MasterDesignDataModel.GetInstance().DesignID);
+            }
+            return true;
+        }
+        public static bool SaveProjects()
+        {
+            var projects = MainWindowViewModel.GetInstance().TabPageViewModels.Where(x => x is DesignPageViewModel);
+            if (projects == null || projects.Count() < 1)
+            {
+                return true;
+            }
+            // The current master design is remembered so its object manager can be refreshed after
+            // all tabs are saved.
+            var preDesignID = MasterDesignDataModel.GetInstance().DesignID;
+            foreach (var project in projects.ToList())
+            {
+                (project as DesignPageViewModel).SendShapesDocument();
+                if (!SaveProjectProc(project as DesignPageViewModel))
+                {
+                    return false;
+                }
+            }
+
+            (projects.Where(y => (y as DesignPageViewModel).DesignID == preDesignID).First() as DesignPageViewModel).
+                RefineObjectManageViewModel();
+            return true;
+        }
+        private static bool SaveProjectProc(DesignPageViewModel designVM)
+        {
+            SaveProject(designVM);
+            // Every tab is marked as not edited, whether it had changes or not.
+            designVM.IsEdited = false;
+            return true;
+        }
+    }
+}
