@@ -28,7 +28,7 @@ namespace DataPool.Job
         //--------------------------------------
         // IRWorksProperty members
         //--------------------------------------
-        public DataPool.Common.IRWorksProperty Clone()
+        public IRWorksProperty Clone()
         {
             // Clone copies only PropertyId. Fields added later must be copied here too.
             var np = new NestJobProperty();

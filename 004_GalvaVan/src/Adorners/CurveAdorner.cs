@@ -1,4 +1,5 @@
 using GalvaVan.Chromes;
+using GalvaVan.Graphic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
@@ -9,6 +10,26 @@ namespace GalvaVan.Adorners
 {
     public class CurveAdorner : Adorner
     {
+        /// <summary>
+        /// Which handles of a selected anchor are shown, numbered as AnchorPoints.ShowMode.
+        /// </summary>
+        public enum SelectedShowType
+        {
+            NoneBoolean = (int)AnchorPoints.ShowMode.None,
+            LeftBoolean = (int)AnchorPoints.ShowMode.Front,
+            RightBoolean = (int)AnchorPoints.ShowMode.Back,
+            BothBoolean = (int)AnchorPoints.ShowMode.Anchor
+        }
+
+        /// <summary>
+        /// A handle of an anchor, numbered as the chrome's visible scope (1 front, 2 back).
+        /// </summary>
+        public enum HandleAliasType
+        {
+            OutHandle = 1,
+            InCurveHandle = 2
+        }
+
         /// <summary>
         /// Holds the single chrome element; Adorner exposes it only through VisualChildrenCount and
         /// GetVisualChild.

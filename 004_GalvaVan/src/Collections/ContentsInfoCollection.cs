@@ -1,6 +1,5 @@
 using System;
 using System.Collections.ObjectModel;
-using GalvaVan.Main.XMLDictionary;
 
 
 namespace GalvaVan.Collections

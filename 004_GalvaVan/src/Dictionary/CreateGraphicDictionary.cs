@@ -32,7 +32,7 @@ namespace GalvaVan.Dictionary {
         /// entries are added empty and their values must be filled in later by the caller.
         /// </summary>
         private Func<XElement, int> create_text = (element) => {
-            int property_id = Graphic.Create<
+            int property_id = Queries.Graphic.Create<
                 VectorGraphicProperty, VectorGraphicProperties,
                 TextGraphicProperty, TextGraphicProperties>(
                 DataPool.DataPool.Instance.VectorGraphicProperties,
@@ -65,7 +65,7 @@ namespace GalvaVan.Dictionary {
         };
 
         private Func<XElement, int> create_rectangle = (element) => {
-            int property_id = Graphic.Create<
+            int property_id = Queries.Graphic.Create<
                 VectorGraphicProperty, VectorGraphicProperties,
                 RectangleGraphicProperty, RectangleGraphicProperties>(
                 DataPool.DataPool.Instance.VectorGraphicProperties,
@@ -80,7 +80,7 @@ namespace GalvaVan.Dictionary {
         /// Image graphics skip create_color, so any colour elements in their XML are ignored.
         /// </summary>
         private Func<XElement, int> create_image = (element) => {
-            int property_id = Graphic.Create<
+            int property_id = Queries.Graphic.Create<
                 VectorGraphicProperty, VectorGraphicProperties,
                 ImageGraphicProperty, ImageGraphicProperties>(
                 DataPool.DataPool.Instance.VectorGraphicProperties,
@@ -90,7 +90,7 @@ namespace GalvaVan.Dictionary {
         };
 
         private Func<XElement, int> create_ellispe = (element) => {
-            int property_id = Graphic.Create<
+            int property_id = Queries.Graphic.Create<
                 VectorGraphicProperty, VectorGraphicProperties,
                 EllipseGraphicProperty, EllipseGraphicProperties>(
                 DataPool.DataPool.Instance.VectorGraphicProperties,
@@ -102,7 +102,7 @@ namespace GalvaVan.Dictionary {
         };
 
         private Func<XElement, int> create_polygon = (element) => {
-            int property_id = Graphic.Create<
+            int property_id = Queries.Graphic.Create<
                 VectorGraphicProperty, VectorGraphicProperties,
                 PolygonGraphicProperty, PolygonGraphicProperties>(
                 DataPool.DataPool.Instance.VectorGraphicProperties,
@@ -114,7 +114,7 @@ namespace GalvaVan.Dictionary {
         };
 
         private Func<XElement, int> create_star = (element) => {
-            int property_id = Graphic.Create<
+            int property_id = Queries.Graphic.Create<
                 VectorGraphicProperty, VectorGraphicProperties,
                 StarGraphicProperty, StarGraphicProperties>(
                 DataPool.DataPool.Instance.VectorGraphicProperties,
@@ -126,7 +126,7 @@ namespace GalvaVan.Dictionary {
         };
 
         private Func<XElement, int> create_curve = (element) => {
-            int property_id = Graphic.Create<
+            int property_id = Queries.Graphic.Create<
                 VectorGraphicProperty, VectorGraphicProperties,
                 CurveGraphicProperty, CurveGraphicProperties>(
                 DataPool.DataPool.Instance.VectorGraphicProperties,

@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
-using GalvaVan.Database;
-using GalvaVan.Enums;
 
 namespace GalvaVan.Graphic
 {

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using DataPool;
 using System.Windows.Input;
 using GalvaVan.Utilities;
-using GalvaVan.Manager;
 
 namespace GalvaVan.Graphic {
 	/// <summary>

@@ -4,12 +4,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using GalvaVan.MasterData;
-using GalvaVan.Tool.ObjectExplorers;
 using GalvaVan.ViewModel;
-using DataPool.vector;
 using GalvaVan.Dictionary;
-using GalvaVan.Container;
 using GalvaVan.GraphicDesignContextBar;
 
 namespace GalvaVan.Graphic

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using GalvaVan.Graphic;
-using GalvaVan.Graphic.Management;
 using GalvaVan.Utilities;
 using GalvaVan.ViewModel.GraphicContextBarViewModels;
 using GalvaVan.GraphicDesignContextBar.CustomComboBox;
@@ -71,7 +70,7 @@ namespace GalvaVan.GraphicDesignContextBar
             Keyboard.Focus(this);
         }
 
-        private void cb_Linewidth_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        protected void cb_Linewidth_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             //アイテムを選択するだけじゃ値は変わらない
             var cb = (sender as CustomEditComboBox);
@@ -81,7 +80,7 @@ namespace GalvaVan.GraphicDesignContextBar
         /// <summary>
         /// LineWidth のコンボボックスの値を変更した際に呼ばれるメソッド
         /// </summary>
-        private void cb_Linewidth_DropDownClosed(object sender, EventArgs e)
+        protected void cb_Linewidth_DropDownClosed(object sender, EventArgs e)
         {
             if (!(sender is CustomEditComboBox) || (sender as CustomEditComboBox).SelectedItem == null)
             {
@@ -112,7 +111,7 @@ namespace GalvaVan.GraphicDesignContextBar
         /// <summary>
         /// LineType のコンボボックスの値を変更した際に呼ばれるメソッド
         /// </summary>
-        private void cb_Linetype_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        protected void cb_Linetype_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             if (sender is LineTypeComboBox)
             {
@@ -120,7 +119,7 @@ namespace GalvaVan.GraphicDesignContextBar
             }
         }
 
-        private void cb_Linetype_DropDownClosed(object sender, EventArgs e)
+        protected void cb_Linetype_DropDownClosed(object sender, EventArgs e)
         {
             ////LineType変更時、FocusがTextBoxに行かないようにする
             Keyboard.Focus(this);

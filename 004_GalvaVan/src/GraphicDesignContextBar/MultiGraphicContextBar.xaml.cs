@@ -55,7 +55,7 @@ namespace GalvaVan.GraphicDesignContextBar
 
             // A new view model is made on each initialization, so state from an earlier selection
             // is not carried over.
-            this.DataContext = new MultiGraphicContextBarViewModel(null);
+            this.DataContext = new MultiGraphicContextBarViewModel(MasterDesignViewModel.GetInstance().SelectedDocument[0]);
 
 			// Index -1 makes the handlers below ignore the reset instead of applying a width or
 			// type to every selected shape.

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Xml.Linq;
-using GalvaVan.GraphicUtilities;
 using GalvaVan.Utilities;
 using GalvaVan.ViewModel;
 using GalvaVan.ViewModel.GraphicContextBarViewModels;

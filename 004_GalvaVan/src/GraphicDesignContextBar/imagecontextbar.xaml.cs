@@ -1,16 +1,12 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using GalvaVan.Algorithm.ContextBarCommand;
 using GalvaVan.ViewModel.GraphicContextBarViewModels;
 using System.Xml.Linq;
 using GalvaVan.Graphic;
 using GalvaVan.ViewModel;
 using GalvaVan.Dictionary;
-using GalvaVan.MasterData;
 
-using DataPool.helper_class;
-using DataPool.vector;
 
 namespace GalvaVan.GraphicDesignContextBar
 {

@@ -50,6 +50,8 @@ namespace GraphicProcessor
 
 		public void Update(Box2d box)
 		{
+			// An empty (inverted) box adds nothing; merging its ±∞ bounds would make this box infinite.
+			if (box.MinX > box.MaxX || box.MinY > box.MaxY) return;
 			Update(new Vector2d(box.MinX, box.MinY));
 			Update(new Vector2d(box.MaxX, box.MaxY));
 		}

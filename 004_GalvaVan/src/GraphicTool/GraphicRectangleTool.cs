@@ -1,5 +1,4 @@
 using DataPool.App;
-using DataPool.GraphicTool;
 using GalvaVan.Common;
 using System.Xml.Linq;
 using Windows = System.Windows;

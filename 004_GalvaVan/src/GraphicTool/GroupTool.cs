@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 using Windows = System.Windows;
-using DataPool.GraphicTool;
 using GalvaVan.Utilities;
 
 namespace GalvaVan.GraphicTool

@@ -1,5 +1,4 @@
 using GalvaVan.Dictionary;
-using GalvaVan.Exceptions;
 using GalvaVan.Utilities;
 using System;
 using System.Windows;

@@ -23,7 +23,7 @@ namespace GalvaVan.Queries
             List<int> ids = new List<int>();
             foreach (var type in outputypes)
             {
-                FixedLayerProperty item = DataPool.DataPool.Instance.FixedLayerProperties.AddProperty();
+                FixedLayerProperty item = DataPool.DataPool.Instance.FixedLayerProperties.AddProperty(-1);
                 // Each new fixed layer starts with one flexible layer, numbered 1.
                 item.FlexibleLayers.Add(FlexibleLayer.Create(item.PropertyId, item.FlexibleLayers.Count + 1).PropertyId);
                 // Looks up the name whose key is the output type as text; First throws if that
@@ -100,7 +100,7 @@ namespace GalvaVan.Queries
         /// </summary>
         public static int Copy(int sourceid)
         {
-            var newfle = DataPool.DataPool.Instance.FixedLayerProperties.CopyProperty(sourceid);
+            var newfle = DataPool.DataPool.Instance.FixedLayerProperties.CopyProperty(sourceid, -1);
             
             Dictionary<int, int> flexible_table = new Dictionary<int, int>();
 

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 
 using GalvaVan.Common;
-using GalvaVan.Graphic.Queries;
 using DataPool;
 using DataPool.Common;
 using DataPool.Project;

@@ -91,7 +91,7 @@ namespace GalvaVan.Queries
 		/// Collects ids from the fixed, flexible, group and graphic stores so the new id is unique
 		/// across all four, not just among graphics.
 		/// </summary>
-		private static int MakeId()
+		internal static int MakeId()
 		{
 			List<int> propertyids = new List<int>();
 

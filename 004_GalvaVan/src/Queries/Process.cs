@@ -17,7 +17,7 @@ namespace GalvaVan.Queries
         /// </summary>
         public static ProcessProperty Create()
         {
-            ProcessProperty pro = DataPool.DataPool.Instance.ProcessProperties.AddProperty();
+            ProcessProperty pro = DataPool.DataPool.Instance.ProcessProperties.AddProperty(-1);
             pro.LayoutPropertyId = ProductLayout.Create().PropertyId;
             pro.OutputProfileId = ProductOutput.Create().PropertyId;
             
@@ -49,7 +49,7 @@ namespace GalvaVan.Queries
 
         public static int Copy(int sourceid)
         {
-            var sourceobj = DataPool.DataPool.Instance.ProcessProperties.CopyProperty(sourceid);
+            var sourceobj = DataPool.DataPool.Instance.ProcessProperties.CopyProperty(sourceid, -1);
             // The original layout id is kept because the next line overwrites it; it is still
             // needed to copy the print-and-cut layout onto the new id.
             int sourcelayoutid = sourceobj.LayoutPropertyId;
@@ -69,7 +69,7 @@ namespace GalvaVan.Queries
         {
             var product = DataPool.DataPool.Instance.ProcessProperties.FindProperty(id);
             DataPool.DataPool.Instance.ProductLayoutProperties.DeleteProperty(product.LayoutPropertyId);
-            DataPool.DataPool.Instance.ProductOutputProperties.DeleteProperty(product.OutputPropertyId);
+            DataPool.DataPool.Instance.ProductOutputProperties.DeleteProperty(product.OutputProfileId);
             DataPool.DataPool.Instance.PrintAndCutLayoutProperties.DeleteProperty(product.LayoutPropertyId);
             DataPool.DataPool.Instance.ProcessProperties.DeleteProperty(id);
         }

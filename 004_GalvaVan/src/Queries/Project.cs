@@ -16,7 +16,7 @@ namespace GalvaVan.Queries
         {
             // AddProperty can return null, in which case nothing else is created and the caller
             // gets null.
-            ProjectProperty prop = DataPool.DataPool.Instance.ProjectProperties.AddProperty();
+            ProjectProperty prop = DataPool.DataPool.Instance.ProjectProperties.AddProperty(-1);
             if (prop == null) return null;
 
             prop.Name = "Project " + prop.PropertyId.ToString();
@@ -29,7 +29,7 @@ namespace GalvaVan.Queries
         }
         public static ProjectProperty Copy(ProjectProperty source)
         {
-            ProjectProperty prop = DataPool.DataPool.Instance.ProjectProperties.CopyProperty( source.PropertyId );
+            ProjectProperty prop = DataPool.DataPool.Instance.ProjectProperties.CopyProperty( source.PropertyId, -1 );
             if (prop == null) return null;
 
             // The copy name is the "CopyName" string plus a space plus the copied name; First

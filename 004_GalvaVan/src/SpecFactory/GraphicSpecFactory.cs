@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using GalvaVan.PlugIn;
 using GalvaVan.PlugIn.PlugInTicket;
 using GalvaVan.Dictionary;
-using GalvaVan.History;
 
 namespace GalvaVan.SpecFactory
 {
@@ -41,7 +40,7 @@ namespace GalvaVan.SpecFactory
 		public void SearchTicket( List<UIElement> elements, Action<UIElement> action )
 		{
 			var tiketList =
-				PlugIn.PlugIn.Instance.SearchDivisionTicket( ( int )PlugInID.GRAPHIC );
+				PlugIn.PlugIn.Instance.SearchDivisionTicket( PlugInDivision.GRAPHIC );
 
 			foreach( var element in elements )
 			{
@@ -66,7 +65,7 @@ namespace GalvaVan.SpecFactory
 			// Gathers buttons from every graphic ticket whose ManagerName equals the simple name
 			// of T.
 			var search_tool =
-				from x in PlugIn.PlugIn.Instance.SearchDivisionTicket( ( int )PlugInID.GRAPHIC )
+				from x in PlugIn.PlugIn.Instance.SearchDivisionTicket( PlugInDivision.GRAPHIC )
 				from y in ( x.Value.Body as PlugInTicketGraphicBody ).ToolButtons
 				where y.ManagerName == typeof( T ).Name
 				select y;

@@ -21,6 +21,23 @@ namespace GalvaVan.States
 		public const int EDIT_POINT = 10;
 
 		/// <summary>
+		/// Names the graphics use for the tool states above.
+		/// </summary>
+		public static class Mode
+		{
+			public const int EditCurve = EDIT_POINT;
+		}
+
+		/// <summary>
+		/// What a click on a curve does in a tool state: resize in selection, point edit in point edit.
+		/// </summary>
+		public static class Values
+		{
+			public const int Resize = SELECTION;
+			public const int EditPoint = EDIT_POINT;
+		}
+
+		/// <summary>
 		/// ステータス定数
 		/// </summary>
 		private static int _state;

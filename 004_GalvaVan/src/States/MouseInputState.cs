@@ -14,6 +14,14 @@ namespace GalvaVan.States
 		public const int DRAW_TEXT = 5;
 		public const int MULTI_SELECT = 6;
 
+		/// <summary>
+		/// Names the graphics use for the states above: the text tool places the caret in a text.
+		/// </summary>
+		public static class Mode
+		{
+			public const int EditCaret = DRAW_TEXT;
+		}
+
 		private static int _state = 0;
 
 		/// <summary>

@@ -1,8 +1,6 @@
 using DataPool;
 using GalvaVan.Dictionary;
-using GalvaVan.Enum;
 using GalvaVan.Graphic;
-using GalvaVan.ListManager;
 using GalvaVan.Utilities;
 using GalvaVan.ViewModel;
 using System;
@@ -10,6 +8,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using System.Windows.Media;
 using System.Windows.Input;
 using System.Xml.Linq;
 

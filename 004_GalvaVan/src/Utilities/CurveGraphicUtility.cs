@@ -129,7 +129,7 @@ namespace GalvaVan.Utilities
             var elements = anchors.Elements();
 
             Point max = new Point();
-            PointCollection datas = PointUtility.CreatePathPoint(anchors, 1, 1, out max);
+            PointCollection datas = PointUtility.CreatePathPoint(anchors, 1, 1, ref max);
             // First() throws when the anchors produce no points.
             figure.StartPoint = datas.First();
             datas.RemoveAt(0);

@@ -77,7 +77,7 @@ namespace GalvaVan.Utilities
             // プリンター独立版の構造体を取得
             DEVMODE mode = (DEVMODE)Marshal.PtrToStructure(pDevmode, typeof(DEVMODE));
             // プリンター独自のデバイスモード構造体のポインタを求める
-            var x = new IntPtr(pDevmode.ToInt32() + mode.dmSize);
+            var x = new IntPtr(pDevmode.ToInt64() + mode.dmSize);
 
             // プリンター独自のデバイスモード構造体を取得
             devmode = func(x);

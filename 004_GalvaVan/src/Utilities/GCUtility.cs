@@ -32,7 +32,7 @@ namespace GalvaVan.Utilities
                     IsGCExe = false;
                     RunCallBack();
                 } else {
-                    ShowMessageUtility.ShowWarningMessage( new StringTableHolder( "ErrorMessage" ).Where( x => x.Key == "OutofMemory" ).First().Value, "");
+                    ShowMessageUtility.ShowWarningMessage( new StringTableHolder( "ErrorMessage" ).Where( x => x.Key == "OutofMemory" ).First().Value, "", null);
                     throw new Exception(ex.StackTrace);
                 }
             }

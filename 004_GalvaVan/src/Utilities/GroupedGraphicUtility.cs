@@ -12,14 +12,10 @@ using System.Windows.Media.Effects;
 using GalvaVan.Commands.DesignCommands;
 using GalvaVan.Commands;
 using GalvaVan.Graphic;
-using GalvaVan.Handles;
 using DataPool.Graphic;
-using DataPool.Design;
 using DataPool.Common;
-using GalvaVan.Mouse;
 using GalvaVan.Thumbs;
 using GalvaVan.ViewModel.GraphicContextBarViewModels;
-using GalvaVan.Layers;
 using GalvaVan.ViewModel;
 
 

@@ -7,7 +7,6 @@ using System.Linq;
 using System.Windows.Documents;
 using System.Diagnostics;
 using System.Windows.Controls;
-using GalvaVan.Net;
 using GalvaVan.ViewModel;
 using System.Windows.Media.Imaging;
 using System.Windows;

@@ -18,11 +18,11 @@ namespace GalvaVan.Utilities
             }
             string colorname = "";
             int colorNumber = XElementUtility.XParserInt(colorObj, "SpotColorType");
-            if (colorNumber == (int)DataPool.FigureProperties.SpotColor.Basic)
+            if (colorNumber == (int)DataPool.Graphic.VectorGraphic.SolidColor.SpotBasic)
             {
                 colorname = GetBasicColorName(xml, isLine);
             }
-            else if (colorNumber == (int)DataPool.FigureProperties.SpotColor.Metallic)
+            else if (colorNumber == (int)DataPool.Graphic.VectorGraphic.SolidColor.SpotSilver)
             {
                 colorname = GetSilverColorName(xml, isLine);
             }
@@ -40,7 +40,7 @@ namespace GalvaVan.Utilities
             {
                 colorObj = xml.Element("SolidFillColors");
             }
-            if (XElementUtility.XParserInt(colorObj, "SpotColorType") != (int)DataPool.FigureProperties.SpotColor.Basic)
+            if (XElementUtility.XParserInt(colorObj, "SpotColorType") != (int)DataPool.Graphic.VectorGraphic.SolidColor.SpotBasic)
             {
                 return "";
             }
@@ -59,7 +59,7 @@ namespace GalvaVan.Utilities
             {
                 colorObj = xml.Element("SolidFillColors");
             }
-            if (XElementUtility.XParserInt(colorObj, "SpotColorType") != (int)DataPool.FigureProperties.SpotColor.Metallic)
+            if (XElementUtility.XParserInt(colorObj, "SpotColorType") != (int)DataPool.Graphic.VectorGraphic.SolidColor.SpotSilver)
             {
                 return "";
             }

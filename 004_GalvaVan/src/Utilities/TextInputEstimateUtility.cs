@@ -1,6 +1,5 @@
 using System.Windows;
 using System;
-using GalvaVan.Dialog.Common;
 using System.Windows.Controls;
 
 namespace GalvaVan.Utilities

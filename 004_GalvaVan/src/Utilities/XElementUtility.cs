@@ -160,7 +160,7 @@ namespace GalvaVan.Utilities
         /// Does nothing when the attribute is missing, so a value is never written to a shape that
         /// lacks that attribute. A null value throws, because ToString is called on it.
         /// </summary>
-        public static void SetAttribute(XAttribute xAtr, object value)
+        public static void SetAttribute(this XAttribute xAtr, object value)
         {
             if (xAtr == null)
             {
@@ -172,7 +172,7 @@ namespace GalvaVan.Utilities
         /// <summary>
         /// Like the overload above, a missing attribute is skipped rather than created.
         /// </summary>
-        public static void SetAttribute(XElement x, string name, object value)
+        public static void SetAttribute(this XElement x, string name, object value)
         {
             if (x.Attribute(name) == null)
             {
@@ -185,7 +185,7 @@ namespace GalvaVan.Utilities
         /// Returns an empty string when the element or the attribute is missing. Callers that split
         /// or parse the result must handle that empty string.
         /// </summary>
-        public static string GetAttribute(XElement x, string name)
+        public static string GetAttribute(this XElement x, string name)
         {
             if (x == null)
             {
@@ -200,7 +200,7 @@ namespace GalvaVan.Utilities
             return x.Attribute(name).Value.ToString();
         }
 
-        public static void SetElement(XElement xElm, object value)
+        public static void SetElement(this XElement xElm, object value)
         {
             if (xElm == null)
             {
@@ -213,12 +213,12 @@ namespace GalvaVan.Utilities
         /// Throws when the element has no PropertyId attribute. The queries over the design
         /// document that call this need every element there to carry one.
         /// </summary>
-        public static string GetXElemnetPropertyId(XElement xelement)
+        public static string GetXElemnetPropertyId(this XElement xelement)
         {
             return xelement.Attribute(XElementUtility.PropertyId).Value.ToString();
         }
 
-        public static string GetXGraphicTypeName(XElement xelement)
+        public static string GetXGraphicTypeName(this XElement xelement)
         {
             return xelement.Attribute(XElementUtility.TypeName).Value.ToString();
         }
@@ -226,20 +226,20 @@ namespace GalvaVan.Utilities
         #endregion Basic attribute util
 
         #region TopLeft
-        public static Point GetXElementTopLeft(XElement xelement)
+        public static Point GetXElementTopLeft(this XElement xelement)
         {
             double x = XParserDouble(xelement, Left);
             double y = XParserDouble(xelement, Top);
             return new Point(x, y);
         }
 
-        public static void SetXElementTopLeft(XElement xelement, Point pnt)
+        public static void SetXElementTopLeft(this XElement xelement, Point pnt)
         {
             SetAttribute(xelement.Attribute(XElementUtility.Left), pnt.X);
             SetAttribute(xelement.Attribute(XElementUtility.Top), pnt.Y);
         }
 
-        public static void SetXElementTopLeft(XElement xelement, double x, double y)
+        public static void SetXElementTopLeft(this XElement xelement, double x, double y)
         {
             SetAttribute(xelement.Attribute(XElementUtility.Left), x);
             SetAttribute(xelement.Attribute(XElementUtility.Top), y);
@@ -255,12 +255,12 @@ namespace GalvaVan.Utilities
             SetAttribute(xml.Attribute(XElementUtility.Top), y);
         }
 
-        public static void SetXElementLeft(XElement xelement, double x)
+        public static void SetXElementLeft(this XElement xelement, double x)
         {
             SetAttribute(xelement.Attribute(XElementUtility.Left), x);
         }
 
-        public static void SetXElementTop(XElement xelement, double y)
+        public static void SetXElementTop(this XElement xelement, double y)
         {
             SetAttribute(xelement.Attribute(XElementUtility.Top), y);
         }
@@ -277,7 +277,7 @@ namespace GalvaVan.Utilities
         /// <summary>
         /// When either size is negative, neither one is written, even if the other is valid.
         /// </summary>
-        public static void SetXElementWidthHeight(XElement xelement, double w, double h)
+        public static void SetXElementWidthHeight(this XElement xelement, double w, double h)
         {
             if (w < 0 || h < 0)
             {
@@ -287,7 +287,7 @@ namespace GalvaVan.Utilities
             SetAttribute(xelement.Attribute(XElementUtility.Height), h);
         }
 
-        public static void SetXElementWidth(XElement xelement, double w)
+        public static void SetXElementWidth(this XElement xelement, double w)
         {
             if (w < 0)
             {
@@ -296,7 +296,7 @@ namespace GalvaVan.Utilities
             SetAttribute(xelement.Attribute(XElementUtility.Width), w);
         }
 
-        public static void SetXElementHeight(XElement xelement, double h)
+        public static void SetXElementHeight(this XElement xelement, double h)
         {
             if (h < 0)
             {
@@ -310,7 +310,7 @@ namespace GalvaVan.Utilities
         /// this method takes the absolute value. For example, Width="-30" gives 30, and no Width
         /// attribute at all gives 1.
         /// </summary>
-        public static Size GetXElementWidthHeight(XElement xelement)
+        public static Size GetXElementWidthHeight(this XElement xelement)
         {
             double w = XParserDouble(xelement, Width);
             double h = XParserDouble(xelement, Height);
@@ -334,12 +334,12 @@ namespace GalvaVan.Utilities
             SetAttribute(xml.Attribute(XElementUtility.ScaleY), y);
         }
 
-        public static void SetXElementScaleX(XElement xelement, double scale)
+        public static void SetXElementScaleX(this XElement xelement, double scale)
         {
             SetAttribute(xelement.Attribute(XElementUtility.ScaleX), scale);
         }
 
-        public static void SetXElementScaleY(XElement xelement, double scale)
+        public static void SetXElementScaleY(this XElement xelement, double scale)
         {
             SetAttribute(xelement.Attribute(XElementUtility.ScaleY), scale);
         }
@@ -348,7 +348,7 @@ namespace GalvaVan.Utilities
         /// A missing scale reads as -1 and is not corrected. The bounds methods then apply it as a
         /// mirrored scale.
         /// </summary>
-        public static Point GetXElementScaleXY(XElement xelement)
+        public static Point GetXElementScaleXY(this XElement xelement)
         {
             double x = XParserDouble(xelement, ScaleX);
             double y = XParserDouble(xelement, ScaleY);
@@ -362,7 +362,7 @@ namespace GalvaVan.Utilities
         /// 360 is folded to 0 so that a full turn compares equal to no rotation. Other values, such
         /// as 720 or negative angles, are returned unchanged.
         /// </summary>
-        public static double GetXElementRotateAngle(XElement xelement)
+        public static double GetXElementRotateAngle(this XElement xelement)
         {
             double angle = XParserDouble(xelement, Rotate);
             if (angle == 360)
@@ -372,7 +372,7 @@ namespace GalvaVan.Utilities
             return angle;
         }
 
-        public static void SetXElementRotateAngle(XElement xelement, double angle)
+        public static void SetXElementRotateAngle(this XElement xelement, double angle)
         {
             SetAttribute(xelement.Attribute(XElementUtility.Rotate), angle);
         }
@@ -381,24 +381,24 @@ namespace GalvaVan.Utilities
         #endregion Rotate
 
         #region Skew
-        public static double GetXElementSkewAngle(XElement xelement)
+        public static double GetXElementSkewAngle(this XElement xelement)
         {
             return XParserDouble(xelement, Skew);
         }
 
-        public static void SetXElementSkewAngle(XElement xelement, double angle)
+        public static void SetXElementSkewAngle(this XElement xelement, double angle)
         {
             SetAttribute(xelement.Attribute(XElementUtility.Skew), angle);
         }
         #endregion Skew
 
         #region IsDecorate
-        public static bool GetXElementIsDecorate(XElement xelement)
+        public static bool GetXElementIsDecorate(this XElement xelement)
         {
             return XParserBool(xelement, IsDecorate);
         }
 
-        public static void SetXElementIsDecorate(XElement xelement, bool decorate)
+        public static void SetXElementIsDecorate(this XElement xelement, bool decorate)
         {
             if (xelement.Attribute(XElementUtility.IsDecorate) == null)
             {
@@ -410,12 +410,12 @@ namespace GalvaVan.Utilities
 
         #region IsEditDecorate
 
-        public static bool GetXElementIsEditDecorate(XElement xelement)
+        public static bool GetXElementIsEditDecorate(this XElement xelement)
         {
             return XParserBool(xelement, IsEditDecorate);
         }
 
-        public static void SetXElementIsEditDecorate(XElement xelement, bool edit)
+        public static void SetXElementIsEditDecorate(this XElement xelement, bool edit)
         {
             if (xelement.Attribute(XElementUtility.IsEditDecorate) == null)
             {
@@ -427,24 +427,24 @@ namespace GalvaVan.Utilities
         #endregion IsEditDecorate
 
         #region Edge
-        public static bool GetXElementIsEdge(XElement x)
+        public static bool GetXElementIsEdge(this XElement x)
         {
             return XParserBool(x, XElementUtility.IsEdge);
         }
 
-        public static string GetXElementEdgeLineType(XElement x)
+        public static string GetXElementEdgeLineType(this XElement x)
         {
             return XParserString(x, LineType);
         }
 
-        public static double GetXElementEdgeWidth(XElement x)
+        public static double GetXElementEdgeWidth(this XElement x)
         {
             return XParserDouble(x, LineWidth);
         }
         #endregion Edge
 
         #region FillType
-        public static int GetXElementFillType(XElement x)
+        public static int GetXElementFillType(this XElement x)
         {
             return XParserInt(x, FillType);
         }
@@ -455,7 +455,7 @@ namespace GalvaVan.Utilities
         /// Returns null when the shape has no EdgeColors child. Callers must check for null before
         /// using the colour.
         /// </summary>
-        public static SolidColor GetXElementEdgeColor(XElement x)
+        public static SolidColor GetXElementEdgeColor(this XElement x)
         {
             XElement xElement = x.Element(EdgeColors);
             if (xElement == null)
@@ -465,7 +465,7 @@ namespace GalvaVan.Utilities
             return XParserSolidColor(xElement);
         }
 
-        public static SolidColor GetXElementSolidFillColor(XElement x)
+        public static SolidColor GetXElementSolidFillColor(this XElement x)
         {
             XElement xElement = x.Element(SolidFillColors);
             if (xElement == null)
@@ -475,7 +475,7 @@ namespace GalvaVan.Utilities
             return XParserSolidColor(xElement);
         }
 
-        public static Gradation GetXElementGradation(XElement x)
+        public static Gradation GetXElementGradation(this XElement x)
         {
             XElement xElement = x.Element(Gradations);
             if (xElement == null)
@@ -491,7 +491,7 @@ namespace GalvaVan.Utilities
         /// isFront chooses between the FrontX/FrontY and BackX/BackY attribute pairs. If the chosen
         /// attributes are missing, nothing is written.
         /// </summary>
-        public static void SetXCurveControlPoint(XElement xelement, bool isFront, Point pnt)
+        public static void SetXCurveControlPoint(this XElement xelement, bool isFront, Point pnt)
         {
             string strX, strY;
             if (isFront)
@@ -511,7 +511,7 @@ namespace GalvaVan.Utilities
         /// <summary>
         /// A missing coordinate reads as -1 through XParserDouble, not as 0.
         /// </summary>
-        public static Point GetXCurveControlPoint(XElement xelement, bool isFront)
+        public static Point GetXCurveControlPoint(this XElement xelement, bool isFront)
         {
             string strX, strY;
             if (isFront)
@@ -538,7 +538,7 @@ namespace GalvaVan.Utilities
         /// </summary>
         /// <param name="xelement"></param>
         /// <returns></returns>
-        public static bool XParserBool(XElement xelement, string name)
+        public static bool XParserBool(this XElement xelement, string name)
         {
             // A missing attribute or any text that bool.TryParse rejects reads as false. For
             // example, "True" and "false" parse, but "1" gives false.
@@ -560,7 +560,7 @@ namespace GalvaVan.Utilities
         /// </summary>
         /// <param name="xelement"></param>
         /// <returns></returns>
-        public static int XParserInt(XElement xelement, string name)
+        public static int XParserInt(this XElement xelement, string name)
         {
             // The attribute must exist, or this throws. Only unparsable text falls back to 0.
             int value;
@@ -577,7 +577,7 @@ namespace GalvaVan.Utilities
         /// </summary>
         /// <param name="xelement"></param>
         /// <returns></returns>
-        public static double XParserDouble(XElement xelement, string name)
+        public static double XParserDouble(this XElement xelement, string name)
         {
             // Missing or unparsable values come back as -1. That is a valid number, so callers
             // cannot tell it apart from a stored -1.
@@ -599,7 +599,7 @@ namespace GalvaVan.Utilities
         /// </summary>
         /// <param name="xelement"></param>
         /// <returns></returns>
-        public static string XParserString(XElement xelement, string name)
+        public static string XParserString(this XElement xelement, string name)
         {
             // Like XParserInt, this throws when the attribute is missing.
             return xelement.Attribute(name).Value;
@@ -610,7 +610,7 @@ namespace GalvaVan.Utilities
         /// </summary>
         /// <param name="xelement"></param>
         /// <returns></returns>
-        public static Point XParserPoint(XElement xelement, string name)
+        public static Point XParserPoint(this XElement xelement, string name)
         {
             // Expects "x,y". Fewer than two comma parts gives (0,0), and a part that fails to
             // parse stays 0. For example, "12.5,abc" gives (12.5,0).
@@ -632,7 +632,7 @@ namespace GalvaVan.Utilities
         /// <param name="xelement"></param>
         /// <param name="name"></param>
         /// <returns></returns>
-        public static Color XParserColor(XElement xelement, string name)
+        public static Color XParserColor(this XElement xelement, string name)
         {
             string colorString = XElementUtility.GetAttribute(xelement, name); //"#AARRGGBB"
             // Replacing "#" with "0x" makes ColorTranslator read the text as one hex number, so
@@ -650,7 +650,7 @@ namespace GalvaVan.Utilities
         /// </summary>
         /// <param name="xelement"></param>
         /// <returns></returns>
-        public static SolidColor XParserSolidColor(XElement x)
+        public static SolidColor XParserSolidColor(this XElement x)
         {
             // Needs the Color, SpotColorType and SpotColorName attributes. The int and string
             // readers throw when their attribute is missing.
@@ -662,7 +662,7 @@ namespace GalvaVan.Utilities
             };
         }
 
-        public static ColorStop XParserColorStop(XElement x)
+        public static ColorStop XParserColorStop(this XElement x)
         {
             return new ColorStop
             {
@@ -675,7 +675,7 @@ namespace GalvaVan.Utilities
         /// Stops are read in document order. If there are no ColorStops children, the result has an
         /// empty ColorStops list.
         /// </summary>
-        public static Gradation XParserGradation(XElement x)
+        public static Gradation XParserGradation(this XElement x)
         {
             Gradation result = new Gradation();
             result.IsLinear = XParserBool(x, GradationIsLinear);
@@ -702,7 +702,7 @@ namespace GalvaVan.Utilities
         /// Transforms the four corners around the shape's centre and returns the box that encloses
         /// them. A null element gives an empty Rect at 0,0.
         /// </summary>
-        public static Rect GetXElementBoundRect(XElement xelement)
+        public static Rect GetXElementBoundRect(this XElement xelement)
         {
             if (xelement == null)
             {
@@ -736,7 +736,7 @@ namespace GalvaVan.Utilities
             return new Rect(new Point(xcordinate.Min(), yordinate.Min()), new Point(xcordinate.Max(), yordinate.Max()));
         }
 
-        public static void OffsetXElementTopLeft(XElement xelement, Point offset)
+        public static void OffsetXElementTopLeft(this XElement xelement, Point offset)
         {
             Point pnt = GetXElementTopLeft(xelement);
             pnt.X += offset.X;
@@ -749,7 +749,7 @@ namespace GalvaVan.Utilities
         /// unrotated box. Changing the order changes the bounds whenever skew and rotation are both
         /// set.
         /// </summary>
-        public static Rect CalcuateXBoundary(XElement xelement)
+        public static Rect CalcuateXBoundary(this XElement xelement)
         {
             Point pnt = GetXElementTopLeft(xelement);
             Size size = GetXElementWidthHeight(xelement);
@@ -807,7 +807,7 @@ namespace GalvaVan.Utilities
             );
         }
 
-        public static void ModifySolidColorXElement(XElement x, SolidColor color)
+        public static void ModifySolidColorXElement(this XElement x, SolidColor color)
         {
             if (x == null)
             {
@@ -838,7 +838,7 @@ namespace GalvaVan.Utilities
             return elem;
         }
 
-        public static void ModifyGradationXElement(XElement x, Gradation gradation)
+        public static void ModifyGradationXElement(this XElement x, Gradation gradation)
         {
             // RemoveAll clears both the attributes and the children but keeps the element's name.
             // The element is then rebuilt in full from the gradation.
@@ -860,7 +860,7 @@ namespace GalvaVan.Utilities
         /// <summary>
         /// Returns null, not an empty list, when the element is null or has no ColorStops children.
         /// </summary>
-        public static List<XElement> GetColorStops(XElement x)
+        public static List<XElement> GetColorStops(this XElement x)
         {
             if (x == null)
             {
@@ -884,7 +884,7 @@ namespace GalvaVan.Utilities
         /// <summary>
         /// Compares only the top-left attributes. Size, rotation and scale are ignored.
         /// </summary>
-        public static bool IsSamePositon(XElement x1, XElement x2)
+        public static bool IsSamePositon(this XElement x1, XElement x2)
         {
             Point pnt1 = GetXElementTopLeft(x1);
             Point pnt2 = GetXElementTopLeft(x2);
@@ -896,7 +896,7 @@ namespace GalvaVan.Utilities
         /// copied to the last sibling. This needs x to have a parent, and the target node must be
         /// an element.
         /// </summary>
-        public static void SetEdgePointCordinate(XElement x)
+        public static void SetEdgePointCordinate(this XElement x)
         {
             XElement start = null;
             if (x.NextNode == null)
@@ -917,7 +917,7 @@ namespace GalvaVan.Utilities
         /// parameters is a path of child names taken one level at a time, and it must have at least
         /// one entry. For example, ("A","B") returns every B under every A under x.
         /// </summary>
-        public static List<T> GetElements<T>(XElement x, Func<XElement, T> func, params string[] parameters) where T : new()
+        public static List<T> GetElements<T>(this XElement x, Func<XElement, T> func, params string[] parameters) where T : new()
         {
             IEnumerable<XElement> elements = x.Elements(parameters[0]);
             for (int i = 1; i < parameters.Count(); i++)
@@ -985,7 +985,7 @@ namespace GalvaVan.Utilities
         /// for the whole time. Listeners therefore see the flag change even if the action changes
         /// nothing else. If the action throws, AdornerJudge stays true.
         /// </summary>
-        public static void UpdateGraphic(XElement xml, Action action)
+        public static void UpdateGraphic(this XElement xml, Action action)
         {
             SelectorUtility.Instance.AdornerJudge = true;
             SetXElementIsDecorate(xml, false);
@@ -998,7 +998,7 @@ namespace GalvaVan.Utilities
         /// Same toggle without an action. It is used only to push a change notification through
         /// IsDecorate.
         /// </summary>
-        public static void UpdateGraphic(XElement xml)
+        public static void UpdateGraphic(this XElement xml)
         {
             SelectorUtility.Instance.AdornerJudge = true;
             SetXElementIsDecorate(xml, false);
@@ -1009,7 +1009,7 @@ namespace GalvaVan.Utilities
         /// <summary>
         /// 判斷節點是否有parent
         /// </summary>
-        public static bool IsExistParent(XElement xml)
+        public static bool IsExistParent(this XElement xml)
         {
             bool value = true;
             if (xml.Parent == null)
@@ -1022,7 +1022,7 @@ namespace GalvaVan.Utilities
         /// <summary>
         /// 判斷節點是否有parent的parent
         /// </summary>
-        public static bool IsExistParentParent(XElement xml)
+        public static bool IsExistParentParent(this XElement xml)
         {
             bool value = true;
 
@@ -1042,7 +1042,7 @@ namespace GalvaVan.Utilities
         /// <summary>
         /// 判斷節點是否為向量物件
         /// </summary>
-        public static bool IsVectorGraphic(XElement xml)
+        public static bool IsVectorGraphic(this XElement xml)
         {
             bool flag = false;
 
@@ -1066,7 +1066,7 @@ namespace GalvaVan.Utilities
         /// <summary>
         /// 判斷節點是否為群組
         /// </summary>
-        public static bool IsGrouping(XElement xml)
+        public static bool IsGrouping(this XElement xml)
         {
             bool flag = false;
 
@@ -1104,7 +1104,7 @@ namespace GalvaVan.Utilities
         /// <summary>
         /// 取得節點所有包住的元件
         /// </summary>
-        public static List<XElement> GetGroupWrapedElments(XElement xml)
+        public static List<XElement> GetGroupWrapedElments(this XElement xml)
         {
             // A missing or unparsable PropertyId gives 0 here, and the lookup then searches for id
             // "0".
@@ -1142,7 +1142,7 @@ namespace GalvaVan.Utilities
         /// <summary>
         /// 取得节点包住的群组节点
         /// </summary>
-        public static XElement GetGroupElement(XElement xml)
+        public static XElement GetGroupElement(this XElement xml)
         {
             XElement value = null;
 
@@ -1184,7 +1184,7 @@ namespace GalvaVan.Utilities
         /// <summary>
         /// 取得群组节点的Boundary Rect
         /// </summary>
-        public static Rect GetGroupBound(XElement xml)
+        public static Rect GetGroupBound(this XElement xml)
         {
             // The stored text is four corner values. Width and height are the differences between
             // them. For example, "10,20,50,80" gives X=10, Y=20, Width=40, Height=60.
@@ -1211,7 +1211,7 @@ namespace GalvaVan.Utilities
         /// <summary>
         /// 将Xml的string节点value转为Rect
         /// </summary>
-        public static Rect ConvertToRect(XElement xml)
+        public static Rect ConvertToRect(this XElement xml)
         {
             // Here the last two values are the width and height, not a second corner. For example,
             // "10,20,50,80" gives Width=50 and Height=80, whereas GetGroupBound would give 40 and

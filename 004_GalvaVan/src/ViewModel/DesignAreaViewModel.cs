@@ -55,9 +55,9 @@ namespace GalvaVan.ViewModel
                 return;
             }
 
-            // Waist swaps the preset's width and height, giving landscape; any other direction
+            // Horizon swaps the preset's width and height, giving landscape; any other direction
             // uses the preset as stored.
-            if (_direction == PrintDirectionEnum.Waist)
+            if (_direction == PrintDirectionEnum.Horizon)
             {
                 _selected.Size = new Size(property.Size.Height, property.Size.Width);
             }
@@ -86,10 +86,10 @@ namespace GalvaVan.ViewModel
 
             set
             {
-                // Under Waist the shown width and height are swapped compared with Size, so a
+                // Under Horizon the shown width and height are swapped compared with Size, so a
                 // typed width has to keep the other dimension taken from the matching field.
                 Func<double, Size> func = (w) => { return new Size(); };
-                if (_direction == PrintDirectionEnum.Waist)
+                if (_direction == PrintDirectionEnum.Horizon)
                 {
                     func = (w) =>
                     {
@@ -132,7 +132,7 @@ namespace GalvaVan.ViewModel
             set
             {
                 Func<double, Size> func = (h) => { return new Size(); };
-                if (_direction == PrintDirectionEnum.Waist)
+                if (_direction == PrintDirectionEnum.Horizon)
                 {
                     func = (h) =>
                     {
@@ -272,19 +272,19 @@ namespace GalvaVan.ViewModel
             DesignAreaProperty property;
             if (!SearchDesignAreaProperty(id, out property))
             {
-                return PrintDirectionEnum.None;
+                return PrintDirectionEnum.NoDefined;
             }
 
             // A custom size has no orientation; for presets, any size other than the stored one
-            // counts as Waist.
+            // counts as Horizon.
             if (id == 99)
             {
-                return PrintDirectionEnum.None;
+                return PrintDirectionEnum.NoDefined;
             }
 
             if (!src.Equals(property.Size))
             {
-                return PrintDirectionEnum.Waist;
+                return PrintDirectionEnum.Horizon;
             }
             else
             {

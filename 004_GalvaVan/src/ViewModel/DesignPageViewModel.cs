@@ -7,11 +7,9 @@ using System.Windows.Input;
 using System.Threading;
 using System.ComponentModel;
 using System.Globalization;
-using GalvaVan.ViewModel.ObjectManager;
 using DataPool.Common;
 using DataPool.Graphic;
 using DataPool.Project;
-using DataPool.Output;
 using GalvaVan.Collections;
 using GalvaVan.Common;
 using GalvaVan.Commands;
@@ -169,12 +167,14 @@ namespace GalvaVan.ViewModel
         public Size GridInterval {
             get {  return DataPool.DataPool.Instance.Preference.GridSpacing; }
             set {
+                DataPool.DataPool.Instance.Preference.GridSpacing = value;
                 SendPropertyChanged("GridInterval");
             }
         }
         public Int32 GridType {
             get {return (Int32)DataPool.DataPool.Instance.Preference.GridType;}
             set {
+                DataPool.DataPool.Instance.Preference.GridType = (DataPool.PreferenceProperty.GridTypeEnum)value;
                 SendPropertyChanged("GridType");
             }
         }

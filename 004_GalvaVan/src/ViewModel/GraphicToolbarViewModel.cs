@@ -11,12 +11,9 @@ using DataPool.Project;
 using GalvaVan.Graphic;
 using DataPool.Common;
 using GalvaVan.Adorners;
-using GalvaVan.Graphic.Geometry;
 using GalvaVan.Utilities;
 using DataPool.Graphic.VectorGraphic;
 using GalvaVan.Dictionary;
-using GalvaVan.Controls;
-using ProcessorClr;
 
 namespace GalvaVan.ViewModel
 {

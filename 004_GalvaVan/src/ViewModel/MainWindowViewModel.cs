@@ -40,9 +40,9 @@ namespace GalvaVan.ViewModel
         {
             get
             {
-                // The browse page is assumed to be the first tab. First() throws if there are no
-                // tabs, and this returns null if the first tab is some other page type.
-                return _tabPageViewModels.First() as BrowsePageViewModel;
+                // The browse page is assumed to be the first tab. With no tabs this returns null,
+                // and so does a first tab of some other page type.
+                return _tabPageViewModels.FirstOrDefault() as BrowsePageViewModel;
             }
         }
 

@@ -14,7 +14,6 @@ using GalvaVan.GraphicDesignContextBar;
 using GalvaVan.Dictionary;
 using GalvaVan.Collections;
 using GalvaVan.Queries;
-using GalvaVan.Viewer;
 
 namespace GalvaVan.ViewModel
 {
@@ -107,7 +106,7 @@ namespace GalvaVan.ViewModel
 
                 // In landscape the stored size is swapped, so the untouched side is taken from
                 // Size.Width here and the typed value becomes the new Width.
-                if (_direction == PrintDirectionEnum.Horizontal)
+                if (_direction == PrintDirectionEnum.Horizon)
                 {
                     fun = delegate(double w)
                     {
@@ -151,7 +150,7 @@ namespace GalvaVan.ViewModel
 
                 // Mirrors the Width setter: in landscape the untouched side comes from
                 // Size.Height.
-                if (_direction == PrintDirectionEnum.Horizontal)
+                if (_direction == PrintDirectionEnum.Horizon)
                 {
                     fun = delegate(double h)
                     {
@@ -197,7 +196,7 @@ namespace GalvaVan.ViewModel
                 // The size is rebuilt from the preference entry, not from the current size, so
                 // flipping twice gives back the original preset and never swaps an already swapped
                 // size.
-                if (_direction == PrintDirectionEnum.Horizontal)
+                if (_direction == PrintDirectionEnum.Horizon)
                 {
                     _selected.Size = new Size(dsp.Size.Height, dsp.Size.Width);
                 }
@@ -279,20 +278,20 @@ namespace GalvaVan.ViewModel
         }
 
         /// <summary>
-        /// Unknown ids and the custom id give None. A size that differs from the preset is taken as
-        /// landscape, so any custom-looking size of a preset reads as Horizontal.
+        /// Unknown ids and the custom id give NoDefined. A size that differs from the preset is taken as
+        /// landscape, so any custom-looking size of a preset reads as Horizon.
         /// </summary>
         private PrintDirectionEnum JudgePrintDirection(int id, Size src)
         {
             DesignAreaProperty target;
             if(!SearchDesignAreaProperty(id,out target))
-                return PrintDirectionEnum.None;
+                return PrintDirectionEnum.NoDefined;
 
-            if (id == 99) return PrintDirectionEnum.None;
+            if (id == 99) return PrintDirectionEnum.NoDefined;
 
             if (!src.Equals(target.Size))
             {
-                return PrintDirectionEnum.Horizontal;
+                return PrintDirectionEnum.Horizon;
             }
             return PrintDirectionEnum.Vertical;
         }

@@ -12,7 +12,6 @@ using System.Drawing.Printing;
 using GalvaVan.Commands.ProcessCommands;
 using GalvaVan.Common;
 using GalvaVan.Converter;
-using GalvaVan.Data.MasterDesign;
 using GalvaVan.Queries;
 using GalvaVan.PrivateDevmode.BN20;
 using GalvaVan.ViewModel.Interface;
@@ -779,7 +778,7 @@ namespace GalvaVan.ViewModel
 			devmode.isBackToOriginAfterPrint = _isBackToOriginAfterPrint ? (short)_true : (short)_false;
 
 			//プリント、カットの回数
-			devmode.overPrintCount =  short.Parse(OverPrint.Value);
+			devmode.overPrintCount =  short.Parse(OverPrint.Key);
 			//送り幅
 			devmode.pageIntervalID =  short.Parse(PageIntervalID.Key);
 

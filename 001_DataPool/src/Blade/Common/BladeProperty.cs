@@ -2,7 +2,6 @@ using System;
 using System.Collections.Specialized;
 using DataPool.Common;
 using DataPool.Blade.ImpactMarkingPin;
-using DataPool.Blade.RhinestoneIron;
 
 //*****************************************************************************************
 // [フォルダ]

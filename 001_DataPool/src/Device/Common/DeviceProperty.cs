@@ -1,7 +1,6 @@
 using System;
 using DataPool.Common;
 using DataPool.Device.PrintUvDevice;
-using DataPool.Device.RhinestoneDevice;
 
 //*****************************************************************************************
 // [フォルダ]

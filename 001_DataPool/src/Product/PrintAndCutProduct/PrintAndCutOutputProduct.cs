@@ -1,9 +1,7 @@
 using DataPool.Common;
 using DataPool.Renderer;
 using DataPool.SurfaceProcessor;
-using DataPool.Printer;
 using DataPool.Device.PrintUvDevice;
-using DataPool.Device.CutDevice.CutAttribute;
 using DataPool.Device.Common;
 using DataPool.Device;
 using DataPool.Blade.Common;

@@ -5,7 +5,6 @@ using System.Windows.Input;
 using GalvaVan.ViewModel;
 using GalvaVan.Utilities;
 using GalvaVan.Thumbs;
-using GalvaVan.Ini;
 using GalvaVan.Dictionary;
 
 namespace GalvaVan.Commands.DesignCommands

@@ -4,7 +4,6 @@ using System.Xml.Linq;
 using GalvaVan.GraphicTool;
 using GalvaVan.ViewModel;
 using GalvaVan.Graphic;
-using GalvaVan.Configurations;
 using GalvaVan.Utilities;
 using System.Windows.Controls;
 

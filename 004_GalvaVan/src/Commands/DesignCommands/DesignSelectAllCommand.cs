@@ -3,7 +3,6 @@ using System.Windows.Input;
 using SDK = GalvaVan;
 using DataPool;
 using DataPool.Project;
-using function_api;
 using GalvaVan.ViewModel;
 using GalvaVan.Common;
 using GalvaVan.Thumbs;

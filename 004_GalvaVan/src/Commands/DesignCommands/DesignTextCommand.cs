@@ -4,7 +4,6 @@ using System.Windows.Input;
 using System.Windows;
 using System.Xml.Linq;
 using GalvaVan.Graphic;
-using GalvaVan.Configurations;
 using GalvaVan.ViewModel;
 using GalvaVan.Utilities;
 using GalvaVan.GraphicTool;
@@ -36,7 +35,7 @@ namespace GalvaVan.Commands.DesignCommands
 
         public DesignTextCommand()
         {
-            _name = "DrawtText";         
+            _name = "DrawText";         
         }
 
         public bool CanExecute(object parameter)

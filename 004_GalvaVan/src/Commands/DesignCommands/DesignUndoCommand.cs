@@ -21,7 +21,7 @@ namespace GalvaVan.Commands.DesignCommands
 			if (DrawCurvePanel.Instance.Drawing || DrawGraphicThumb.Instance.Drawing)
 			{
 				e.CanExecute = enabled;
-				MenuItemUtility.EnableMenuItemCopy(enabled);
+				MenuItemUtility.EnableMenuItemUndo(enabled);
 				return;
 			}
 

@@ -37,12 +37,12 @@ namespace GalvaVan.Commands.MultipurposeViewerCommands
             }
             else if (MasterDesignViewModel.GetInstance().SelectedDocument.Count == 0)
             {
-                FitCalculateUtility.FitWithScrollOffset(fitCalculation, BoundRectUtility.Excute(MasterDesignDataModel.GetInstance().ShapesDocument)
+                FitCalculateUtility.FitWithScrollOffset(fitCalculation, XElementUtility.CalcuateMultiXBoundary(MasterDesignDataModel.GetInstance().ShapesDocument)
                                             , scrollViewSize);
             }
             else
             {
-                FitCalculateUtility.FitWithScrollOffset(fitCalculation, BoundRectUtility.Excute(MasterDesignViewModel.GetInstance().SelectedDocument), scrollViewSize);
+                FitCalculateUtility.FitWithScrollOffset(fitCalculation, XElementUtility.CalcuateMultiXBoundary(MasterDesignViewModel.GetInstance().SelectedDocument), scrollViewSize);
             }
         }
     }

@@ -5,7 +5,6 @@ using SDK = GalvaVan;
 using DataPool;
 using DataPool.Project;
 using Utils = GalvaVan.Utilities;
-using function_api;
 using GalvaVan.ViewModel;
 using GalvaVan.Common;
 using System.Collections.Generic;
@@ -39,6 +38,7 @@ namespace GalvaVan.Commands.ObjectManagerCommands
         /// <param name="e">イベント引数</param>
         public override void OnExecute(object sender, ExecutedRoutedEventArgs e)
         {
+            Execute(null);
         }
 
         /// <summary>

@@ -1,11 +1,10 @@
-using System;
+﻿using System;
 using System.Linq;
 using System.Windows.Input;
 using SDK = GalvaVan;
 using DataPool;
 using DataPool.Project;
 using Utils = GalvaVan.Utilities;
-using function_api;
 using GalvaVan.ViewModel;
 using System.Collections.Generic;
 using GalvaVan.Common;
@@ -29,6 +28,11 @@ namespace GalvaVan.Commands.ObjectManagerCommands
         public override void OnCanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
             base.OnCanExecute(sender, e);
+        }
+
+        public override void OnExecute(object sender, ExecutedRoutedEventArgs e)
+        {
+            this.Execute(null);
         }
 
         /// <summary>

@@ -7,7 +7,6 @@ using SDK = GalvaVan;
 using DataPool;
 using DataPool.Project;
 using Utils = GalvaVan.Utilities;
-using function_api;
 using GalvaVan.ViewModel;
 using GalvaVan.Collections;
 using GalvaVan.Queries;
@@ -80,6 +79,7 @@ namespace GalvaVan.Commands.ProjectCommands
         /// <param name="e">イベント引数</param>
         public override void OnExecute(object sender, ExecutedRoutedEventArgs e)
         {
+            Execute(null);
         }
 
         /// <summary>

@@ -1,7 +1,6 @@
 using GalvaVan.ViewModel;
 using System.Windows;
 using System.Windows.Input;
-using GalvaVan.Viewer;
 using GalvaVan.Utilities;
 using DataPool.Project;
 using GalvaVan.Queries;

@@ -1,4 +1,3 @@
-using GalvaVan.DataProvider;
 using System.Windows.Input;
 using System.Windows;
 using System.Windows.Controls;

@@ -4,7 +4,6 @@ using SDK = GalvaVan;
 using DataPool;
 using DataPool.Project;
 using Utils = GalvaVan.Utilities;
-using function_api;
 using GalvaVan.ViewModel;
 using System.Collections.Generic;
 using GalvaVan.Utilities;
@@ -42,10 +41,7 @@ namespace GalvaVan.Commands.ProjectCommands
                 return;
             }
 
-            // The result also enables or disables the Delete menu item, so both follow the same
-            // selection state.
             e.CanExecute = SDK.ViewModel.MainWindowViewModel.GetInstance().BrowsePageViewModel.IsExistSelectedItems();
-            Utils.MenuItemUtility.EnableMenuItemDelete((bool)e.CanExecute);
         }
 
         /// <summary>

@@ -52,6 +52,7 @@ namespace GalvaVan.Commands.ProjectCommands
 
         public override void OnExecute(object sender, ExecutedRoutedEventArgs e)
         {
+            Execute(null);
         }
 
         /// <summary>

@@ -1,13 +1,11 @@
+using System.Collections.Generic;
 using System.Windows.Input;
 using GalvaVan.Utilities;
 using GalvaVan.ViewModel;
-using DataPool.Extend;
 using DataPool.Common;
-using DataPool.Design;
 using DataPool.Project;
 using DataPool.Graphic;
 using DataPool.Graphic.VectorGraphic;
-using DataPool.Gerber;
 using DataPool.Process;
 using DataPool.Product.Common;
 using DataPool.Product.PrintAndCutProduct;
@@ -42,6 +40,26 @@ namespace GalvaVan.Commands.ProjectCommands
             ProjectFolderProperty current = Queries.Folder.Find(MainWindowViewModel.GetInstance().BrowsePageViewModel.CurrentFolder.PropertyId);
             // A full copy of every property table is handed to the undo/redo list before anything
             // changes, so one undo restores the browser to its pre-paste state.
+            TransitionUndoRedoList();
+            // Cut items take priority: when both cut and copy lists hold ids, only the cut items
+            // are pasted.
+            if (MainWindowViewModel.GetInstance().BrowsePageViewModel.CutItems.Count > 0)
+            {
+                OnExecuteCutPaste(current);
+            }
+
+            else if (MainWindowViewModel.GetInstance().BrowsePageViewModel.CopyItems.Count > 0)
+            {
+                OnExecuteCopyPaste(current, MainWindowViewModel.GetInstance().BrowsePageViewModel.CopyItems);
+            }
+            MainWindowViewModel.GetInstance().BrowsePageViewModel.UpdateBrowser();
+        }
+
+        /// <summary>
+        /// Hands a full copy of every property table to the browser's undo/redo list.
+        /// </summary>
+        internal static void TransitionUndoRedoList()
+        {
             MainWindowViewModel.GetInstance().BrowsePageViewModel.TransitionUndoRedoList(
                 DataPool.DataPool.Instance.ProjectFolderProperties.CopyProperties(),
                 DataPool.DataPool.Instance.ProjectProperties.CopyProperties(),
@@ -64,18 +82,6 @@ namespace GalvaVan.Commands.ProjectCommands
                 DataPool.DataPool.Instance.CurveGraphicProperties.CopyProperties(),
                 DataPool.DataPool.Instance.ImageGraphicProperties.CopyProperties()
                 );
-            // Cut items take priority: when both cut and copy lists hold ids, only the cut items
-            // are pasted.
-            if (MainWindowViewModel.GetInstance().BrowsePageViewModel.CutItems.Count > 0)
-            {
-                OnExecuteCutPaste(current);
-            }
-
-            else if (MainWindowViewModel.GetInstance().BrowsePageViewModel.CopyItems.Count > 0)
-            {
-                OnExecuteCopyPaste(current);
-            }
-            MainWindowViewModel.GetInstance().BrowsePageViewModel.UpdateBrowser();
         }
 
         /// <summary>
@@ -109,9 +115,9 @@ namespace GalvaVan.Commands.ProjectCommands
         /// Copy-paste creates new folders and projects, and the copy list is kept, so pasting again
         /// makes further copies.
         /// </summary>
-        private void OnExecuteCopyPaste(ProjectFolderProperty current)
+        internal static void OnExecuteCopyPaste(ProjectFolderProperty current, IEnumerable<int> ids)
         {
-            foreach (int id in MainWindowViewModel.GetInstance().BrowsePageViewModel.CopyItems)
+            foreach (int id in ids)
             {
                 ProjectFolderProperty folder = Queries.Folder.Find(id);
                 if (folder != null)

@@ -1,9 +1,7 @@
 using System.Windows.Input;
 using GalvaVan.Utilities;
 using GalvaVan.ViewModel;
-using DataPool.Extend;
 using DataPool.Common;
-using DataPool.Design;
 using DataPool.Graphic;
 using DataPool.Graphic.VectorGraphic;
 using DataPool.Graphic.ImageGraphic;

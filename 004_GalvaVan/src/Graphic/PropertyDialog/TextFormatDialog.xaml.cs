@@ -7,10 +7,8 @@ using GalvaVan;
 using GalvaVan.Common;
 using GalvaVan.ViewModel;
 using GalvaVan.ViewModel.GraphicPropertyViewModels;
-using GalvaVan.ViewModel.PropertyDialogViewModel;
 using GalvaVan.States;
 using GalvaVan.Utilities;
-using GalvaVan.Graphic.GraphicCore;
 using DataPool;
 
 namespace GalvaVan.Graphic.PropertyDialog

@@ -1,4 +1,3 @@
-using GalvaVan.DataProvider;
 using System.Windows;
 using System.Windows.Controls;
 

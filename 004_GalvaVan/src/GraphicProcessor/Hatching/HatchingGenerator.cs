@@ -25,6 +25,7 @@ namespace GraphicProcessor.Hatching
         private HatchingSlantLine BaseSlantLine;                //斜線計算基線
         private HatchingSlantLine SlantLine;                    //出力斜線
         private List<Line> HatchPath;                           //ハッチングパス
+        private double FoldedAngle;                             //計算用に折り返した斜線の角度
         #endregion
 
         #region プロパティ
@@ -75,8 +76,9 @@ namespace GraphicProcessor.Hatching
         private void MakeBaseSlantLine()
         {
             // The sign is flipped and the result folded into the range -90 to 90. Example: 135
-            // becomes -135, then -135 + 180 = 45. SlantAngle is overwritten with this folded
-            // value, so later calls see the normalized angle.
+            // becomes -135, then -135 + 180 = 45. The folded
+            // value is kept in FoldedAngle; SlantAngle stays as set, so a later call folds the
+            // same angle again instead of negating it a second time.
             double angle = -SlantAngle;
             while (angle > 90.0)
             {
@@ -86,7 +88,7 @@ namespace GraphicProcessor.Hatching
             {
                 angle = angle + 180.0;
             }
-            SlantAngle = angle;
+            FoldedAngle = angle;
 
             //ボックスの左端下から斜線の方向に計算する
             double MinX = Box.MinX;
@@ -191,14 +193,14 @@ namespace GraphicProcessor.Hatching
             Vector2d End = SlantLine.EndPoint;
 
             //線分端点が図形を囲むボックスの範囲外にある場合は作成終了
-            if (MathEx.IsGreaterEqual(SlantAngle, 45.0))
+            if (MathEx.IsGreaterEqual(FoldedAngle, 45.0))
             {
                 if (MathEx.IsGreaterEqual(Start.X, Box.MaxX))
                 {
                     return true;
                 }
             }
-            else if (MathEx.IsLessEqual(SlantAngle, -45.0))
+            else if (MathEx.IsLessEqual(FoldedAngle, -45.0))
             {
                 if (MathEx.IsGreaterEqual(End.X, Box.MaxX))
                 {
@@ -318,6 +320,8 @@ namespace GraphicProcessor.Hatching
         public bool GeneratePath(PathFigureCollection sourceShape, out PathFigureCollection hatchPath)
         {
             //対象図形を座標を計算しやすい様に拡大して格納
+            // The shapes of an earlier call are cleared first so they are not hatched again.
+            Initialize();
             Shape.AddShape(sourceShape, HatchingGenerator.Prec);
             hatchPath = new PathFigureCollection();
             // Clears the previous result so lines from an earlier call are not emitted again.

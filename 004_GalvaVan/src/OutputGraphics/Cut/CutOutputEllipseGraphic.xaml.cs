@@ -1,7 +1,6 @@
 using System.Windows;
 using GalvaVan.Common;
 using GalvaVan.PreviewGraphics.Cut;
-using GalvaVan.ViewModel.Common;
 
 namespace GalvaVan.OutputGraphics.Cut
 {

@@ -5,10 +5,8 @@ using System.Windows.Media;
 using GalvaVan.Dictionary;
 
 using Point = System.Windows.Point;
-using PathData = DataPool.PathData;
 using PointCollection = System.Windows.Media.PointCollection;
 using GalvaVan.OutputGraphics;
-using GalvaVan.Paths;
 
 namespace GalvaVan.OutputGraphics.Cut
 {

@@ -1,6 +1,4 @@
 using System.Windows;
-using GalvaVan.IO;
-using GalvaVan.Drawing;
 using GalvaVan.Graphic.TextCore;
 
 namespace GalvaVan.OutputGraphics.Cut

@@ -1,7 +1,3 @@
-using GalvaVan.ViewModel.Common;
-using GalvaVan.ViewModel.Graphic;
-using GalvaVan.ViewModel.MessageBox;
-using GalvaVan.ViewModel.PreviewGraphics;
 using System.Windows;
 using System.Windows.Controls;
 using GalvaVan.Common;

@@ -1,9 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using GalvaVan.Enums;
-using GalvaVan.Source;
-using GalvaVan.Parts;
-using GalvaVan.Database;
 
 namespace GalvaVan.PreviewGraphics.Print
 {

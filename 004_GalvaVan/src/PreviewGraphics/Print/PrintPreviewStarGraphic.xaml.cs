@@ -1,7 +1,4 @@
 using System.Windows.Controls;
-using GalvaVan.ViewModel.Common;
-using GalvaVan.ViewModel.Graphic;
-using GalvaVan.ViewModel.MessageBox;
 using System.Windows;
 using GalvaVan.Common;
 

@@ -504,7 +504,7 @@ namespace GalvaVan.ViewModel.GraphicPropertyViewModels
             {
                 // Any spot type other than STANDARD turns the spot panel on, but only while
                 // metallic ink is allowed.
-                this.IsSpecialColor = (solidColor.SpotColorType == SpotColorTypeEnum.STANDARD) ? false : true;
+                this.IsSpecialColor = (solidColor.SpotColorType == SolidColor.SpotNone) ? false : true;
             }
             else
             {
@@ -512,7 +512,7 @@ namespace GalvaVan.ViewModel.GraphicPropertyViewModels
             }
             // INDIVIDUAL picks dictionary 1 and every other type picks 0; this must run before
             // SelectSpecialColor, which searches the current dictionary.
-            this.SwitchSpecialColors(solidColor.SpotColorType == SpotColorTypeEnum.INDIVIDUAL ? 1 : 0);
+            this.SwitchSpecialColors(solidColor.SpotColorType == SolidColor.SpotSilver ? 1 : 0);
             this.SelectSpecialColor(solidColor.SpotColorName);
         }
     }

@@ -8,7 +8,6 @@ using System.Xml.Linq;
 using GalvaVan.Utilities;
 using GalvaVan.Graphic;
 using GalvaVan.ViewModel;
-using GalvaVan.DrawingScale;
 
 namespace GalvaVan.Commands.DesignCommands.AnchorPointCommands
 {

@@ -9,7 +9,6 @@ using GalvaVan.Common;
 using GalvaVan.Graphic;
 using GalvaVan.ViewModel;
 using GalvaVan.Utilities;
-using GalvaVan.Utilities.HitTest;
 
 namespace GalvaVan.Commands.DesignCommands.AnchorPointCommands
 {
