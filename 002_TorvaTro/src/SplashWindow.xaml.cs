@@ -32,6 +32,7 @@ namespace TorvaTro
                 GalvaVan.PlugIn.PlugIn.Instance.Load();
 
                 GalvaVan.Utilities.UseMetalicInkUtility.WorkerHandler InstanceworkerChanged = new GalvaVan.Utilities.UseMetalicInkUtility.WorkerHandler(Instance_workerChanged);
+                GalvaVan.Utilities.UseMetalicInkUtility.UseMetalicInkWorkerChanged += InstanceworkerChanged;
                 GalvaVan.Utilities.UseMetalicInkUtility.SetInkModeState();
                 GalvaVan.Utilities.UseMetalicInkUtility.UseMetalicInkWorkerChanged -= InstanceworkerChanged;
 

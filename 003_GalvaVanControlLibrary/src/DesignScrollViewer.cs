@@ -25,7 +25,7 @@ namespace GalvaVan.ControlLibrary
 		protected override void OnPreviewMouseLeftButtonDown( MouseButtonEventArgs e )
 		{
 			base.OnPreviewMouseLeftButtonDown( e );
-			if ( States.MouseInputState.Current() == MouseInputMode.LoupeLensMode )
+			if ( States.MouseInputState.Current() == States.MouseInputState.ZOOM )
 				return;
 
 			_multiMode = false;
@@ -34,9 +34,7 @@ namespace GalvaVan.ControlLibrary
 				return;
 
 			Point hitPoint = e.GetPosition( _itemsControl );
-			DependencyObject obj = null;
-			if ( States.GraphicToolbarState.Current() != GraphicType.LineRuler )
-				obj = (DependencyObject)_itemsControl.InputHitTest( hitPoint );			
+			DependencyObject obj = (DependencyObject)_itemsControl.InputHitTest( hitPoint );
 
 			IsDesignViewerHit( e.GetPosition( this ) );
 			// A press outside the canvas border that also hits no shape is ignored.
@@ -45,7 +43,7 @@ namespace GalvaVan.ControlLibrary
 			if ( _isHitDesignViewer == false && obj == null )
 				return;
 
-			if ( obj != null && States.MouseInputState.Current() == MouseInputMode.SelectMode )
+			if ( obj != null && States.MouseInputState.Current() == States.MouseInputState.NON )
 			{
 				// Content elements are not in the visual tree, so they are walked up by their
 				// logical parent before VisualTreeHelper is used.
@@ -105,13 +103,13 @@ namespace GalvaVan.ControlLibrary
 
 		protected override void OnPreviewMouseMove( MouseEventArgs e )
 		{
-			if ( States.MouseInputState.Current() == MouseInputMode.LoupeLensMode )
+			if ( States.MouseInputState.Current() == States.MouseInputState.ZOOM )
 				return;
 
 			if ( _isHitDesignViewer == false )
 				return;
 
-			if ( States.MouseInputState.Current() != MouseInputMode.SelectMode && States.MouseInputState.Current() != MouseInputMode.FreeCurveMode )
+			if ( States.MouseInputState.Current() != States.MouseInputState.NON && States.MouseInputState.Current() != States.MouseInputState.MULTI_SELECT )
 				return;
 
 			int selectedCount = MasterDesignViewModel.GetInstance().SelectedDocument.Count;
@@ -138,17 +136,17 @@ namespace GalvaVan.ControlLibrary
 			// Over empty canvas the cursor switches to free-curve mode, and while the
 			// multi-selection thumb is being dragged it stays in that mode as well.
 			if ( obj == null ) {
-				changeMouseMode( MouseInputMode.FreeCurveMode );
+				changeMouseMode( States.MouseInputState.MULTI_SELECT );
 				return;
 			}
 
 			Thumbs.MultiGraphicThumb thumb = Dictionary.TypeDictionary<UIElement, int>.Instance.Create( States.MouseInputState.Current() ) as Thumbs.MultiGraphicThumb;
 			if ( thumb != null && thumb.IsDragging == true ) {
-				changeMouseMode( MouseInputMode.FreeCurveMode );
+				changeMouseMode( States.MouseInputState.MULTI_SELECT );
 				return;
 			}
 
-			changeMouseMode( MouseInputMode.SelectMode );
+			changeMouseMode( States.MouseInputState.NON );
 		}
 
 		protected override void OnPreviewMouseLeftButtonUp( MouseButtonEventArgs e )
@@ -161,7 +159,7 @@ namespace GalvaVan.ControlLibrary
 				return;
 			}
 
-			if ( States.MouseInputState.Current() != MouseInputMode.SelectMode && States.MouseInputState.Current() != MouseInputMode.FreeCurveMode )
+			if ( States.MouseInputState.Current() != States.MouseInputState.NON && States.MouseInputState.Current() != States.MouseInputState.MULTI_SELECT )
 				return;
 
 			int shapes = MasterDesignDataModel.GetInstance().ShapesDocument.Count;
@@ -183,9 +181,9 @@ namespace GalvaVan.ControlLibrary
 					return;
 
 				Rect bound = multiThumb.BoundsRect;
-				if ( States.GraphicToolbarState.Current() == GraphicType.AnchorPoint )
+				if ( States.GraphicToolbarState.Current() == States.GraphicToolbarState.EDIT_POINT )
 					SelectedMultiAnchorXElement( bound );
-				else if ( States.GraphicToolbarState.Current() == GraphicType.SelectNone )
+				else if ( States.GraphicToolbarState.Current() == States.GraphicToolbarState.SELECTION )
 				{
 					SelectedMultiXElement( bound );
 					ChangeDesignContextBar();
@@ -195,7 +193,7 @@ namespace GalvaVan.ControlLibrary
 				multiThumb.InitializedMultiGraphicThumb();
 			}
 
-			if ( States.GraphicToolbarState.Current() == GraphicType.AnchorPoint )
+			if ( States.GraphicToolbarState.Current() == States.GraphicToolbarState.EDIT_POINT )
 				Utilities.CurveGraphicUtility.SetMultiGraphicThumb();
 
 			_multiMode = false;

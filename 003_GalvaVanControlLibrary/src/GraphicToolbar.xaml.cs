@@ -8,17 +8,14 @@ using GalvaVan.Thumbs;
 using GalvaVan.Utilities;
 using GalvaVan.Dictionary;
 using GalvaVan.Commands;
-using GalvaVan.Parameter;
 using DataPool;
-using GalvaVan.Data;
+using DataPool.Graphic.VectorGraphic;
 using System.Runtime.InteropServices;
 using GalvaVan.ViewModel;
 using GalvaVan.ViewModel.GraphicPropertyViewModels;
 using System.Windows.Interop;
 using GalvaVan.ControlLibrary;
-using TorvaTroUtility;
 using GalvaVan.Graphic;
-using GalvaVan.Available;
 using System.Windows.Media;
 using GalvaVan.States;
 
@@ -116,7 +113,7 @@ namespace GalvaVan.ControlLibrary
 
             // Sets the selection state without checking rb_draw_selection, so its Checked handler
             // does not run here.
-            SetGraphicToolbarState((int)GrpahicToolbarStateEnum.TOOLBAR_STATE_SELECTION);
+            SetGraphicToolbarState(GraphicToolbarState.SELECTION);
         }
 
         protected override void OnRender(DrawingContext drawingContext)
@@ -148,7 +145,7 @@ namespace GalvaVan.ControlLibrary
             //Shift, Ctrl + Click での、前面、背面にもっていく動作を Hit Test
             //の対象に含めるか含めないか決める。
             SwitchHitTestDictionary.Instance.SwitchHitTest(true);
-            SetGraphicToolbarState((int)GrpahicToolbarStateEnum.TOOLBAR_STATE_SELECTION);
+            SetGraphicToolbarState(GraphicToolbarState.SELECTION);
         }
         private void rb_draw_edit_point_Checked(object sender, RoutedEventArgs e)
         {
@@ -172,7 +169,7 @@ namespace GalvaVan.ControlLibrary
             //Shift, Ctrl + Click での、前面、背面にもっていく動作を Hit Test
             //の対象に含めるか含めないか決める。
             SwitchHitTestDictionary.Instance.SwitchHitTest(false);
-            SetGraphicToolbarState((int)GrpahicToolbarStateEnum.TOOLBAR_STATE_CURVE_EDIT);
+            SetGraphicToolbarState(GraphicToolbarState.EDIT_POINT);
         }
 
         private void rb_draw_rectangle_Checked(object sender, RoutedEventArgs e)
@@ -184,7 +181,7 @@ namespace GalvaVan.ControlLibrary
             //Shift, Ctrl + Click での、前面、背面にもっていく動作を Hit Test
             //の対象に含めるか含めないか決める。
             SwitchHitTestDictionary.Instance.SwitchHitTest(true);
-            SetGraphicToolbarState((int)GrpahicToolbarStateEnum.TOOLBAR_STATE_RECTANGLE);
+            SetGraphicToolbarState(GraphicToolbarState.DRAW_RECTANGLE);
         }
 
         private void rb_draw_circle_Checked(object sender, RoutedEventArgs e)
@@ -196,7 +193,7 @@ namespace GalvaVan.ControlLibrary
             //Shift, Ctrl + Click での、前面、背面にもっていく動作を Hit Test
             //の対象に含めるか含めないか決める。
             SwitchHitTestDictionary.Instance.SwitchHitTest(true);
-            SetGraphicToolbarState((int)GrpahicToolbarStateEnum.TOOLBAR_STATE_CIRCLE);
+            SetGraphicToolbarState(GraphicToolbarState.DRAW_ELLIPSE);
         }
 
         private void rb_draw_polygon_Checked(object sender, RoutedEventArgs e)
@@ -208,7 +205,7 @@ namespace GalvaVan.ControlLibrary
             //Shift, Ctrl + Click での、前面、背面にもっていく動作を Hit Test
             //の対象に含めるか含めないか決める。
             SwitchHitTestDictionary.Instance.SwitchHitTest(true);
-            SetGraphicToolbarState((int)GrpahicToolbarStateEnum.TOOLBAR_STATE_POLYGON);
+            SetGraphicToolbarState(GraphicToolbarState.DRAW_POLYGON);
         }
 
         private void rb_draw_star_Checked(object sender, RoutedEventArgs e)
@@ -220,7 +217,7 @@ namespace GalvaVan.ControlLibrary
             //Shift, Ctrl + Click での、前面、背面にもっていく動作を Hit Test
             //の対象に含めるか含めないか決める。
             SwitchHitTestDictionary.Instance.SwitchHitTest(true);
-            SetGraphicToolbarState((int)GrpahicToolbarStateEnum.TOOLBAR_STATE_STAR);
+            SetGraphicToolbarState(GraphicToolbarState.DRAW_STAR);
         }
 
         private void rb_draw_polyline_Checked(object sender, RoutedEventArgs e)
@@ -232,7 +229,7 @@ namespace GalvaVan.ControlLibrary
             //Shift, Ctrl + Click での、前面、背面にもっていく動作を Hit Test
             //の対象に含めるか含めないか決める。
             SwitchHitTestDictionary.Instance.SwitchHitTest(true);
-            SetGraphicToolbarState((int)GrpahicToolbarStateEnum.TOOLBAR_STATE_POLYLINE);
+            SetGraphicToolbarState(GraphicToolbarState.DRAW_POLYLINE);
         }
 
         private void rb_draw_curve_Checked(object sender, RoutedEventArgs e)
@@ -244,7 +241,7 @@ namespace GalvaVan.ControlLibrary
             //Shift, Ctrl + Click での、前面、背面にもっていく動作を Hit Test
             //の対象に含めるか含めないか決める。
             SwitchHitTestDictionary.Instance.SwitchHitTest(true);
-            SetGraphicToolbarState((int)GrpahicToolbarStateEnum.TOOLBAR_STATE_CURVE);
+            SetGraphicToolbarState(GraphicToolbarState.DRAW_CURVE);
         }
 
         private void rb_draw_freehand_Checked(object sender, RoutedEventArgs e)
@@ -256,7 +253,7 @@ namespace GalvaVan.ControlLibrary
             //Shift, Ctrl + Click での、前面、背面にもっていく動作を Hit Test
             //の対象に含めるか含めないか決める。
             SwitchHitTestDictionary.Instance.SwitchHitTest(true);
-            SetGraphicToolbarState((int)GrpahicToolbarStateEnum.TOOLBAR_STATE_FREEHAND);
+            SetGraphicToolbarState(GraphicToolbarState.DRAW_FREEHAND);
         }
 
         /// <summary>
@@ -310,10 +307,10 @@ namespace GalvaVan.ControlLibrary
             //Shift, Ctrl + Click での、前面、背面にもっていく動作を Hit Test
             //の対象に含めるか含めないか決める。
             SwitchHitTestDictionary.Instance.SwitchHitTest(false);
-            SetGraphicToolbarState((int)GrpahicToolbarStateEnum.TOOLBAR_STATE_TEXT);
+            SetGraphicToolbarState(GraphicToolbarState.DRAW_TEXT);
 
-            (TypeDictionary<UIElement, int>.Instance.Create((int)DesignToolEnum.TEXT) as DrawTextThumb).FitCalculation = _designPage.canvas_draw;
-            (TypeDictionary<UIElement, int>.Instance.Create((int)DesignToolEnum.TEXT) as DrawTextThumb).InitializeFlgOn();
+            (TypeDictionary<UIElement, int>.Instance.Create(MouseInputState.DRAW_TEXT) as DrawTextThumb).FitCalculation = _designPage.canvas_draw;
+            (TypeDictionary<UIElement, int>.Instance.Create(MouseInputState.DRAW_TEXT) as DrawTextThumb).InitializeFlgOn();
 
             //マウスの入力先を切り替える
             MouseInputUtility.ChangeMouseInputUIElement(5, _designPage.canvas_draw._grid.Children);
@@ -464,23 +461,23 @@ namespace GalvaVan.ControlLibrary
         /// </summary>
         private void rb_paint_fill_Click(object sender, RoutedEventArgs e)
         {
-            (DataContext as GraphicToolbarViewModel).SetDefaultFillType((int)(DesignObject.FillFlag.Solid));
+            (DataContext as GraphicToolbarViewModel).SetDefaultFillType(VectorGraphicProperty.SolidFill);
             GraphicToolbarUtility.SetColorUndoRedo();
-            (DataContext as GraphicToolbarViewModel).UpdatePaintFillProperty((int)(DesignObject.FillFlag.Solid));           
+            (DataContext as GraphicToolbarViewModel).UpdatePaintFillProperty(VectorGraphicProperty.SolidFill);           
         }
         
         private void rb_paint_gradation_Click(object sender, RoutedEventArgs e)
         {
-            (DataContext as GraphicToolbarViewModel).SetDefaultFillType((int)(DesignObject.FillFlag.Gradation));
+            (DataContext as GraphicToolbarViewModel).SetDefaultFillType(VectorGraphicProperty.GradationFill);
             GraphicToolbarUtility.SetColorUndoRedo();
-            (DataContext as GraphicToolbarViewModel).UpdatePaintFillProperty((int)(DesignObject.FillFlag.Gradation));
+            (DataContext as GraphicToolbarViewModel).UpdatePaintFillProperty(VectorGraphicProperty.GradationFill);
         }
 
         private void rb_paint_nofill_Click(object sender, RoutedEventArgs e)
         {
-            (DataContext as GraphicToolbarViewModel).SetDefaultFillType((int)(DesignObject.FillFlag.NoPaint));
+            (DataContext as GraphicToolbarViewModel).SetDefaultFillType(VectorGraphicProperty.FillNone);
             GraphicToolbarUtility.SetColorUndoRedo();
-            (DataContext as GraphicToolbarViewModel).UpdatePaintFillProperty((int)(DesignObject.FillFlag.NoPaint));
+            (DataContext as GraphicToolbarViewModel).UpdatePaintFillProperty(VectorGraphicProperty.FillNone);
         }
 
         /// <summary>

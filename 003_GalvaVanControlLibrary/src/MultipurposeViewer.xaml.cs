@@ -1,11 +1,7 @@
 using GalvaVan.Commands;
 using GalvaVan.Commands.DesignCommands;
 using GalvaVan.Commands.MultipurposeViewerCommands;
-using GalvaVan.DataPool.Data;
 using GalvaVan.Dictionary;
-using GalvaVan.SpecFactory.Agent;
-using GalvaVan.Specs;
-using Storage;
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -16,9 +12,7 @@ using System.Windows.Media;
 using GalvaVan.ViewModel;
 using GalvaVan.Utilities;
 using GalvaVan.Thumbs;
-using GalvaVan.Factory.GraphicFactory;
 using GalvaVan.SpecFactory;
-using GalvaVan.Utilities.ControlUtility;
 using GalvaVan.States;
 
 namespace GalvaVan.ControlLibrary
@@ -54,18 +48,18 @@ namespace GalvaVan.ControlLibrary
                 // Offset and zoom are handed over at press time, so the tool maps the pointer with
                 // the current view. Clearing the override cursor restores the element's own
                 // cursor.
-                if (MouseInputState.Current() == (int)Mouses.DrawShape)
+                if (MouseInputState.Current() == MouseInputState.DRAW_BASIC)
                 {
-                    var thumb = TypeDictionary<UIElement, int>.Instance.Create((int)Mouses.DrawShape) as DrawGraphicThumb;
+                    var thumb = TypeDictionary<UIElement, int>.Instance.Create(MouseInputState.DRAW_BASIC) as DrawGraphicThumb;
                     thumb.ItemControl = this._itemsControl;
                     thumb.Offset = GetDesignSheetOffset();
                     thumb.Zoom = GetZoomValue();
                     Mouse.OverrideCursor = null;
                 }
 
-                if(MouseInputState.Current() == (int)Mouses.DrawCurve)
+                if(MouseInputState.Current() == MouseInputState.DRAW_CURVE)
                 {
-                    var thumb = TypeDictionary<UIElement, int>.Instance.Create((int)Mouses.DrawCurve) as DrawCurvePanel;
+                    var thumb = TypeDictionary<UIElement, int>.Instance.Create(MouseInputState.DRAW_CURVE) as DrawCurvePanel;
                     thumb.ItemControl = this._itemsControl;
                     thumb.Offset = GetDesignSheetOffset();
                     thumb.Zoom = GetZoomValue();
@@ -74,9 +68,9 @@ namespace GalvaVan.ControlLibrary
 
                 // With nothing selected, or in replace mode, the press starts the multi-graphic
                 // unit tool.
-                if ((MasterDesignViewModel.GetInstance().SelectedDocument.Count == 0) || (GraphicToolbarState.Current() == (int)Cleans.Replace))
+                if ((MasterDesignViewModel.GetInstance().SelectedDocument.Count == 0) || (GraphicToolbarState.Current() == GraphicToolbarState.EDIT_POINT))
                 {
-                    var thumb = TypeDictionary<UIElement, int>.Instance.Create((int)Mouses.DrawGraphicUnit) as MultiGraphicThumb;
+                    var thumb = TypeDictionary<UIElement, int>.Instance.Create(MouseInputState.MULTI_SELECT) as MultiGraphicThumb;
                     thumb.Offset = GetDesignSheetOffset();
                     thumb.Zoom = GetZoomValue();
                 }
@@ -104,7 +98,7 @@ namespace GalvaVan.ControlLibrary
 
         private void Instance_OnButtonDrawText(object sender, EventArgs e)
         {
-            var thumb = TypeDictionary<UIElement, int>.Instance.Create((int)Mouses.DrawText) as DrawTextThumb;
+            var thumb = TypeDictionary<UIElement, int>.Instance.Create(MouseInputState.DRAW_TEXT) as DrawTextThumb;
             thumb.InitializeSize(() =>
             {
             });
@@ -128,7 +122,7 @@ namespace GalvaVan.ControlLibrary
 
             // A text thumb being placed is scaled around its centre, so it matches the sheet's
             // zoom.
-            if ((GraphicToolbarState.Current() == (int)GraphicToolbarButton.DrawText) &&
+            if ((GraphicToolbarState.Current() == GraphicToolbarState.DRAW_TEXT) &&
                 (TypeDictionary<UIElement, int>.Instance.Create(MouseInputState.Current()) is DrawTextThumb))
             {
                 (TypeDictionary<UIElement, int>.Instance.Create(MouseInputState.Current()) as DrawTextThumb).RenderTransformOrigin = new Point(0.5, 0.5);
@@ -147,7 +141,7 @@ namespace GalvaVan.ControlLibrary
         /// </summary>
         private void rb_pan_Unchecked(object sender, RoutedEventArgs e)
         {
-            MouseInputUtility.ChangeMouseInputUIElement(DesignMouseUtility.None, this._grid.Children);
+            MouseInputUtility.ChangeMouseInputUIElement(MouseInputState.NON, this._grid.Children);
         }
 
         /// <summary>
@@ -156,13 +150,13 @@ namespace GalvaVan.ControlLibrary
         /// </summary>
         private void rb_pan_Checked(object sender, RoutedEventArgs e)
         {
-            (TypeDictionary<UIElement, int>.Instance.Create((int)Mouses.Pan) as PanThumb).Scrollviewer = this._scrollViewer;
-            MouseInputUtility.ChangeMouseInputUIElement((int)Mouses.Pan, this._grid.Children);
+            (TypeDictionary<UIElement, int>.Instance.Create(MouseInputState.PAN) as PanThumb).Scrollviewer = this._scrollViewer;
+            MouseInputUtility.ChangeMouseInputUIElement(MouseInputState.PAN, this._grid.Children);
         }
 
         private void rb_zoom_Unchecked(object sender, RoutedEventArgs e)
         {
-            MouseInputUtility.ChangeMouseInputUIElement(DesignMouseUtility.None, this._grid.Children);
+            MouseInputUtility.ChangeMouseInputUIElement(MouseInputState.NON, this._grid.Children);
         }
 
         /// <summary>
@@ -171,10 +165,10 @@ namespace GalvaVan.ControlLibrary
         /// </summary>
         private void rb_zoom_Checked(object sender, RoutedEventArgs e)
         {
-            (TypeDictionary<UIElement, int>.Instance.Create((int)Mouses.Zoom) as ZoomThumb).Scrollviewer = this._scrollViewer;
-            (TypeDictionary<UIElement, int>.Instance.Create((int)Mouses.Zoom) as ZoomThumb).ZoomValue = this.DataContext as IZoomValue;
-            (TypeDictionary<UIElement, int>.Instance.Create((int)Mouses.Zoom) as ZoomThumb).FitCalculation = this as IFitCalculation;
-            MouseInputUtility.ChangeMouseInputUIElement((int)Mouses.Zoom, this._grid.Children);
+            (TypeDictionary<UIElement, int>.Instance.Create(MouseInputState.ZOOM) as ZoomThumb).Scrollviewer = this._scrollViewer;
+            (TypeDictionary<UIElement, int>.Instance.Create(MouseInputState.ZOOM) as ZoomThumb).ZoomValue = this.DataContext as IZoomValue;
+            (TypeDictionary<UIElement, int>.Instance.Create(MouseInputState.ZOOM) as ZoomThumb).FitCalculation = this as IFitCalculation;
+            MouseInputUtility.ChangeMouseInputUIElement(MouseInputState.ZOOM, this._grid.Children);
         }        
 
         public Point GetDesignSheetOffset()

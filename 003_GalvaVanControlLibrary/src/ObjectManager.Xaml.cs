@@ -9,7 +9,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using GalvaVan.ControlLibrary;
-using GalvaVan.DesignDocument;
 using GalvaVan.Common;
 using GalvaVan.Dictionary;
 using GalvaVan.PrimitiveControls;

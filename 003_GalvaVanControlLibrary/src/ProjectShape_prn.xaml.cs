@@ -1,4 +1,5 @@
 using DataPool;
+using DataPool.Common;
 using DataPool.Project;
 using GalvaVan.Collections;
 using GalvaVan.ViewModel;
@@ -72,6 +73,17 @@ namespace GalvaVan.ControlLibrary
             {
                 this.TransitionUndoRedoList<ProjectProperty, ProjectProperties>(projects);
             }
+        }
+
+        /// <summary>
+        /// 編集前のプロパティの写しをブラウザの元に戻す／やり直しリストへ積む
+        /// </summary>
+        /// <param name="properties">写しを取るプロパティ一覧</param>
+        private void TransitionUndoRedoList<TProp, TProps>(TProps properties)
+            where TProp : IRWorksProperty, new()
+            where TProps : TorvaTroProperties<TProp>
+        {
+            MainWindowViewModel.GetInstance().BrowsePageViewModel.TransitionUndoRedoList(properties.CopyProperties());
         }
     }
 }

@@ -57,6 +57,8 @@ namespace GalvaVan.Adorners
             // テキストボックス
             BuildTextBox();
 
+            // The TextBox edits the text shown by the adorned text graphic.
+            SetBinding();
         }
 
         public void ChildrenFocus()
@@ -320,9 +322,7 @@ namespace GalvaVan.Adorners
         {
             if (e.Key == Key.Return)
             {
-                // string.Insert returns a new string that is discarded here, so the TextBox text
-                // is left as it was.
-                _textBox.Text.Insert(this._textBox.CaretIndex, "\n");
+                int caret = this._textBox.CaretIndex;
                 ((this.AdornedElement as TextGraphic).DataContext as XElement).Add(GraphicTextTool.CreateLine());
                 List<XElement> insert = new List<XElement>();
                 
@@ -332,6 +332,11 @@ namespace GalvaVan.Adorners
                 }
                 // A line break adds one TextLines record and the two characters CR and LF.
                 this.InsertChars(insert, 2);
+                // The TextBox gets the same CR LF pair, after the records (InsertChars reads the
+                // caret), and the key is handled so the TextBox does not add a second break.
+                _textBox.Text = _textBox.Text.Insert(caret, "\r\n");
+                _textBox.CaretIndex = caret + 2;
+                e.Handled = true;
                 return;
             }
             else if (e.Key == Key.Delete || (e.Key == Key.X && KeyInputUtility.IsCtrlDown()))

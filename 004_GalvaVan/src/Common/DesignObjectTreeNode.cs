@@ -15,6 +15,18 @@ using PropertyId = System.Int32;
 namespace GalvaVan.Common
 {
     /// <summary>
+    /// Kind of a node in the object panel tree; the values are the State constants of
+    /// DesignObjectTreeNode.
+    /// </summary>
+    public enum NodeState
+    {
+        FixedLayer = DesignObjectTreeNode.FixedLayer,
+        FlexibleLayer = DesignObjectTreeNode.FlxibleLayer,
+        Group = DesignObjectTreeNode.Group,
+        Graphic = DesignObjectTreeNode.Graphic,
+    }
+
+    /// <summary>
     /// Tree node for the object panel, one per layer, group or graphic; State holds one of the
     /// constants below and Nodes holds the children.
     /// </summary>

@@ -1,8 +1,7 @@
 using System.Collections.Generic;
-using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Media;
 using GalvaVan.Common;
+using GalvaVan.Utilities;
 
 namespace GalvaVan.Dictionary
 {
@@ -63,17 +62,9 @@ namespace GalvaVan.Dictionary
             for (int i = start; i < start + count; i++)
             {
                 CustomColorInfo info = CustomColorInfoHolder.Instance[i];
-                swatches.Add(info.Name, new Border
-                {
-                    Width = 24,
-                    Height = 24,
-                    Margin = new Thickness(2),
-                    Background = new SolidColorBrush(info.MixColor),
-                    BorderBrush = Brushes.Gray,
-                    BorderThickness = new Thickness(1),
-                    ToolTip = info.Name,
-                    Tag = info.Name,
-                });
+                Border swatch = ColorUtility.GenerateShowMetalicItemFromColor(info.MixColor);
+                swatch.ToolTip = info.Name;
+                swatches.Add(info.Name, swatch);
             }
             return swatches;
         }

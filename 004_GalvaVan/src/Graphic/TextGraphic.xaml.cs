@@ -246,6 +246,16 @@ namespace GalvaVan.Graphic
 
 			 var size = target.MeasureTextSize();
 			 XElementUtility.SetXElementWidthHeight(this.DataContext as XElement, size.Width, size.Height);
+
+			// While the text tool is active the text's hit path follows its new shape, so the text
+			// can be clicked again for editing.
+			var xml = this.DataContext as XElement;
+			if (MouseInputState.Current() == MouseInputState.DRAW_TEXT && XElementUtility.GetAttribute(xml, "Text") != "")
+			{
+				double baseline = 0;
+				DrawTextThumb.Instance.InvalidateAdorner(XElementUtility.XParserInt(xml, "PropertyId"), XElementUtility.GetXElementTopLeft(xml),
+					GalvaVan.GraphicTool.GraphicTextTool.ExtractPathGeometry(xml, ref baseline));
+			}
 		}
 
 		protected override void TransitionAdorner(DependencyPropertyChangedEventArgs args)

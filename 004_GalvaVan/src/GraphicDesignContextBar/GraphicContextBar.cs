@@ -113,9 +113,12 @@ namespace GalvaVan.GraphicDesignContextBar
         /// </summary>
         protected void cb_Linetype_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (sender is LineTypeComboBox)
+            // Only a choice made by the user is applied: the index the bar sets while it is
+            // initialised would otherwise record an undo step on every selection.
+            var cb = sender as LineTypeComboBox;
+            if (cb != null && (cb.IsDropDownOpen || cb.IsKeyboardFocusWithin))
             {
-                SetLineType(sender as LineTypeComboBox, DataContext as ObjectContextBarViewModel);
+                SetLineType(cb, DataContext as ObjectContextBarViewModel);
             }
         }
 

@@ -52,7 +52,7 @@ namespace GalvaVan.GraphicTool {
                 new XAttribute("IsEditDecorate", false));                       //装飾編集設定
             //
             //オブジェクトツリー用ノード作成
-            MasterDesignDataModel.GetInstance().AddDesignObjectNode(mPropertyId, (int)GraphicType.Ellipse, "Ellipse", "EllipseGraphic");
+            MasterDesignDataModel.GetInstance().AddDesignObjectNode(mPropertyId, 3, "Ellipse", "EllipseGraphic");
 
             // The tree node is added as a side effect of creating the element. Calling this
             // without inserting the result still leaves a node in the object tree.

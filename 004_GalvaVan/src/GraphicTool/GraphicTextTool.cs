@@ -95,12 +95,9 @@ namespace GalvaVan.GraphicTool
                     }
                 }
             }
-            for (int i = 0; i < dest.Count(); i++)
-            {
-                // The whole string, newlines included, is appended once for each line in it.
-                foreach (var v in str)
-                    elememt.Add(CreateChar(v));
-            }
+            // One record per character, newlines included.
+            foreach (var v in str)
+                elememt.Add(CreateChar(v));
         }
 
         public static XElement CreateChar(char c)
@@ -126,7 +123,7 @@ namespace GalvaVan.GraphicTool
         {
             return
             new XElement("TextLines",
-                         new XAttribute("TextAlignType", DataPool.Graphic.VectorGraphic.TextLineProperty.TextAlignTypeEnum.LeftAligned),
+                         new XAttribute("TextAlignType", DataPool.Graphic.VectorGraphic.TextLineProperty.TextAlignTypeEnum.Left),
                          new XAttribute("TextLineSpacing", 100),
                          new XAttribute("LineHeadIndent", 0)
             );
@@ -134,7 +131,6 @@ namespace GalvaVan.GraphicTool
 
         public static System.Windows.Media.PathGeometry ExtractPathGeometry(XElement element, ref double baseline)
         {
-            var converter = new GalvaVan.Converter.TextOnPathShapeConverter();
             var datacontext = new object[] { element.Elements("Curves") };
             var FontPoint = element.XParserDouble("FontPoint");
             var scale = new Size(element.XParserDouble("CharWidth"), element.XParserDouble("CharHeight"));
@@ -146,8 +142,8 @@ namespace GalvaVan.GraphicTool
             // character. Otherwise the value passed in stays unchanged.
             if (buf.Count > 0)
                 baseline = buf.First().CalcBaseLine(element.XParserDouble("Linespace"), FontPoint, 0);
-            // Every character uses the font, italic and bold settings of the first TextCharacters
-            // element.
+            // The default sample text uses the font, italic and bold settings of the first
+            // TextCharacters element.
             var typeface = CreateTypeface(element, ' ', 0);
             TransformCollection transformCollection = null;
             double scaleWidth = 0d, scaleHeight = 0d;
@@ -206,7 +202,7 @@ namespace GalvaVan.GraphicTool
             return pathFigures;
         }
 
-        private static GalvaVan.Graphic.CurveGraphic CreatePathFiguresRawXElement(XElement collection, Size scale)
+        public static GalvaVan.Graphic.CurveGraphic CreatePathFiguresRawXElement(XElement collection, Size scale)
         {
             if (null == collection)
                 return null;
@@ -442,14 +438,17 @@ namespace GalvaVan.GraphicTool
             // With no characters or an unknown font name, the first system font family is used.
             if (null == charactors || 0 == charactors.Count())
                 return new Typeface(Fonts.SystemFontFamilies.First().Source);
+            // The record at the character's index gives its font; an index past the records
+            // falls back to the first one.
+            var charactor = index < charactors.Count() ? charactors.ElementAt(index) : charactors.First();
             var computerFontnames = from font in Fonts.SystemFontFamilies
-                                    where font.Source == elem.Elements("TextCharacters").First().GetAttribute("FontName")
+                                    where font.Source == charactor.GetAttribute("FontName")
                                     select font;
             return new Typeface(new FontFamily(null == computerFontnames || 0 == computerFontnames.Count() ?
                                                Fonts.SystemFontFamilies.First().Source :
-                                               elem.Elements("TextCharacters").First().GetAttribute("FontName")),
-                                elem.Elements("TextCharacters").First().XParserInt("ItalicType") == 0 ? FontStyles.Normal : FontStyles.Italic,
-                                elem.Elements("TextCharacters").First().XParserInt("BoldType") == 0 ? FontWeights.Normal : FontWeights.Bold,
+                                               charactor.GetAttribute("FontName")),
+                                charactor.XParserInt("ItalicType") == 0 ? FontStyles.Normal : FontStyles.Italic,
+                                charactor.XParserInt("BoldType") == 0 ? FontWeights.Normal : FontWeights.Bold,
                                 FontStretches.Normal);
         }
 
@@ -465,6 +464,7 @@ namespace GalvaVan.GraphicTool
                 formattedChars.Add(new GalvaVan.Graphic.TextCore.TextOnPathFormattedText(ch.ToString(), CultureInfo,
                                                                                            FlowDirection.LeftToRight, typeface, FontPoint,
                                                                                            Brushes.Transparent, Whitespace));
+                index++;
             }
             index = 0;
             foreach (var textOnPath in formattedChars)

@@ -176,67 +176,9 @@ namespace GalvaVan.Parsers
                                         foreach (PathFigure figure in curves)
                                         {
                                             #region グラフィック
-                                            List<Point> tmp = new List<Point>();
-                                            // The start point is added twice so the first anchor's
-                                            // front handle sits on the anchor itself, giving it a
-                                            // zero-length handle.
-                                            for (int i = 0; i < 2; i++) { tmp.Add(figure.StartPoint); }
-                                            foreach (var item in figure.Segments)
-                                            {
-                                                // Each segment is cast with "as". A segment of any
-                                                // other type gives null, and reading Points from it
-                                                // then throws.
-                                                PolyBezierSegment segment = item as PolyBezierSegment;
-                                                foreach (Point pnt in segment.Points)
-                                                {
-                                                    tmp.Add(pnt);
-                                                }
-                                            }
-                                            // Repeating the last point gives the final anchor a
-                                            // back handle on itself and completes the last triple.
-                                            tmp.Add(tmp.Last());
-                                            XElement curveElement = new XElement("Curves", new XAttribute("IsClosed", figure.IsClosed));
-                                            // Each pass reads three points as front handle,
-                                            // anchor, back handle. The list is the start point
-                                            // twice, the segment points, then the last point
-                                            // again. For one segment of three points that is 2+3+1
-                                            // = 6 entries, so two anchors. The count must be a
-                                            // multiple of three, or tmp[i++] runs past the end.
-                                            for (int i = 0; i < tmp.Count; )
-                                            {
-                                                Point frontPos = tmp[i++];
-                                                Point anchorPos = tmp[i++];
-                                                Point backPos = tmp[i++];
-                                                // The handles become offsets from their anchor
-                                                // before any scaling, so both end up relative to the
-                                                // anchor.
-                                                frontPos.Offset(-anchorPos.X, -anchorPos.Y);
-                                                backPos.Offset(-anchorPos.X, -anchorPos.Y);
-                                                // Only the anchor is shifted by the bounds origin.
-                                                // Handles are already relative and must not be
-                                                // shifted twice.
-                                                anchorPos.Offset(-bounds.X, -bounds.Y);
-                                                // Anchor and handles are scaled by the same factor,
-                                                // so the curve shape is kept. For example, an anchor
-                                                // at (50,30) with bounds at (10,10) and scale 0.5
-                                                // becomes (20,10).
-                                                anchorPos.X *= scale;
-                                                anchorPos.Y *= scale;
-                                                frontPos.X *= scale;
-                                                frontPos.Y *= scale;
-                                                backPos.X *= scale;
-                                                backPos.Y *= scale;
-                                                XElement element = new XElement("AnchorPoints",
-                                                                                new XAttribute("IsRelate", true),
-                                                                                new XAttribute("Left", anchorPos.X),
-                                                                                new XAttribute("Top", anchorPos.Y),
-                                                                                new XAttribute("FrontX", frontPos.X),
-                                                                                new XAttribute("FrontY", frontPos.Y),
-                                                                                new XAttribute("BackX", backPos.X),
-                                                                                new XAttribute("BackY", backPos.Y));
-                                                curveElement.Add(element);
-                                            }
-                                            node.Add(curveElement);
+                                            // Anchors are made relative to the bounds and scaled
+                                            // with their handles.
+                                            node.Add(GraphicCurveTool.CreateCurvesXElement(figure, bounds.TopLeft, scale));
                                             #endregion
                                         }
                                         list.Add(node);
@@ -405,46 +347,10 @@ namespace GalvaVan.Parsers
                                         foreach (PathFigure figure in collection)
                                         {
                                             #region グラフィック
-                                            List<Point> tmp = new List<Point>();
-                                            for (int i = 0; i < 2; i++) { tmp.Add(figure.StartPoint); }
-                                            foreach (var pItem in figure.Segments)
-                                            {
-                                                PolyBezierSegment segment = pItem as PolyBezierSegment;
-                                                foreach (Point pnt in segment.Points)
-                                                {
-                                                    tmp.Add(pnt);
-                                                }
-                                            }
-                                            tmp.Add(tmp.Last());
-                                            XElement curveElement = new XElement("Curves", new XAttribute("IsClosed", figure.IsClosed));
-                                            for (int i = 0; i < tmp.Count; )
-                                            {
-                                                Point frontPos = tmp[i++];
-                                                Point anchorPos = tmp[i++];
-                                                Point backPos = tmp[i++];
-                                                frontPos.Offset(-anchorPos.X, -anchorPos.Y);
-                                                backPos.Offset(-anchorPos.X, -anchorPos.Y);
-                                                // Anchors are made relative to this path's own
-                                                // bounds, matching its own Left and Top, while the
-                                                // scale stays the shared one.
-                                                anchorPos.Offset(-rect.X, -rect.Y);
-                                                anchorPos.X *= scale;
-                                                anchorPos.Y *= scale;
-                                                frontPos.X *= scale;
-                                                frontPos.Y *= scale;
-                                                backPos.X *= scale;
-                                                backPos.Y *= scale;
-                                                XElement element = new XElement("AnchorPoints",
-                                                                                new XAttribute("IsRelate", true),
-                                                                                new XAttribute("Left", anchorPos.X),
-                                                                                new XAttribute("Top", anchorPos.Y),
-                                                                                new XAttribute("FrontX", frontPos.X),
-                                                                                new XAttribute("FrontY", frontPos.Y),
-                                                                                new XAttribute("BackX", backPos.X),
-                                                                                new XAttribute("BackY", backPos.Y));
-                                                curveElement.Add(element);
-                                            }
-                                            node.Add(curveElement);
+                                            // Anchors are made relative to this path's own
+                                            // bounds, matching its own Left and Top, while the
+                                            // scale stays the shared one.
+                                            node.Add(GraphicCurveTool.CreateCurvesXElement(figure, rect.TopLeft, scale));
                                             #endregion
                                         }
                                     }

@@ -53,8 +53,8 @@ namespace GalvaVan.PlugIn
 
         public void Load()
         {
-            // Each call attaches this handler again, so a second Load reports progress twice and
-            // would also hit duplicate keys in SetTicket.
+            // The handler is detached first so that it is attached once however often Load runs.
+            Reader.WorkerProgress -= Reader_WorkerProgress;
             Reader.WorkerProgress += Reader_WorkerProgress;
             // The package must be unpacked before the ticket XML files under ticket\content\ are
             // listed.
@@ -195,12 +195,8 @@ namespace GalvaVan.PlugIn
         {
             IEnumerable<KeyValuePair<PlugInTicketKey, PlugInTicket.PlugInTicket>> arg = 
                 this.ticket_dictionary.Where(x => x.Key.PlugInDivision == division);
-            // Returns null, not an empty sequence, when nothing matches; the returned query is
-            // lazy and rereads the dictionary each time it is enumerated.
-            if(arg.Count() <= 0)
-            {
-                return null;
-            }
+            // Empty when nothing matches, so callers can chain queries on it; the returned query
+            // is lazy and rereads the dictionary each time it is enumerated.
             return arg;
         }
 

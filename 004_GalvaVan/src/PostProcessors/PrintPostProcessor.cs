@@ -30,7 +30,7 @@ namespace GalvaVan.PostProcessors
             Hashtable pointCollectionHash = new Hashtable();
             Hashtable orignalHash = new Hashtable();
 
-            foreach (XElement element in MasterDesignDataModel.GetInstance().ShapesDocument)
+            foreach (XElement element in rawDataModel.ShapesDocument)
             {
                 XElement curveElement = ConvertToCurveDictionary.Instance[(element.Attribute("GraphicTypeName").Value)](element, true);
                 IEnumerable<XElement> curves = curveElement.Elements("Curves");
@@ -56,13 +56,26 @@ namespace GalvaVan.PostProcessors
             CGdiplusOutputDocument.Start(ref outputName);
             CGdiplusOutputPage.Start();
             Point scale = new Point(scaleX, scaleY);
-            Point pageSize = new Point(0, 0);
-            Point outputSize = new Point(0, 0);
+            // The page is the printer's printable area and the output is one copy of the design
+            // (from the origin to the far edge of its shapes, scaled), both in device units.
+            Point pageSize = new Point(ps.DefaultPageSettings.PrintableArea.Width, ps.DefaultPageSettings.PrintableArea.Height);
+            Point designSize = new Point(0, 0);
+            foreach (XElement element in rawDataModel.ShapesDocument)
+            {
+                Matrix m = PrintPostProcessDictinary.ShapeMatrix(element, 1.0);
+                Size size = XElementUtility.GetXElementWidthHeight(element);
+                foreach (Point corner in new[] { new Point(0, 0), new Point(size.Width, 0), new Point(0, size.Height), new Point(size.Width, size.Height) })
+                {
+                    Point p = m.Transform(corner);
+                    designSize = new Point(System.Math.Max(designSize.X, p.X), System.Math.Max(designSize.Y, p.Y));
+                }
+            }
+            Point outputSize = new Point(designSize.X * scaleX * coefficient, designSize.Y * scaleY * coefficient);
             // Each of counter copies is drawn on the same page, offset by offsetCoords[loop].
             // offsetCoords needs at least counter entries.
             for (int loop = 0; loop < counter; ++loop)
             {
-                foreach (XElement element in MasterDesignDataModel.GetInstance().ShapesDocument)
+                foreach (XElement element in rawDataModel.ShapesDocument)
                 {
                     string id = element.Attribute("PropertyId").Value;
                     // Hidden shapes are skipped, but their curves were still converted above.

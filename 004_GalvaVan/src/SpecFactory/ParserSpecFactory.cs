@@ -132,7 +132,7 @@ namespace GalvaVan.SpecFactory
             }
             set
             {
-                this.Friend = value;
+                (Ticket.Body as PlugInTicketParserBody).FriendGraphicPlugins.ElementAt(0).ObjectName = value;
             }
         }
         #endregion

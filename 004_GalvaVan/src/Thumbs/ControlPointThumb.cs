@@ -56,7 +56,8 @@ namespace GalvaVan.Thumbs
 				p = VisualTreeHelper.GetParent(p);
 			}
 
-			var pos = x.GetXElementTopLeft();
+			// The anchor is the pivot of the Shift rotation.
+			_centerPoint = x.GetXElementTopLeft();
 
 			_canvas = p as Canvas;
 			_marker = x.GetXCurveControlPoint(IsFront);
@@ -246,6 +247,21 @@ namespace GalvaVan.Thumbs
 				}
 				_isCW = false;
 			}
+		}
+	}
+
+	/// <summary>
+	/// Rotation of a handle about its anchor.
+	/// </summary>
+	internal static class PointRotateExtension
+	{
+		/// <summary>
+		/// offset is a point taken relative to center (a handle relative to its anchor); the
+		/// offset turned by deg degrees about center is returned, still relative to it.
+		/// </summary>
+		internal static Point GetRotatePoint(this Point center, Point offset, double deg)
+		{
+			return PolygonPointsUtility.RotateCoodinate(offset, deg);
 		}
 	}
 }

@@ -315,9 +315,9 @@ namespace GalvaVan.Thumbs
             //最後の重複したAnchorPointsを削除する
             xml.Element("Curves").LastNode.Remove();
             XElement lastElement = (XElement)xml.Element("Curves").LastNode;
-            XElementUtility.SetXCurveControlPoint(xml, !backFlag, new Point(0, 0));
+            XElementUtility.SetXCurveControlPoint(lastElement, !backFlag, new Point(0, 0));
             XElement firstElement = (XElement)xml.Element("Curves").FirstNode;
-            XElementUtility.SetXCurveControlPoint(xml, backFlag, new Point(0, 0));
+            XElementUtility.SetXCurveControlPoint(firstElement, backFlag, new Point(0, 0));
 
             _curveGraphic.SetGeometryBounds(false);
 
@@ -433,61 +433,11 @@ namespace GalvaVan.Thumbs
                 curve.Remove();
             }
 
+            // Each fitted figure becomes one Curves element; anchors keep the figure's
+            // coordinates, relative to the curve's top-left.
             foreach (var figure in figures)
             {
-                List<Point> mediaPNodes = new List<Point>();
-                int index = 0;
-
-                // The start point goes in twice and the last point once more below, so the first
-                // anchor gets a zero front handle and the last a zero back handle. For one cubic
-                // S=(0,0), c1=(1,0), c2=(2,1), P=(3,1) this yields anchor (0,0) with back (1,0),
-                // and anchor (3,1) with front (-1,0).
-                for (; index < 2; ++index)
-                {
-                    mediaPNodes.Add(new Point(figure.StartPoint.X, figure.StartPoint.Y));
-                }
-
-                foreach (var segment in figure.Segments)
-                {
-                    // Every segment is taken to be a PolyBezierSegment; any other type leaves
-                    // defFit null and the inner loop throws.
-                    var defFit = segment as PolyBezierSegment;
-
-                    foreach (var PNode in defFit.Points)
-                    {
-                        mediaPNodes.Add(PNode);
-                    }
-                }
-                mediaPNodes.Add(new Point(mediaPNodes.Last().X, mediaPNodes.Last().Y));
-
-                XElement t = new XElement("Curves", new XAttribute("IsClosed", figure.IsClosed));
-                index = 0;
-
-                // Nodes are read as (front handle, anchor, back handle) triples, with both handles
-                // made relative to their anchor. The list holds 3 plus the sum of all segment
-                // point counts, so every segment must carry a multiple of three points or the
-                // third read runs past the end.
-                for (; index < mediaPNodes.Count;)
-                {
-                    Point front = mediaPNodes[index++];
-                    Point left = mediaPNodes[index++];
-                    Point back = mediaPNodes[index++];
-
-                    front.Offset(-left.X, -left.Y);
-                    back.Offset(-left.X, -left.Y);
-
-                    var newX = new XElement("AnchorPoints",
-                        new XAttribute("IsRelate", true),
-                        new XAttribute("Left", left.X),
-                        new XAttribute("Top", left.Y),
-                        new XAttribute("FrontX", front.X),
-                        new XAttribute("FrontY", front.Y),
-                        new XAttribute("BackX", back.X),
-                        new XAttribute("BackY", back.Y));
-                    t.Add(newX);
-                }
-
-                xml.Add(t);
+                xml.Add(GalvaVan.GraphicTool.GraphicCurveTool.CreateCurvesXElement(figure, new Point(0, 0), 1d));
             }
 
 

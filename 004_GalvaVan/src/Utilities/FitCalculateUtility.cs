@@ -67,9 +67,8 @@ namespace GalvaVan.Utilities
                 }
             }
 
-            // From here isHorizontal is true for square or landscape parents, while the square
-            // branch above sets the opposite sense.
-            isHorizontal = parent.Width < parent.Height ? false : true;
+            // isHorizontal is true when the width sets the zoom, as in the square branch above.
+            isHorizontal = child.Width < child.Height ? false : true;
             if (child.Width < child.Height)
             {
                 //対象の方が縦長

@@ -76,8 +76,10 @@ namespace GalvaVan.Utilities
 
 			for (int i = 0; i < infos.Count(); i++) 
 			{
-				// A name is listed only when its extension passes SearchTicket.
-				if(ParserSpecFactory.Instance.SearchTicket(Path.GetExtension(infos[i].Name), false))
+				// A name is listed only when its extension is the given one (any, when none is
+				// given) and passes SearchTicket.
+				if((ext == "" || String.Compare(Path.GetExtension(infos[i].Name), extWithPeriod, true) == 0)
+					&& ParserSpecFactory.Instance.SearchTicket(Path.GetExtension(infos[i].Name), false))
 					fileNames.Add(Path.ChangeExtension(infos[i].Name, null));
 			}
 

@@ -309,7 +309,7 @@ namespace GalvaVan.ViewModel
             return brush;
         }
 
-        private Brush GenerateGradationBrush(Gradation gradation)
+        internal static Brush GenerateGradationBrush(Gradation gradation)
         {
             GradientBrush brush = null;
             if (gradation.IsLinear)

@@ -391,4 +391,26 @@ namespace GalvaVan.ViewModel
 			MasterDesignDataModel.GetInstance().DesignDocument.AddWithoutRegex(result);
 		}
 	}
+
+	/// <summary>
+	///     輪郭抽出用の画像
+	/// </summary>
+	public static class ImageContourBitmapExtension
+	{
+		/// <summary>
+		/// Decodes the image file again at scale times its pixel size (the size of the monotone
+		/// thumbnail), fully loaded so the file is not held open.
+		/// </summary>
+		public static BitmapImage CreateContourBitmapImage(this BitmapImage source, double scale)
+		{
+			var result = new BitmapImage();
+			result.BeginInit();
+			result.UriSource = source.UriSource;
+			result.CacheOption = BitmapCacheOption.OnLoad;
+			result.DecodePixelWidth = Math.Max(1, (int)Math.Round(source.PixelWidth * scale));
+			result.DecodePixelHeight = Math.Max(1, (int)Math.Round(source.PixelHeight * scale));
+			result.EndInit();
+			return result;
+		}
+	}
 }

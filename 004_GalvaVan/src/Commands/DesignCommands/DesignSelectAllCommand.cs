@@ -9,6 +9,7 @@ using GalvaVan.Thumbs;
 using System.Xml.Linq;
 using GalvaVan.Utilities;
 using GalvaVan.Dictionary;
+using GalvaVan.GraphicDesignContextBar;
 using Utils = GalvaVan.Utilities;
 
 namespace GalvaVan.Commands.DesignCommands

@@ -24,9 +24,9 @@ namespace GalvaVan.Commands.ObjectManagerCommands
 
 		public void Execute(Object parameter)
 		{	
-            // Index 3 of the overlap dictionary selects the bring-back action; the command
+            // The BRINGBACK entry of the overlap dictionary selects the bring-back action; the command
             // parameter is not used.
-            ObjectManagerExcuteOverlapDictionary.Instance[ 3 ]();
+            ObjectManagerExcuteOverlapDictionary.Instance[ OverlapMoveType.BRINGBACK ]();
         }
 
         #endregion

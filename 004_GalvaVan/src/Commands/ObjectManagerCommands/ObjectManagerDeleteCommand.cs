@@ -57,7 +57,7 @@ namespace GalvaVan.Commands.ObjectManagerCommands
             if (key == (int)DeleteKey.LAYER)
             {
                 string message=new StringTableHolder("WarningMessage").Where(y=>y.Key== "DeleteLayer").First().Value;
-                MessageBoxResult w = ShowMessageUtility.ShowWarningMessage(message, "",MessageBoxButton.OKCancel);
+                MessageBoxResult w = ShowMessageUtility.ShowWarningMessage(message, "",MessageBoxButton.OKCancel, null);
                 if (w == MessageBoxResult.Cancel)
                 {
                     return;

@@ -6,7 +6,7 @@ using GalvaVan.Dictionary;
 namespace GalvaVan.Commands.ObjectManagerCommands
 {
     /// <summary>
-    /// Sends the selected shape one step backward through the overlap action registered at index 1.
+    /// Sends the selected shape one step backward through the overlap action registered for BACK.
     /// </summary>
     public class ObjectManagerMoveBackCommand : ICommand
     {
@@ -26,7 +26,7 @@ namespace GalvaVan.Commands.ObjectManagerCommands
 
         public void Execute(object parameter)
         {
-            ObjectManagerExcuteOverlapDictionary.Instance[1].Invoke();
+            ObjectManagerExcuteOverlapDictionary.Instance[OverlapMoveType.BACK].Invoke();
         }
 
         #endregion

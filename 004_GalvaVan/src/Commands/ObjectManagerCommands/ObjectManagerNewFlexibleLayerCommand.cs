@@ -27,7 +27,7 @@ namespace GalvaVan.Commands.ObjectManagerCommands
             List<DesignObjectTreeNode> nodes = MasterDesignDataModel.GetInstance().ObjectManagerViewModel.SelectedNode;
 
             // 複数選択している場合は不可.
-            if (nodes.Count != 1 || nodes.First().State != DesignObjectTreeState.Layer)
+            if (nodes.Count != 1 || nodes.First().State != (int)NodeState.FixedLayer)
             {
                 e.CanExecute = false;
             }

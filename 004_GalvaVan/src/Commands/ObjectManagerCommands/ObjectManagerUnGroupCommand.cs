@@ -33,7 +33,7 @@ namespace GalvaVan.Commands.ObjectManagerCommands
             }
             // Any selected node that is not a group disables ungrouping; all selected nodes must
             // be groups.
-            IEnumerable<DesignObjectTreeNode> groupOrImage = selectedNode.Where(x => x.State != (int)GraphicState.Group);
+            IEnumerable<DesignObjectTreeNode> groupOrImage = selectedNode.Where(x => x.State != (int)NodeState.Group);
             if (groupOrImage.Count() > 0)
             {
                 e.CanExecute = false;

@@ -47,10 +47,9 @@ namespace GalvaVan.Graphic.PropertyDialog
 			// ViewModel設定用チェック
 			if (MasterDesignViewModel.GetInstance().SelectedDocument.Count < 1)
 			{
-				// With nothing selected no view model is set; OnContentRendered then returns on
-				// the null check.
+				// With nothing selected no view model is set; OnContentRendered then closes the
+				// dialog, since a window closed here could not be shown.
 				MessageBox.Show("ImageContourDialog Error!");
-				this.Close();
 				return;
 			}
 
@@ -69,6 +68,7 @@ namespace GalvaVan.Graphic.PropertyDialog
 			ImageContourViewModel vm = this.DataContext as ImageContourViewModel;
 			if (vm == null)
 			{
+				this.Close();
 				return;
 			}
 			// Both layers start visible each time the dialog opens.
@@ -278,6 +278,7 @@ namespace GalvaVan.Graphic.PropertyDialog
 			{
 				return;
 			}
+			(this.DataContext as ImageContourViewModel).BinaryThreshold = this.imgcntr_slider_density.Value;
 
 			// プレビュー画像作成
 			this.MakePreviewImage();

@@ -29,8 +29,8 @@ namespace GalvaVan.Graphic.PropertyDialog
 			// 値格納
 			this.DataContext = new LRGapViewModel()
 			{
-				Gap = GraphicPropertyDictionary.Instance.LRGapValue,
 				IsInchUnit = DataPool.DataPool.Instance.Preference.IsUnitInch,
+				Gap = GraphicPropertyDictionary.Instance.LRGapValue,
 			};
 
 			// ダイアログ操作オブジェクト登録

@@ -24,6 +24,14 @@ namespace GalvaVan.Graphic.PropertyDialog
                 InitializedForSingleObject();
             }
 
+            if (this.DataContext == null)
+            {
+                // With nothing selected there is nothing to edit; the dialog closes once shown,
+                // since a window closed here could not be shown.
+                this.ContentRendered += (sender, e) => this.Close();
+                return;
+            }
+
             (this.DataContext as ObjectPropertyViewModel).IsInchUnit = DataPool.DataPool.Instance.Preference.IsUnitInch;
             // This registration is undone in Window_Closed, which runs for OK, Cancel and any
             // other way of closing.

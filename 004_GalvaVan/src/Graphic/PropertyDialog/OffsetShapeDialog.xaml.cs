@@ -27,12 +27,14 @@ namespace GalvaVan.Graphic.PropertyDialog {
 
 			// ViewModel初期化処理
 			this.DataContext = new OffsetShapeViewModel(selectshape) {
-				Offset = GraphicPropertyDictionary.Instance.OffsetValue,
-				IsInchUnit = DataPool.DataPool.Instance.Preference.IsUnitInch//環境設定情報(単位)
+				IsInchUnit = DataPool.DataPool.Instance.Preference.IsUnitInch,//環境設定情報(単位)
+				Offset = GraphicPropertyDictionary.Instance.OffsetValue
 			};
 			// The dialog opens with the direction used on the last successful run.
 			bool isinternal = GraphicPropertyDictionary.Instance.IsInternal;
 			(this.DataContext as OffsetShapeViewModel).SetDirection(isinternal);
+			offset_rb_inside.IsChecked = isinternal;
+			offset_rb_outside.IsChecked = !isinternal;
 
 			// 重複ウィンドウアクティベート防止
 			ActivateDialogState.SetActivityWindow(this);
@@ -49,6 +51,7 @@ namespace GalvaVan.Graphic.PropertyDialog {
 				return;
 			} // if
 
+			(this.DataContext as OffsetShapeViewModel).SetDirection(offset_rb_inside.IsChecked == true);
 			// The backup is taken before the offset runs so that undo can return to the shape as
 			// it was; it must come before OffsetExcute.
 			MasterDesignDataModel.GetInstance().SetPreviousDocument();// Undo-Redo用バックアップ作成
@@ -67,7 +70,7 @@ namespace GalvaVan.Graphic.PropertyDialog {
 			bool isinternal = false;
 			// Only an inward offset is remembered as internal; any other direction is stored as
 			// outward.
-			if ((this.DataContext as OffsetShapeViewModel).EnumDirection == OffsetShapeViewModel.Direction.INTERNALOFFSET) {
+			if ((this.DataContext as OffsetShapeViewModel).EnumDirection == OffsetShapeViewModel.OffsetDirectionEnum.Internal) {
 				isinternal = true;
 			}
 			GraphicPropertyDictionary.Instance.IsInternal = isinternal;

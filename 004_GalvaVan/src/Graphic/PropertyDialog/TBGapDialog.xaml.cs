@@ -27,8 +27,8 @@ namespace GalvaVan.Graphic.PropertyDialog
 
             this.DataContext = new TBGapViewModel()
             {
-                Gap = GraphicPropertyDictionary.Instance.TBGapValue,
-                IsInchUnit = DataPool.DataPool.Instance.Preference.IsUnitInch
+                IsInchUnit = DataPool.DataPool.Instance.Preference.IsUnitInch,
+                Gap = GraphicPropertyDictionary.Instance.TBGapValue
             };
 
             // Registered here and cleared in Window_Closed, so the active-window state lasts

@@ -40,6 +40,10 @@ namespace GalvaVan.Graphic.PropertyDialog
             // textBlock1 when checked.
             this.format_tbox_textgap.SetText( ( DataContext as TextGraphicPropertyViewModel ).Whitespace.ToString() );
 
+            // The view model's IsOverlap is the inverse of the stored flag, and the stored flag
+            // (non-zero fill) is what merges overlapping characters.
+            this.format_check_merge_overlappingtext.IsChecked = !( DataContext as TextGraphicPropertyViewModel ).IsOverlap;
+
             // Cleared in Window_Closed, so OK, Cancel and the title-bar close all release it.
             ActivateDialogState.SetActivityWindow( this );
         }
@@ -51,6 +55,10 @@ namespace GalvaVan.Graphic.PropertyDialog
             {
                 return;
             }
+
+            TextGraphicPropertyViewModel view_model = this.DataContext as TextGraphicPropertyViewModel;
+            view_model.Whitespace = int.Parse( this.format_tbox_textgap.textBlock1.Text );
+            view_model.IsOverlap = this.format_check_merge_overlappingtext.IsChecked != true;
 
             // The snapshot must come before UpdateProperty and the transition after it, so one
             // undo step restores the values the dialog opened with.

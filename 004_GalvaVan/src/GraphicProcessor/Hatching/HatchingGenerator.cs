@@ -76,9 +76,9 @@ namespace GraphicProcessor.Hatching
         private void MakeBaseSlantLine()
         {
             // The sign is flipped and the result folded into the range -90 to 90. Example: 135
-            // becomes -135, then -135 + 180 = 45. The folded
-            // value is kept in FoldedAngle; SlantAngle stays as set, so a later call folds the
-            // same angle again instead of negating it a second time.
+            // becomes -135, then -135 + 180 = 45. The folded value is kept in FoldedAngle;
+            // SlantAngle stays as set, so a later call folds the same angle again instead of
+            // negating it a second time.
             double angle = -SlantAngle;
             while (angle > 90.0)
             {

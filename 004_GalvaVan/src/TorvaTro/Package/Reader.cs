@@ -40,9 +40,9 @@ namespace TorvaTro.Package
 
         private static void ExtractPart(System.IO.Packaging.PackagePart packagePart, string targetDirectory)
         {
-            string cd = Directory.GetCurrentDirectory();
-            // The target directory is joined to the working directory, so it is expected to be
-            // relative.
+            // The target directory is joined to the folder of this assembly, where the plug-in
+            // reads the tickets, so it is expected to be relative.
+            string cd = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
             string _hanpath = cd + "\\" + targetDirectory;
 
             string temString = packagePart.Uri.ToString().TrimStart(new char[] { '/' });

@@ -3,7 +3,6 @@ using GalvaVan.GraphicTool;
 using GalvaVan.Utilities;
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows;
 using System.Windows.Media;
 using System.Xml.Linq;
 
@@ -195,18 +194,12 @@ namespace GalvaVan.ViewModel.GraphicContextBarViewModels
                 }
             }
 
-            var figures = ToBezierFigures(combined);
-            if (figures.Count < 1)
+            if (combined.Figures.Count < 1)
             {
                 return;
             }
 
-            PathGeometry gr = new PathGeometry();
-            foreach (var fig in figures)
-            {
-                gr.Figures.Add(fig);
-            }
-            var newGraphicShape = GraphicCurveTool.Instance.CreateXElement(gr.Bounds, figures, double.Parse(baseElement.Attribute("Center").Value), bool.Parse(baseElement.Attribute("IsKeepAspect").Value));
+            var newGraphicShape = GraphicCurveTool.Instance.CreateXElement(combined.Bounds, combined.Figures, double.Parse(baseElement.Attribute("Center").Value), bool.Parse(baseElement.Attribute("IsKeepAspect").Value));
             foreach (var name in _styleAttributes)
             {
                 newGraphicShape.SetAttribute(name, baseElement.GetAttribute(name));
@@ -242,84 +235,6 @@ namespace GalvaVan.ViewModel.GraphicContextBarViewModels
                 geometry.Figures.Add(figure.Clone());
             }
             return geometry;
-        }
-
-        /// <summary>
-        /// Rewrites every figure as one PolyBezierSegment, the form curve graphics are built from;
-        /// straight edges become cubics whose handles sit on their end points.
-        /// </summary>
-        private static PathFigureCollection ToBezierFigures(PathGeometry geometry)
-        {
-            var figures = new PathFigureCollection();
-            foreach (var figure in geometry.Figures)
-            {
-                var bezier = new PolyBezierSegment();
-                var current = figure.StartPoint;
-                foreach (var segment in figure.Segments)
-                {
-                    if (segment is LineSegment)
-                    {
-                        AddLine(bezier, ref current, (segment as LineSegment).Point);
-                    }
-                    else if (segment is PolyLineSegment)
-                    {
-                        foreach (var p in (segment as PolyLineSegment).Points)
-                        {
-                            AddLine(bezier, ref current, p);
-                        }
-                    }
-                    else if (segment is BezierSegment)
-                    {
-                        var b = segment as BezierSegment;
-                        bezier.Points.Add(b.Point1);
-                        bezier.Points.Add(b.Point2);
-                        bezier.Points.Add(b.Point3);
-                        current = b.Point3;
-                    }
-                    else if (segment is PolyBezierSegment && (segment as PolyBezierSegment).Points.Count > 0)
-                    {
-                        var points = (segment as PolyBezierSegment).Points;
-                        foreach (var p in points)
-                        {
-                            bezier.Points.Add(p);
-                        }
-                        current = points[points.Count - 1];
-                    }
-                    else
-                    {
-                        // Arcs and quadratic curves are flattened into straight edges.
-                        var single = new PathGeometry(new[] { new PathFigure(current, new[] { segment.Clone() }, false) });
-                        foreach (var flat in single.GetFlattenedPathGeometry().Figures)
-                        {
-                            foreach (var s in flat.Segments.OfType<PolyLineSegment>())
-                            {
-                                foreach (var p in s.Points)
-                                {
-                                    AddLine(bezier, ref current, p);
-                                }
-                            }
-                            foreach (var s in flat.Segments.OfType<LineSegment>())
-                            {
-                                AddLine(bezier, ref current, s.Point);
-                            }
-                        }
-                    }
-                }
-
-                if (bezier.Points.Count > 0)
-                {
-                    figures.Add(new PathFigure(figure.StartPoint, new[] { bezier }, figure.IsClosed));
-                }
-            }
-            return figures;
-        }
-
-        private static void AddLine(PolyBezierSegment bezier, ref Point current, Point next)
-        {
-            bezier.Points.Add(current);
-            bezier.Points.Add(next);
-            bezier.Points.Add(next);
-            current = next;
         }
     }
 }

@@ -149,6 +149,11 @@ namespace GalvaVan.ViewModel.GraphicContextBarViewModels
         /// </summary>
         private void CreateFontFamilyItems()
         {
+            // The installed families, in name order.
+            foreach (FontFamily family in System.Windows.Media.Fonts.SystemFontFamilies.OrderBy(y => y.Source))
+            {
+                FontFamilyItems.Add(family);
+            }
         }
 
         /// <summary>

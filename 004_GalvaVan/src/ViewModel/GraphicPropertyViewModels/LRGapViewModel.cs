@@ -31,7 +31,7 @@ namespace GalvaVan.ViewModel.GraphicPropertyViewModels
 				if (value == 0)
 				{
 					// Example: Left 10, Width 20, Gap 5 gives the next left at 35.
-					value = item.Key.Left + item.Key.Width + Gap;
+					value = item.Key.Left + item.Key.Width + _gap;
 				}
 				else
 				{
@@ -64,7 +64,7 @@ namespace GalvaVan.ViewModel.GraphicPropertyViewModels
 
 					// Advances past this shape and the gap to the next left position.
 					value += item.Key.Width;
-					value += Gap;
+					value += _gap;
 				}
 			}
 

@@ -25,8 +25,8 @@ namespace GalvaVan.ViewModel.GraphicPropertyViewModels
         protected bool _aspect;
 
         /// <summary>
-        /// Sizes and corner radii are stored in millimetres. Inch input is converted in the
-        /// setters, but the getters always return millimetres.
+        /// Sizes and corner radii are stored in millimetres. The properties read and write them in
+        /// the unit shown, converting inches in both directions.
         /// </summary>
         protected double _sizeX;
         protected double _sizeY;
@@ -70,6 +70,7 @@ namespace GalvaVan.ViewModel.GraphicPropertyViewModels
             set
             {
                 _isInch = value;
+                SendPropertyChanged("SizeX", "SizeY", "CornerRadiusX", "CornerRadiusY");
             }
         }
 
@@ -95,7 +96,7 @@ namespace GalvaVan.ViewModel.GraphicPropertyViewModels
         {
             get
             {
-                return _sizeX;
+                return _isInch ? _sizeX / inchNum : _sizeX;
             }
             set
             {
@@ -121,7 +122,7 @@ namespace GalvaVan.ViewModel.GraphicPropertyViewModels
         {
             get
             {
-                return _sizeY;
+                return _isInch ? _sizeY / inchNum : _sizeY;
             }
             set
             {
@@ -170,7 +171,7 @@ namespace GalvaVan.ViewModel.GraphicPropertyViewModels
         {
             get
             {
-                return _cornerX;
+                return _isInch ? _cornerX / inchNum : _cornerX;
             }
             set
             {
@@ -188,7 +189,7 @@ namespace GalvaVan.ViewModel.GraphicPropertyViewModels
         {
             get
             {
-                return _cornerY;
+                return _isInch ? _cornerY / inchNum : _cornerY;
             }
             set
             {

@@ -48,7 +48,7 @@ namespace GalvaVan.ViewModel.GraphicPropertyViewModels
         
         public double Offset {
             get {
-                return _offset;
+                return _isInch ? _offset / inchNum : _offset;
             }
             set {
                 var calcVal = value;
@@ -77,7 +77,7 @@ namespace GalvaVan.ViewModel.GraphicPropertyViewModels
         public bool OffsetExcute(Window dlg) {
             //NOTE: P->C Collection of PathGeometory
             PathFigureCollection baseFigures = GraphicEditor._extractionPathFigureDictionary[_xData.Attribute( "GraphicTypeName" ).Value]( _xData );
-            double offsetValue = Offset;
+            double offsetValue = _offset;
             if(EnumDirection == OffsetDirectionEnum.Internal)
                 offsetValue *= -1;            
             OffsetCurves = new PathFigureCollection();

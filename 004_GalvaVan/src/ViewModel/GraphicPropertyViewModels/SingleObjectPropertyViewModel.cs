@@ -58,7 +58,7 @@ namespace GalvaVan.ViewModel.GraphicPropertyViewModels
             {
                 // Receives the size read before SetXElementWidthHeight, so the curve is scaled
                 // from its old size to the new one.
-                ResizeCurveGraphic(_xData, size, new Size(this._sizeX, this.SizeY));
+                ResizeCurveGraphic(_xData, size, new Size(this._sizeX, this._sizeY));
             }
             else if (XElementUtility.GetXGraphicTypeName(_xData) == "TextGraphic")
             {

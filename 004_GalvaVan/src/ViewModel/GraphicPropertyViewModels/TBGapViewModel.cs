@@ -31,7 +31,7 @@ namespace GalvaVan.ViewModel.GraphicPropertyViewModels
 				if (value == 0)
 				{
 					// Example: Top 10, Height 20, Gap 5 gives the next top at 35.
-					value = item.Key.Top + item.Key.Height + Gap; 
+					value = item.Key.Top + item.Key.Height + _gap; 
 				}
 				else
 				{
@@ -65,7 +65,7 @@ namespace GalvaVan.ViewModel.GraphicPropertyViewModels
 					// Advances past this shape and the gap; for example a top at 35 with height 30
 					// and gap 5 puts the next top at 70.
 					value += item.Key.Height;
-					value += Gap;
+					value += _gap;
 				}
 			}
 		}

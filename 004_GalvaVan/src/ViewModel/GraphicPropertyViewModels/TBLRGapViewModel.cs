@@ -23,7 +23,7 @@ namespace GalvaVan.ViewModel.GraphicPropertyViewModels
 		/// <summary>
 		///    オブジェクトとオブジェクトの間のギャップ
 		/// </summary>
-		private double _gap;
+		protected double _gap;
 		
 		/// <summary>
 		///    整列エクスキュート
@@ -35,9 +35,8 @@ namespace GalvaVan.ViewModel.GraphicPropertyViewModels
 		/// </summary>
 		public double Gap
 		{
-			get { return _gap;}
-			// Converts inch input to millimetres on write, so reading Gap back never returns the
-			// typed inch value.
+			get { return _isInch ? _gap / inchNum : _gap;}
+			// Kept in millimetres; inch input is converted on write and back on read.
 			set { if (_isInch) value *= inchNum; _gap = value;}
 		}
 
