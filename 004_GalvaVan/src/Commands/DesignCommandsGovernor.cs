@@ -10,7 +10,7 @@ namespace GalvaVan.Commands
     /// Singleton registry mapping string keys to the design page commands, also tracking the
     /// drawing command last published by the graphic toolbar.
     /// </summary>
-    public class DesignCommandsGovernor
+    public class DesignCommandsGovernor : IFindCommand
     {
         #region constructor...{...}
 
@@ -156,6 +156,22 @@ namespace GalvaVan.Commands
             }
             MessageBox.Show("Error No Commnad Published!");
             PublishedCommand = null;
+        }
+
+        #endregion
+
+        #region IFindCommand
+
+        /// <summary>
+        /// Returns null for a null or unknown key instead of throwing (the main window's menu asks by key).
+        /// </summary>
+        public ExecutorCommand FindCommand(string key)
+        {
+            if (key == null || !_cmdMap.ContainsKey(key))
+            {
+                return null;
+            }
+            return _cmdMap[key];
         }
 
         #endregion

@@ -57,8 +57,8 @@ namespace GalvaVan.PlugIn
             Reader.WorkerProgress -= Reader_WorkerProgress;
             Reader.WorkerProgress += Reader_WorkerProgress;
             // The package must be unpacked before the ticket XML files under ticket\content\ are
-            // listed.
-            Reader.Excute(packagePath, _ticket);
+            // listed. The package lies beside the assembly, where the tickets are unpacked and read.
+            Reader.Excute(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), packagePath), _ticket);
             LoadPlugInTicket();
             LoadPlugin();
         }
