@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Xml.Linq;
+using DataPool.Project;
 using GalvaVan.Common;
 using Xunit;
 
@@ -98,6 +100,28 @@ namespace Tests
             tree.HighLightClear();
             Assert.False(tree.IsSelected);
             Assert.False(tree.FindNode(201).IsSelected);
+        }
+
+        [Fact]
+        public void AddPropertyRegistersOnlyANewNodeAndRenumbersItsGroupElement()
+        {
+            int registered = 0;
+            var saved = Node(20, NodeState.Group);
+            saved.AddProperty(() => { registered++; return new GroupProperty { PropertyId = 77 }; });
+            Assert.Equal(20, saved.ID);
+            Assert.Equal(0, registered);
+
+            // A graphic may carry the same temporary id as the group; only the Group is renumbered.
+            var document = new ObservableCollection<XElement>
+            {
+                new XElement("RectangleGraphic", new XAttribute("PropertyId", -5)),
+                new XElement("Group", new XAttribute("PropertyId", -5)),
+            };
+            var fresh = Node(-5, NodeState.Group);
+            fresh.AddProperty(() => new GroupProperty { PropertyId = 77 }, document);
+            Assert.Equal(77, fresh.ID);
+            Assert.Equal("77", document[1].Attribute("PropertyId").Value);
+            Assert.Equal("-5", document[0].Attribute("PropertyId").Value);
         }
     }
 }

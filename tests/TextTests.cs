@@ -1,5 +1,8 @@
 using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Linq;
 using GalvaVan.Graphic.TextCore;
+using GalvaVan.GraphicTool;
 using Xunit;
 
 namespace Tests
@@ -84,6 +87,17 @@ namespace Tests
             Assert.Equal(new double[] { 5, 15, 25, 35, 45, 50 }, Centres(LineAlimentHolder.EvenID, rows, 0, new double[] { 10, 10, 10, 10, 10 }), new Near());
             Assert.Equal(new double[] { 5, 10 }, Centres(LineAlimentHolder.EvenID, RowsOf("abcde", "a"), 1, new double[] { 10 }), new Near());
             Assert.Equal(new double[] { 5, 10 }, Centres(LineAlimentHolder.EvenID, rows, 5, new double[] { 10 }), new Near());
+        }
+
+        [Fact]
+        public void CreateCharsWritesEachCharacterOnceAndALineRecordPerLine()
+        {
+            // A record that already has a line gets lines up to the string's line count; every
+            // character, line breaks included, gets one record, in order.
+            var element = new XElement("TextGraphic", GraphicTextTool.CreateLine());
+            GraphicTextTool.CreateChars(element, "ab\ncd\ne");
+            Assert.Equal("ab\ncd\ne", string.Concat(element.Elements("TextCharacters").Select(x => x.Attribute("TextCharacter").Value)));
+            Assert.Equal(3, element.Elements("TextLines").Count());
         }
 
         private class Near : IEqualityComparer<double>

@@ -68,8 +68,7 @@ namespace TorvaTro
 
 		private string CreateVersionString( Version version)
 		{
-			// Minor and Build are joined with no separator, so 2.1.3 gives "2.13".
-			return version.Major + "." + version.Minor + version.Build;
+			return version.Major + "." + version.Minor + "." + version.Build;
 		}
 	}
 }

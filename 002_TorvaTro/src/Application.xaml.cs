@@ -46,18 +46,36 @@ namespace TorvaTro
             GalvaVan.Common.InitOperation initOperation = new GalvaVan.Common.InitOperation();
             SplashWindow splash = new SplashWindow(initOperation);
             splash.Show();
+            Splash = splash;
         }
 
 
         private void Application_Startup(object sender, StartupEventArgs e)
         {
-
+            // The import folder and file type kept in the registry seed the ones the import dialog uses.
+            if (Splash == null) return;
+            LoadSettingsFromRegistry();
+            var setting = DataPool.DataPool.Instance.AppSetting;
+            int fileType;
+            if (!string.IsNullOrEmpty(ImportFolderPath)) setting.LastFolderOnImport = ImportFolderPath;
+            if (int.TryParse(ImportFileType, out fileType)) setting.LastFileTypeOnImport = fileType;
         }
 
         // アプリケーション終了イベント.
         private void Application_Exit(object sender, ExitEventArgs e)
         {
+            if (Splash == null) return;
+            var setting = DataPool.DataPool.Instance.AppSetting;
+            ImportFolderPath = setting.LastFolderOnImport ?? "";
+            ImportFileType = setting.LastFileTypeOnImport.ToString();
+            SaveSettingsToRegistry();
         }
+
+        /// <summary>
+        /// The splash the constructor shows; null when it shut the application down first, and
+        /// then the data pool is not there to read or save.
+        /// </summary>
+        private SplashWindow Splash { get; set; }
 
         // 外部設定項目.
         public string ImportFolderPath

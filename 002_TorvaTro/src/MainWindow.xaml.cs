@@ -1,9 +1,11 @@
 using System;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using GalvaVan.Commands;
+using GalvaVan.Commands.CommonComands;
 using GalvaVan.Commands.ProjectCommands;
 using GalvaVan.ControlLibrary;
 using GalvaVan.States;
@@ -15,7 +17,9 @@ namespace TorvaTro
 {
     /// <summary>
     /// The main window: the browse tab and one tab per open design, the menu, and the hooks the
-    /// view models call to open the program's windows.
+    /// view models call to open the program's windows. Its keys reach the commands through the
+    /// bindings each page's Activate puts on it (ShortCutKeyUtility serves the graphic toolbar's
+    /// window, which has none; here it would run each command twice).
     /// </summary>
     public partial class MainWindow : Window
     {
@@ -87,6 +91,8 @@ namespace TorvaTro
 
         public ICommand XButtonCommand { get; } = new ProjectXButtonCommand();
 
+        public ICommand HelpCommand { get; } = new HelpOpenCommand();
+
         private void mainTab_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             if (e.OriginalSource != mainTab) return;
@@ -122,15 +128,47 @@ namespace TorvaTro
         /// </summary>
         private void MenuCommand_Click(object sender, RoutedEventArgs e)
         {
-            string key = (string)((MenuItem)sender).Tag;
+            ExecutorCommand command = FindMenuCommand((string)((MenuItem)sender).Tag);
+            if (command == null || !CanRun(command)) return;
+            ICommand direct = command as ICommand;
+            if (direct != null && !IsBound(command)) direct.Execute(null);
+            else command.Command.Execute(null, this);
+        }
+
+        /// <summary>
+        /// Nothing asks the commands behind plain menu items whether they can run, so each opened
+        /// menu asks for its items.
+        /// </summary>
+        private void Menu_SubmenuOpened(object sender, RoutedEventArgs e)
+        {
+            foreach (MenuItem item in ((MenuItem)sender).Items.OfType<MenuItem>().Where(x => x.Tag is string))
+            {
+                ExecutorCommand command = FindMenuCommand((string)item.Tag);
+                item.IsEnabled = command != null && CanRun(command);
+            }
+        }
+
+        private ExecutorCommand FindMenuCommand(string key)
+        {
             IFindCommand commands = mainTab.SelectedItem is DesignPageViewModel
                 ? (IFindCommand)DesignCommandsGovernor.Instance
                 : ProjectCommandsGovernor.GetInstance();
-            ExecutorCommand command = commands.FindCommand(key) ?? ProjectCommandsGovernor.GetInstance().FindCommand(key);
-            if (command != null && command.Command.CanExecute(null, this))
-            {
-                command.Command.Execute(null, this);
-            }
+            return commands.FindCommand(key) ?? ProjectCommandsGovernor.GetInstance().FindCommand(key);
+        }
+
+        /// <summary>
+        /// A project command asked for on a design tab has no binding there: one that is also an
+        /// ICommand (Output, Close) runs by itself.
+        /// </summary>
+        private bool CanRun(ExecutorCommand command)
+        {
+            ICommand direct = command as ICommand;
+            return direct != null && !IsBound(command) ? direct.CanExecute(null) : command.Command.CanExecute(null, this);
+        }
+
+        private bool IsBound(ExecutorCommand command)
+        {
+            return CommandBindings.Cast<CommandBinding>().Any(b => b.Command == command.Command);
         }
 
         private void Preferences_Click(object sender, RoutedEventArgs e)
@@ -141,12 +179,6 @@ namespace TorvaTro
         private void About_Click(object sender, RoutedEventArgs e)
         {
             new AboutDialog { Owner = this }.ShowDialog();
-        }
-
-        protected override void OnPreviewKeyDown(KeyEventArgs e)
-        {
-            ShortCutKeyUtility.ShortCutKeyOperated(e);
-            base.OnPreviewKeyDown(e);
         }
 
         protected override void OnClosing(CancelEventArgs e)

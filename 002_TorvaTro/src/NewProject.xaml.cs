@@ -41,9 +41,10 @@ namespace TorvaTro
         private static double HEIGHT_MAX = 10000d;
 
         /// <summary>
-        /// カスタム定義ID
+        /// カスタム定義ID: the custom area's PropertyId, the id NewProjectViewModel treats as
+        /// custom (its NameID, 199, only names it).
         /// </summary>
-        private const int CUSTOM_ID = 199;
+        private const int CUSTOM_ID = (int)DesignAreaEnum.Custom;
 
         /// <summary>
         /// コンストラクタ
@@ -58,6 +59,7 @@ namespace TorvaTro
 
             //単位設定
             viewmodel.IsInchUnit = DataPool.DataPool.Instance.Preference.IsUnitInch;
+            newprj_tblock_width_unit.Text = newprj_tblock_height_unit.Text = viewmodel.IsInchUnit ? "in" : "mm";
                            
             this.DataContext = viewmodel;
 
@@ -67,13 +69,13 @@ namespace TorvaTro
         }
 
         /// <summary>
-        /// The id argument is not used; the lookup reads the current DesignAreaPropertyID, and
-        /// First throws if no stored design area matches it.
+        /// The index of the design area with this id; First throws if no stored design area
+        /// matches it.
         /// </summary>
         private int SelectedIndex(int id)
         {
             List<DesignAreaProperty> properties = DataPool.DataPool.Instance.Preference.DesignAreas;
-            var query = properties.Where(x => x.PropertyId == MasterDesignViewModel.GetInstance().DesignAreaPropertyID);
+            var query = properties.Where(x => x.PropertyId == id);
 
             return properties.IndexOf(query.First());
         }
@@ -97,8 +99,8 @@ namespace TorvaTro
 
             // On the first selection nothing is removed, so oldID falls back to 0, which never
             // equals CUSTOM_ID.
-            int oldID = (e.RemovedItems.Count > 0)? (e.RemovedItems[0] as DesignAreaProperty).NameID : 0;
-            int newID = (e.AddedItems[0] as DesignAreaProperty).NameID;
+            int oldID = (e.RemovedItems.Count > 0)? (e.RemovedItems[0] as DesignAreaProperty).PropertyId : 0;
+            int newID = (e.AddedItems[0] as DesignAreaProperty).PropertyId;
             SetButtonImage(oldID, newID);
         }
 
@@ -155,8 +157,8 @@ namespace TorvaTro
         private void SetButtonImage(int oldID, int newID)
         {
             // The images change only when the selection moves into or out of the custom entry (ID
-            // 199). For example, going from 5 to 7 keeps the current images, and going from 5 to
-            // 199 switches to the greyed "_ignore" images.
+            // 99). For example, going from 1 to 2 keeps the current images, and going from 1 to
+            // 99 switches to the greyed "_ignore" images.
             if ((oldID != CUSTOM_ID && newID != CUSTOM_ID) ||
                 (oldID == CUSTOM_ID && newID == CUSTOM_ID))
             {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Forms;
@@ -70,6 +71,10 @@ namespace TorvaTro
 			PreferenceViewModel preferenceSetting = this.DataContext as PreferenceViewModel;
 			// Validation must pass first so only in-range spacing is saved.
 			preferenceSetting.SaveProperty( this);
+			// The open sheets draw their grid from the preference: tell them it may have changed.
+			foreach (DesignPageViewModel page in MainWindowViewModel.GetInstance().TabPageViewModels.OfType<DesignPageViewModel>()) {
+				page.SendPropertyChanged( "GridInterval", "GridType");
+			}
 
 			// Setting DialogResult closes a modal dialog and is what OnClosed reads to decide
 			// whether to restore.

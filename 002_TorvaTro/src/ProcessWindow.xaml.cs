@@ -125,6 +125,9 @@ namespace TorvaTro
 
             this.DataContext = this;
 
+            // The device the output goes to.
+            this.process_tblock_model.Text = new StringTableHolder("DeviceName").Where(x => x.Key == "BN20").First().Value;
+
             CreateThumbnail();
 
             Mouse.OverrideCursor = null;
@@ -265,6 +268,13 @@ namespace TorvaTro
         /// </summary>
         private void CreateThumbnail()
         {
+            // The picture of the design as it goes to output is written first, under the
+            // project's thumbnail key, then read back for both thumbnails.
+            ThumbnailImageUtility.CreateThumbnail(TorvaTroThumsDatUtility.PROCESS_THUMBSNAME,
+                ThumbnailImageUtility.CreateDesignSheetFromMaster(),
+                MasterDesignViewModel.GetInstance().SheetSize,
+                MasterDesignDataModel.GetInstance().DesignID);
+
             // The stream opened here is closed at the end of the method, but an exception before
             // that point leaves it open.
             FileStream fs = TorvaTroThumsDatUtility.ReadOpen("TorvaTroProcessThumbs.dat");

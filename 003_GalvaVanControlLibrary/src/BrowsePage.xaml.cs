@@ -410,14 +410,16 @@ namespace GalvaVan.ControlLibrary
 
 			// Each adorner offset is the item's position relative to the grabbed element. For
 			// example, a cursor at (10,5) inside the grabbed element and at (10,-45) relative to
-			// another item gives (0,-50), so that ghost stays 50 above the one under the cursor.
+			// another item gives (0,50), so that ghost stays 50 below the one under the cursor,
+			// as the item lies below the grabbed one.
 			Point nowPosition = e.GetPosition(e.OriginalSource as IInputElement);
 
 			foreach (BrowserItemInfo info in dragItems)
 			{
 				ListViewItem item = this.lv_browser.ItemContainerGenerator.ContainerFromItem(info) as ListViewItem;
-				Point originalPosition = e.GetPosition(item);
-				originalPosition.Offset(-nowPosition.X, -nowPosition.Y);
+				Point originalPosition = nowPosition;
+				Point itemPosition = e.GetPosition(item);
+				originalPosition.Offset(-itemPosition.X, -itemPosition.Y);
 
 				DragAdorner adorner = new DragAdorner(this, item, 0.4, originalPosition);
 				dragAdorners.Add(adorner);
@@ -510,6 +512,9 @@ namespace GalvaVan.ControlLibrary
 			// Dropping onto the folder that is currently open (the last breadcrumb entry) would
 			// move items into the folder they already sit in, so it is ignored.
 			if (itemInfo.PropertyId == info.PropertyId)
+				return;
+			// Nor can a dragged folder be dropped into itself.
+			if (dragItems.Contains(itemInfo))
 				return;
 
 			// The Move and Duplicate commands take their target from DropFolder and their sources

@@ -41,5 +41,15 @@ namespace GalvaVan.ControlLibrary
                 browsePageViewModel.ModifyItemName(browserItem);
             }
         }
+
+        /// <summary>
+        /// Editing the name begins here, so the folders as they were become an undo point, as a
+        /// project tile does with the projects.
+        /// </summary>
+        private void tb_name_GotFocus(object sender, RoutedEventArgs e)
+        {
+            MainWindowViewModel.GetInstance().BrowsePageViewModel.TransitionUndoRedoList(
+                DataPool.DataPool.Instance.ProjectFolderProperties.CopyProperties());
+        }
     }
 }

@@ -544,6 +544,12 @@ namespace GalvaVan.ControlLibrary
                 rb_draw_edit_point.IsChecked = true;
             };
 
+            //文字の編集に入ったとき、文字ツールに切り替えるデリゲート
+            TextGraphic.SetTextEditState = delegate()
+            {
+                rb_draw_text_normal_text.IsChecked = true;
+            };
+
             //複数選択状態に切り替えるデリゲート
             CurveGraphicUtility._setMultiThumb = delegate()
             {

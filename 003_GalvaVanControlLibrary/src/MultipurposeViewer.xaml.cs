@@ -144,16 +144,6 @@ namespace GalvaVan.ControlLibrary
             MouseInputUtility.ChangeMouseInputUIElement(MouseInputState.NON, this._grid.Children);
         }
 
-        /// <summary>
-        /// The pan thumb needs the scroll viewer before the mode switch, because it scrolls that
-        /// viewer.
-        /// </summary>
-        private void rb_pan_Checked(object sender, RoutedEventArgs e)
-        {
-            (TypeDictionary<UIElement, int>.Instance.Create(MouseInputState.PAN) as PanThumb).Scrollviewer = this._scrollViewer;
-            MouseInputUtility.ChangeMouseInputUIElement(MouseInputState.PAN, this._grid.Children);
-        }
-
         private void rb_zoom_Unchecked(object sender, RoutedEventArgs e)
         {
             MouseInputUtility.ChangeMouseInputUIElement(MouseInputState.NON, this._grid.Children);

@@ -72,6 +72,12 @@ namespace GalvaVan.ControlLibrary
                     , ObjectManagerUtility.buttons[2]
                     , ObjectManagerUtility.buttons[3]
                 });
+
+            // Delete, Ctrl+C and Ctrl+V act on the tree's nodes while the focus is in this panel;
+            // bound here rather than on the window, where they would reach a hidden design from
+            // the browse tab. The commands read the active design's view model when they run.
+            (MasterDesignDataModel.GetInstance().ObjectManagerViewModel as GalvaVan.ViewModel.TorvaTroDataModel).InitializeKeyBoardBinding(this, ObjectManagerCommandsGovernor.Instance,
+                "Delete", "Copy", "Paste");
         }
         
         /// <summary>

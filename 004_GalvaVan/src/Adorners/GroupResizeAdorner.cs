@@ -89,12 +89,15 @@ namespace GalvaVan.Adorners
             // Preview events arrive before the children handle the press, so the captured flag is
             // set for the whole drag and reaches OnRender.
             _isCaptured = true;
+            // Redrawn at once, so the item's box shows for the whole drag.
+            InvalidateVisual();
         }
 
         protected override void OnPreviewMouseLeftButtonUp(MouseButtonEventArgs e)
         {
             base.OnPreviewMouseLeftButtonUp(e);
             _isCaptured = false;
+            InvalidateVisual();
         }
     }
 }

@@ -79,12 +79,15 @@ namespace GalvaVan.Adorners
             // This flag is set on preview, before the chrome's handles see the press, and is
             // passed to the drawing routine. It only changes on button down and up.
             _isCaptured = true;
+            // Redrawn at once, so the item's box shows for the whole drag.
+            InvalidateVisual();
         }
 
         protected override void OnPreviewMouseLeftButtonUp(MouseButtonEventArgs e)
         {
             base.OnPreviewMouseLeftButtonUp(e);
             _isCaptured = false;
+            InvalidateVisual();
         }
         #endregion methods
     }

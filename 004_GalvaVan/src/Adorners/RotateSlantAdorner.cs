@@ -63,12 +63,15 @@ namespace GalvaVan.Adorners
             // The capture flag is set during the preview, so the next render can draw the captured
             // state.
             _isCaptured = true;
+            // Redrawn at once, so the item's box shows for the whole drag.
+            InvalidateVisual();
         }
 
         protected override void OnPreviewMouseLeftButtonUp(MouseButtonEventArgs e)
         {
             base.OnPreviewMouseLeftButtonUp(e);
             _isCaptured = false;
+            InvalidateVisual();
         }
         #endregion
 

@@ -15,6 +15,7 @@ using GalvaVan.GraphicTool;
 using GalvaVan.ViewModel;
 using System.Windows.Threading;
 using GalvaVan.Dictionary;
+using GalvaVan.Thumbs;
 namespace GalvaVan.Adorners
 {
     // 描画データのフィードバックを表すクラス
@@ -93,15 +94,12 @@ namespace GalvaVan.Adorners
 
         /// <summary>
         /// 挿入によって後に調整する
+        /// The record the insert goes after; below 0 it goes before the first record.
         /// </summary>
         /// <param name="caret"></param>
         /// <returns></returns>
         private int AftertSelfIndex(int caret,int insertcount)
         {
-            if (caret == 0 || caret == 1)
-            {
-                return 0;
-            }
             return caret - (insertcount + 1);
         }
 
@@ -128,11 +126,8 @@ namespace GalvaVan.Adorners
                 ((this.AdornedElement as TextGraphic).DataContext as XElement).Add(insert);
                 return;
             }
-            // After an IME commit the inserted count is passed to AftertSelfIndex; the index is
-            // clamped at 0 so it never goes negative.
-            var xChar = ((this.AdornedElement as TextGraphic).DataContext as XElement).Elements("TextCharacters").ElementAt(Math.Max(AftertSelfIndex(_textBox.CaretIndex, imeProcessed ?insert.Count():0),0));
-
-            xChar.AddAfterSelf(insert);
+            // After an IME commit the inserted count is passed to AftertSelfIndex.
+            this.AddAtCaret(xCharas, insert, AftertSelfIndex(_textBox.CaretIndex, imeProcessed ?insert.Count():0));
 
 
         }
@@ -260,6 +255,12 @@ namespace GalvaVan.Adorners
         /// </summary>
         public void _textBox_LostFocus(object sender,RoutedEventArgs e)
         {
+            // An editor already replaced by a new one on the same text (a click that moves the
+            // caret) leaves the text and its edit state to the new one.
+            if ((this.AdornedElement as TextGraphic).adorner != this && (this.AdornedElement as TextGraphic).adorner is TextEditAdorner)
+            {
+                return;
+            }
             string text = (this.AdornedElement as TextGraphic).target.Text;
             
             XElementUtility.SetXElementIsEditDecorate((this.AdornedElement as TextGraphic).DataContext as XElement, false);
@@ -272,6 +273,8 @@ namespace GalvaVan.Adorners
                 {
                     MasterDesignDataModel.GetInstance().DesignDocument.Remove((this.AdornedElement as TextGraphic).DataContext as XElement);
                     MasterDesignDataModel.GetInstance().ObjectManagerViewModel.Update(MasterDesignDataModel.GetInstance().DesignID, MasterDesignDataModel.GetInstance().DesignDocument);
+                    // The text tool's hit path over the removed text goes too.
+                    DrawTextThumb.Instance.InvalidateAdorner(XElementUtility.XParserInt((this.AdornedElement as TextGraphic).DataContext as XElement, "PropertyId"), new Point(), null);
 
                 }
                 return;
@@ -346,8 +349,9 @@ namespace GalvaVan.Adorners
             }
             else if (e.Key == Key.Back)
             {
-                // Backspace at the start has nothing before it to delete.
-                if (_textBox.CaretIndex == 0)
+                // Backspace at the start has nothing before it to delete (a selection there still
+                // goes).
+                if (_textBox.CaretIndex == 0 && _textBox.SelectionLength == 0)
                 {
                     return;
                 }
@@ -374,6 +378,11 @@ namespace GalvaVan.Adorners
                     insert.Add(GraphicTextTool.CreateChar(' '));
                 }
                 
+                // A space replaces a selection, as other typed text does.
+                if (_textBox.SelectionLength > 0)
+                {
+                    DeleteEOL(0, 0, '\r');
+                }
 
                 this.InsertChars(insert, 2);
                 return;
@@ -399,6 +408,11 @@ namespace GalvaVan.Adorners
                     return;
                 }
 
+                // Pasted text replaces a selection, as typed text does.
+                if (_textBox.SelectionLength > 0)
+                {
+                    DeleteEOL(0, 0, '\r');
+                }
                 SendTextCharacters(System.Windows.Clipboard.GetText());
                 return;
             }
@@ -422,12 +436,22 @@ namespace GalvaVan.Adorners
             var xChars = ((this.AdornedElement as TextGraphic).DataContext as XElement).Elements("TextCharacters");
 
             // Only after an IME commit is the offset passed in subtracted from the caret.
-            var afterSelfIdx = Math.Max(AftertSelfIndex(_textBox.CaretIndex, imeProcessed ? offset:0), 0);
-            
-            var xChar = xChars.ElementAt(afterSelfIdx);
+            this.AddAtCaret(xChars, insert, AftertSelfIndex(_textBox.CaretIndex, imeProcessed ? offset:0));
 
-            xChar.AddAfterSelf(insert);
+        }
 
+        /// <summary>
+        /// Puts the records after the one at afterSelfIdx, or before the first one when the caret is
+        /// at the start.
+        /// </summary>
+        private void AddAtCaret(IEnumerable<XElement> xChars, List<XElement> insert, int afterSelfIdx)
+        {
+            if (afterSelfIdx < 0)
+            {
+                xChars.First().AddBeforeSelf(insert);
+                return;
+            }
+            xChars.ElementAt(afterSelfIdx).AddAfterSelf(insert);
         }
         /// <summary>
         /// BackSpace、X、Deleteの処理
@@ -442,10 +466,26 @@ namespace GalvaVan.Adorners
                 return;
             }
 
-            // At the end of the text this returns before deleting anything, which also affects
-            // Backspace.
-            if (_textBox.Text.Length == _textBox.CaretIndex)
+            // At the end of the text there is nothing after the caret for Delete to remove.
+            if (findDirection == 0 && _textBox.Text.Length == _textBox.CaretIndex)
             {
+                return;
+            }
+
+            // A selection goes whole: its records, and the TextLines record of each line break in
+            // it (counted as below).
+            if (_textBox.SelectionLength > 0)
+            {
+                var element = (this.AdornedElement as TextGraphic).DataContext as XElement;
+                int breaks = _textBox.Text.Substring(0, _textBox.SelectionStart).Count(character => character == '\n');
+                foreach (char character in _textBox.SelectedText)
+                {
+                    GraphicTextTool.DeleteChar(element, _textBox.SelectionStart);
+                    if (character == '\n')
+                    {
+                        element.Elements("TextLines").ElementAt(breaks).Remove();
+                    }
+                }
                 return;
             }
 

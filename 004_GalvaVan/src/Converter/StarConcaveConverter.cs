@@ -8,7 +8,7 @@ using GalvaVan.Graphic;
 using GalvaVan.Utilities;
 
 namespace GalvaVan.Converter {
-    class StarConcaveConverter : IMultiValueConverter {
+    public class StarConcaveConverter : IMultiValueConverter {
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture) {
             var star = values[0] as StarGraphic;
             var target = star.targetStar;

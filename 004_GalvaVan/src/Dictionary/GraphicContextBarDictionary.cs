@@ -38,6 +38,7 @@ namespace GalvaVan.Dictionary
             _bars.Add("StarGraphic", () => new StarContextBar());
             _bars.Add("PolygonGraphic", () => new PolygonContextBar());
             _bars.Add("ImageGraphic", () => new ImageContextBar());
+            _bars.Add("TextGraphic", () => new TextContextBar());
             _bars.Add("AnchorPoints", () => new AnchorContextBar());
             _bars.Add(Group, () => new ObjectContextBar());
             _bars.Add(Multi, () => new MultiGraphicContextBar());

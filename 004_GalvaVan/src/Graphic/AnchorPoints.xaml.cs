@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using System.Windows.Data;
 using System.Windows.Media;
 using System.Windows.Input;
 using System.Windows.Shapes;
@@ -465,6 +467,48 @@ namespace GalvaVan.Graphic
 
             targetPoint.Stroke = new SolidColorBrush(Colors.Red);
             targetPoint.IsHitTestVisible = false;
+        }
+    }
+
+    /// <summary>
+    ///   Places the parts of an anchor in the curve's coordinates. values[0] is the anchor element
+    ///   (the other values only make the binding follow its attributes); the parameter names the
+    ///   part: "Anchor", "Front" or "Back". A Point target gets the point itself, any other a
+    ///   left/top margin; a handle lying on its anchor gets the margin (1,1) that IsShowHandle
+    ///   reads as no handle.
+    /// </summary>
+    public class AnchorPointsPositionConverter : IMultiValueConverter
+    {
+        public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
+        {
+            var xml = values[0] as XElement;
+            var part = parameter as string;
+            var point = new Point();
+            var offset = new Point();
+            if (xml != null)
+            {
+                point = XElementUtility.GetXElementTopLeft(xml);
+                if (part != "Anchor")
+                {
+                    offset = XElementUtility.GetXCurveControlPoint(xml, part == "Front");
+                }
+            }
+            point.Offset(offset.X, offset.Y);
+
+            if (targetType == typeof(Point))
+            {
+                return point;
+            }
+            if (part != "Anchor" && offset.X == 0 && offset.Y == 0)
+            {
+                return new Thickness(1, 1, 0, 0);
+            }
+            return new Thickness(point.X, point.Y, 0, 0);
+        }
+
+        public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
+        {
+            return null;
         }
     }
 }

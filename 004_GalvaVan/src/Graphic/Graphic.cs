@@ -116,6 +116,15 @@ namespace GalvaVan.Graphic
 			set { SetValue(VisualizationProperty, value); this.IsEnabled = value; }
 		}
 
+		/// <summary>
+		/// Every kind of graphic takes its template (with the move thumb "thumb") and its bindings to
+		/// the element from the Graphic style in Themes/Generic.xaml.
+		/// </summary>
+		static Graphic()
+		{
+			DefaultStyleKeyProperty.OverrideMetadata(typeof(Graphic), new FrameworkPropertyMetadata(typeof(Graphic)));
+		}
+
 		public Graphic()
 		{
 			this.Loaded += Graphic_Loaded;
@@ -135,7 +144,21 @@ namespace GalvaVan.Graphic
 			else if (moveThumb != null)
 				moveThumb.SetTargetBound();
 
+			// The thumb's inverse follows every change of the transform the XAML binds to the
+			// element's scale, skew and rotation.
+			if (!this.RenderTransform.IsFrozen)
+			{
+				this.RenderTransform.Changed -= RenderTransform_Changed;
+				this.RenderTransform.Changed += RenderTransform_Changed;
+			}
+			GenerateGraphicRender();
+
 			SwitchHitTestDictionary.Instance.AddFunction(this);
+		}
+
+		private void RenderTransform_Changed(object sender, EventArgs e)
+		{
+			GenerateGraphicRender();
 		}
 
 		private void DesignerItemDecorator_Unloaded(object sender, RoutedEventArgs e)

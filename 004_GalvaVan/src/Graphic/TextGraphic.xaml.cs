@@ -55,8 +55,8 @@ namespace GalvaVan.Graphic
 				if ((MouseInputState.Current() != MouseInputState.Mode.EditCaret) &&
 					 ((x as Graphic).ShowDecorator == false))
 				{
-					SelectorUtility.Instance.AddSelectedItem(x as Graphic);
 					SelectorUtility.Instance.UnSelectedAllItems();
+					SelectorUtility.Instance.AddSelectedItem(x as Graphic);
 					MasterDesignViewModel.GetInstance().AddSelectedDocument(xml);
 					XElementUtility.SetXElementIsDecorate(xml, true);
 					(x as Graphic).PreviousPoint = new Point(-(x as Graphic).PreviousPoint.X, -(x as Graphic).PreviousPoint.Y);
@@ -73,7 +73,8 @@ namespace GalvaVan.Graphic
 		public TextGraphic()
 		{
 			InitializeComponent();
-            target.act = delegate(bool x) { XElementUtility.SetXElementIsEditDecorate(DataContext as XElement, x); };
+            // A text put straight into editing is the selected item the context bar styles.
+            target.act = delegate(bool x) { if (x) SelectorUtility.Instance.AddSelectedItem(this); XElementUtility.SetXElementIsEditDecorate(DataContext as XElement, x); };
 		}
 
 		protected override void OnLostFocus(RoutedEventArgs e)

@@ -6,16 +6,17 @@ using GalvaVan.ViewModel;
 namespace GalvaVan.GraphicTool {
     class GraphicImageTool {
         /// <summary>
-        /// Builds the ImageGraphic element with a new id and also registers that id with the master
-        /// design model as a side effect, even if the element is later discarded.
+        /// Builds the ImageGraphic element with the given id (a new one when none is given) and also
+        /// registers that id with the master design model as a side effect, even if the element is
+        /// later discarded.
         /// </summary>
         public static System.Xml.Linq.XElement CreateXElement(string path,
             Point origin, Size size,
             Point scale,
             double rotate, double skew,
             bool mirrorX, bool mirrorY,
-            bool decorate) {
-			var id = GraphicToolInnerUtility.MakeId();
+            bool decorate, int propertyId = 0) {
+			var id = (propertyId != 0) ? propertyId : GraphicToolInnerUtility.MakeId();
             var r = new System.Xml.Linq.XElement(
                 "ImageGraphic",
                 new System.Xml.Linq.XAttribute("PropertyId", id),

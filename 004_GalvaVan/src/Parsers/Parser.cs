@@ -36,8 +36,8 @@ namespace GalvaVan.Parsers
         #region 画像
         /// <summary>
         /// Builds one image element from a file, shrunk to fit the given size but never enlarged.
-        /// This method computes an id but does not pass it on, and it does not register the shape
-        /// with the design model.
+        /// The id, unique among the shapes of the design, is the one GraphicImageTool writes on the
+        /// element and registers with the design model.
         /// </summary>
         public static List<XElement> CreateUIElementList(Point pnt, Size size, String filePath)
         {
@@ -49,7 +49,7 @@ namespace GalvaVan.Parsers
                 foreach (XElement element in model.ShapesDocument)
                 { idList.Add(Int32.Parse(element.Attribute("PropertyId").Value)); }
             }
-            int id = PropertyIdUtility.MakeId(idList);
+            int id = -PropertyIdUtility.MakeId(idList);
             {
                 {
                     double scaleX = 1;
@@ -91,7 +91,8 @@ namespace GalvaVan.Parsers
                                                                                                        angle,
                                                                                                        false,
                                                                                                        false,
-                                                                                                       true);
+                                                                                                       true,
+                                                                                                       id);
                                                     xml.Add(element);
                                                     return xml;
                                                 }
@@ -122,7 +123,7 @@ namespace GalvaVan.Parsers
             // The id is computed from every PropertyId already in the shapes document, so it does
             // not collide with existing shapes. A missing or non-numeric PropertyId makes this
             // step throw.
-            int id = PropertyIdUtility.MakeId(idList);
+            int id = -PropertyIdUtility.MakeId(idList);
             {
                 DataPool.App.AppSetting set = DataPool.DataPool.Instance.AppSetting;
                 {
@@ -224,7 +225,7 @@ namespace GalvaVan.Parsers
                                 foreach (Path item in paths)
                                 {
                                     #region XElement
-                                    int id = PropertyIdUtility.MakeId(idList);
+                                    int id = -PropertyIdUtility.MakeId(idList);
                                     // Each new id is added to the list before the next call, so
                                     // paths in the same batch do not receive the same id.
                                     idList.Add(id);

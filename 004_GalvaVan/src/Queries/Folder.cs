@@ -51,6 +51,7 @@ namespace GalvaVan.Queries
             foreach( int id in source.Folders )
             {
                 sub = Copy( Find( id ) );
+                sub.ParentFolder = folder.PropertyId;
 
                 folder.Folders.Add( sub.PropertyId );
             }

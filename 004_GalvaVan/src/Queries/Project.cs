@@ -36,9 +36,9 @@ namespace GalvaVan.Queries
             // throws if the string table lacks that key.
             prop.Name = ProjectFolder.ProofreadProjectName( source.PropertyId, new StringTableHolder("ProjectQuery").Where(x => x.Key == "CopyName").First().Value + " " + prop.Name, prop.Name );
             prop.RefixDate = DateTime.Now;
-            // Only the source's first product is copied; First throws when the source has no
-            // products.
-            var id = Product.Copy(source.Products.First(), prop.PropertyId).PropertyId;
+            // Only the source's first product is copied, under a new product id; First throws when
+            // the source has no products.
+            var id = Product.Copy(source.Products.First(), -1).PropertyId;
             // The copied property's product list is cleared before the new id is added, so the
             // copy ends up pointing at its own product only.
             prop.Products.Clear();

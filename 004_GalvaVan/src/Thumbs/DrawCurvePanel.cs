@@ -20,8 +20,13 @@ namespace GalvaVan.Thumbs
     {
         public static Func<UIElement> func = () =>
         {
-            string name = DesignCommandsGovernor.Instance.PublishedCommand.Name;
-            CursorsDeliverer.CursorController.Instance.SetCurveCursor(name);
+            // The panel is also asked for when it is taken away, by then another tool may be
+            // published: only a curve command has a curve cursor.
+            if (DesignCommandsGovernor.Instance.PublishedCommand is GalvaVan.Commands.DesignCommands.DesignCurveCommand)
+            {
+                string name = DesignCommandsGovernor.Instance.PublishedCommand.Name;
+                CursorsDeliverer.CursorController.Instance.SetCurveCursor(name);
+            }
             return Instance;
         };
         /// <summary>
@@ -122,7 +127,8 @@ namespace GalvaVan.Thumbs
 
         void DrawCurvePanel_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            var targetpath = _curveGraphic.targetPath;
+            // A press released without a move has not fetched the new curve yet.
+            if (!GetCurveGraphic()) return;
 
             _figure.Segments.Add(_polysegment);
 
@@ -206,7 +212,9 @@ namespace GalvaVan.Thumbs
             Point point = ShrinkOrigin(e.GetPosition(this));
             Point conversion = ConversionAnchorOrigin(point);
 
-            if (!BezierUtilty.MouseMoveFlag(_previousPoint, point))
+            // _previousPoint is the last click in panel coordinates, so the pointer is compared in
+            // the same coordinates.
+            if (!BezierUtilty.MouseMoveFlag(_previousPoint, e.GetPosition(this)))
             {
                 XElement xml = GetXElementFromDataModel();
                 XElement curveElement = xml.Element("Curves").LastNode as XElement;
@@ -345,7 +353,9 @@ namespace GalvaVan.Thumbs
                 currentPoint.Y /= _zoom;
                 currentPoint.X -= _offset.X;
                 currentPoint.Y -= _offset.Y;
-                _previousPoint = currentPoint;
+                // The moves are measured from the press in document units, so the press itself is
+                // their origin.
+                _previousPoint = new Point(0, 0);
 
                 var graphicComand = DesignCommandsGovernor.Instance.PublishedCommand as IGraphicCommand;
 

@@ -82,6 +82,13 @@ namespace GalvaVan.Thumbs {
         #endregion
 
         /// <summary>
+        /// The thumb's template (with its "targetBound" box) is its default style in Themes/Generic.xaml.
+        /// </summary>
+        static MoveThumb() {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(MoveThumb), new FrameworkPropertyMetadata(typeof(MoveThumb)));
+        }
+
+        /// <summary>
         /// Constructor
         /// </summary>
         public MoveThumb() {

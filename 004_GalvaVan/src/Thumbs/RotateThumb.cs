@@ -84,6 +84,8 @@ namespace GalvaVan.Thumbs
             Point startPoint = Mouse.GetPosition(_canvas);
             _startVector = Point.Subtract(startPoint, _centerPoint);
             _initialAngle = XElementUtility.GetXElementRotateAngle(element);
+            // A press without a move turns a group's members by nothing (DragCompleted).
+            _rotateAngle = _initialAngle;
             _prevAngle = 0;
             _isCW = true;
             _isConnect = false;

@@ -44,6 +44,10 @@ namespace GalvaVan.Utilities
             SelectorUtility.Instance.UnSelectedAllItems();
             MasterDesignViewModel.GetInstance().AddSelectedDocument(graphic.DataContext as XElement);
 
+            // The edit chrome lists AnchorList; a single click in point-edit mode comes here
+            // without the double click's CreateAnchorList.
+            if (graphic.AnchorList.Count == 0) graphic.CreateAnchorList();
+
             if (graphic.ShowDecorator)
             {
                 XElementUtility.SetXElementIsDecorate(graphic.DataContext as XElement, false);

@@ -45,8 +45,9 @@ namespace GalvaVan.Utilities
                 }
             }
 
-            (projects.Where(y => (y as DesignPageViewModel).DesignID == preDesignID).First() as DesignPageViewModel).
-                RefineObjectManageViewModel();
+            // The master may hold a project that the browser shows but no tab has open.
+            var preDesign = projects.Where(y => (y as DesignPageViewModel).DesignID == preDesignID).FirstOrDefault() as DesignPageViewModel;
+            if (preDesign != null) preDesign.RefineObjectManageViewModel();
             return true;
         }
         private static bool SaveProjectProc(DesignPageViewModel designVM)

@@ -32,6 +32,26 @@ namespace GalvaVan.ViewModel
             set;
         }
 
+        /// <summary>
+        /// ライブラリフレーム
+        /// Frames library.
+        /// </summary>
+        public ContentsInfoCollection Frames
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// ライブラリテンプレート
+        /// Templates library.
+        /// </summary>
+        public ContentsInfoCollection Templates
+        {
+            get;
+            set;
+        }
+
         public string ContentsEntityPath
         {
             get;
@@ -68,6 +88,10 @@ namespace GalvaVan.ViewModel
 
         private static string CLIPARTS = "\\Cliparts";
 
+        private static string FRAMES = "\\Frames";
+
+        private static string TEMPLATES = "\\Templates";
+
         private static string ENTITIES = "\\Entities";
 
         private static string THUMBNAILS = "\\Thumbnails";
@@ -81,15 +105,25 @@ namespace GalvaVan.ViewModel
         public ContentsViewModel()
         {
             this.Cliparts = new ContentsInfoCollection();
+            this.Frames = new ContentsInfoCollection();
+            this.Templates = new ContentsInfoCollection();
             this.SelctedTab = LibraryTabState.Clipart;
             this.LoadContents();
         }
 
+        /// <summary>
+        /// Loads the libraries from the contents folder of the preferences; a relative folder lies
+        /// beside the program.
+        /// </summary>
         public void LoadContents()
         {
-            this.ContentsEntityPath = SpecialFolderUtility.TorvaTroFolder() + ENTITIES;
-            this.ContentsThumbnailPath = SpecialFolderUtility.TorvaTroFolder() + THUMBNAILS;
+            string contentsPath = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory,
+                DataPool.DataPool.Instance.Preference.ContentsPath)).TrimEnd(Path.DirectorySeparatorChar);
+            this.ContentsEntityPath = contentsPath + ENTITIES;
+            this.ContentsThumbnailPath = contentsPath + THUMBNAILS;
             this.InitializedCliparts();
+            this.LoadContentsInfo(this.ContentsThumbnailPath + FRAMES, this.ContentsEntityPath + FRAMES, Frames, ContentsTypeEnum.Frame);
+            this.LoadContentsInfo(this.ContentsThumbnailPath + TEMPLATES, this.ContentsEntityPath + TEMPLATES, Templates, ContentsTypeEnum.Template);
         }
 
         public void InitializedCliparts()
@@ -99,22 +133,44 @@ namespace GalvaVan.ViewModel
             this.CurrentClipartsThumbnailPath = pathThumb;
             this.CurrentClipartsEntityPath = pathEntity;
             this.LoadCliparts(pathThumb, pathEntity);
+            this.NotifyClipartsFolderState();
+        }
+
+        /// <summary>
+        /// Tells the library view, through the LibraryUtility hooks, whether the clipart folder shown
+        /// is below the Cliparts root and whether it is a stock-image folder.
+        /// </summary>
+        public void NotifyClipartsFolderState()
+        {
+            LibraryUtility.SetIsignStockLink(CurrentClipartsEntityPath);
+            LibraryUtility.SetIsEnableUpMove(CurrentClipartsEntityPath != ContentsEntityPath + CLIPARTS);
+        }
+
+        /// <summary>
+        /// Only the clipart library lists the folders it holds.
+        /// </summary>
+        private void LoadCliparts(string pathThumb, string pathEntity)
+        {
+            if (LoadContentsInfo(pathThumb, pathEntity, Cliparts, ContentsTypeEnum.Clipart))
+            {
+                MakeDirectoryInfo(new DirectoryInfo(pathThumb), new DirectoryInfo(pathEntity), Cliparts);
+            }
         }
 
         /// <summary>
         /// Clears the list before the existence checks, so a missing thumbnail or entity folder
         /// leaves the library empty rather than showing the previous folder's items.
         /// </summary>
-        private void LoadCliparts(string pathThumb, string pathEntity)
+        private bool LoadContentsInfo(string pathThumb, string pathEntity, ContentsInfoCollection collection, ContentsTypeEnum type)
         {
-            Cliparts.Clear();
+            collection.Clear();
             //テンプレート用ディレクトリ情報
             //Template directory information.
             DirectoryInfo dThumb = new DirectoryInfo(pathThumb);
             DirectoryInfo dEntity = new DirectoryInfo(pathEntity);
             if(!dEntity.Exists || !dThumb.Exists)
             {
-                return;
+                return false;
             }
             //ファイルドリー列挙
             //File Directory enumeration.
@@ -122,14 +178,14 @@ namespace GalvaVan.ViewModel
             List<FileInfo> listEs = null;
             if(!LibraryUtility.GetFileInfoSource(dThumb, dEntity, ref listTs, ref listEs))
             {
-                return;
+                return false;
             }
             if (listTs == null || listEs == null)
             {
-                return;
+                return false;
             }
-            MakeContentsInfo(listTs, listEs, Cliparts, ContentsTypeEnum.Clipart);
-            MakeDirectoryInfo(dThumb, dEntity, Cliparts);
+            MakeContentsInfo(listTs, listEs, collection, type);
+            return true;
         }
 
         private void MakeContentsInfo(List<FileInfo> listTs, List<FileInfo> listEs, ContentsInfoCollection collection, ContentsTypeEnum type)
@@ -178,6 +234,14 @@ namespace GalvaVan.ViewModel
         private ContentsInfoCollection GetCurrentContentsInfoCollection()
         {
             ContentsInfoCollection src = Cliparts;
+            if (SelctedTab == LibraryTabState.Frame)
+            {
+                src = Frames;
+            }
+            else if (SelctedTab == LibraryTabState.Template)
+            {
+                src = Templates;
+            }
             return src;
         }
 

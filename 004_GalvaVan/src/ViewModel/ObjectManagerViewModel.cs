@@ -8,6 +8,7 @@ using GalvaVan.Common;
 using GalvaVan.Utilities;
 using GalvaVan.Queries;
 using GalvaVan.Dictionary;
+using GalvaVan.Collections;
 
 using ObservableCollection = System.Collections.ObjectModel.ObservableCollection<System.Xml.Linq.XElement>;
 using DataPool;
@@ -384,13 +385,14 @@ namespace GalvaVan.ViewModel
 		private int MakeId(int state)
 		{
 			// Collects ids already in use for nodes of this state across the whole tree, so the
-			// new id does not clash with a node still unsaved.
+			// new id does not clash with a node still unsaved. A new node carries a negative,
+			// temporary id: saving registers those with the data pool.
 			List<int> idlist = new List<int>();
 			foreach (DesignObjectTreeNode node in _items)
 			{
 				node.FindState(state, ref idlist);
 			}
-			return PropertyIdUtility.MakeId(idlist);
+			return -PropertyIdUtility.MakeId(idlist);
 		}
 
 		// ノードの削除
@@ -435,6 +437,9 @@ namespace GalvaVan.ViewModel
 		// ノードのペースト
 		public void PasteNode()
 		{
+			DesignObservableCollection document = MasterDesignDataModel.GetInstance().DesignDocument;
+			// An undo point, as the other object manager edits make.
+			MasterDesignDataModel.GetInstance().DeterminateUndoRedoList();
 			foreach (DesignObjectTreeNode node in _innerClipboard)
 			{
 				// Each pasted node gets a fresh id; the copied XML element then gets the same id
@@ -452,10 +457,43 @@ namespace GalvaVan.ViewModel
 						// the paste leaves the source shape untouched.
 						target = new XElement(array.First());
 						target.Attribute(XName.Get("PropertyId")).SetAttribute(id);
-						_shapesDocument.Add(target);
+						// The document's own Add gives the copy a group in the current flexible
+						// layer, so it is drawn and saved like a new shape.
+						document.Add(target);
+					}
+				}
+				else if (node.State == (int)NodeState.Group)
+				{
+					// A group is copied with its graphics, each under a fresh id, and listed at the
+					// end of the current flexible layer.
+					var array = from s in _shapesDocument where s.Name.LocalName == "Group" && s.XParserInt("PropertyId") == node.ID select s;
+					if (array.Count() > 0)
+					{
+						XElement group = new XElement(array.First());
+						group.Attribute(XName.Get("PropertyId")).SetAttribute(id);
+						group.Element("Graphics").RemoveNodes();
+						foreach (DesignObjectTreeNode graphic in node.Nodes)
+						{
+							var source = from s in _shapesDocument where s.Name.LocalName != "Group" && s.XParserInt("PropertyId") == graphic.ID select s;
+							if (source.Count() > 0)
+							{
+								XElement target = new XElement(source.First());
+								int graphicId = MakeId(graphic.State);
+								target.Attribute(XName.Get("PropertyId")).SetAttribute(graphicId);
+								group.Element("Graphics").Add(new XElement("int", graphicId));
+								document.SimpleAdd(target);
+							}
+						}
+						document.SimpleAdd(group);
+						document.Where(s => s.Name.LocalName == "FlexibleLayer" && s.XParserInt("PropertyId") == CurrentNodeId()).Elements("Groups").First().Add(new XElement("int", id));
 					}
 				}
 			}
+			// The tree is built again from the document, so the pasted nodes stand under their
+			// groups with the ids the save reads.
+			document.RegexCollection();
+			Update(MasterDesignDataModel.GetInstance().DesignID, document);
+			MasterDesignDataModel.GetInstance().SendPropertyChanged("ShapesDocument", "GroupDocument");
 		}
 
 		// ノード一へのドロップ時

@@ -76,11 +76,11 @@ namespace GalvaVan.ViewModel
         }
         public double GridSpacingX
         {
-            get { return _gridSpacingX; }
+            get { return _isInch ? _gridSpacingX / inchNum : _gridSpacingX; }
             set
             {
-                // In inch mode the input is multiplied by 25.4 before storing, so 0.5 is stored as
-                // 12.7; the getter returns that stored value as it is.
+                // The spacing is stored in millimetres: in inch mode the input is multiplied by 25.4
+                // before storing, so 0.5 is stored as 12.7, and the getter divides it back.
                 double temp = value;
                 if (_isInch) { temp *= inchNum; }
                 if (_gridSpacingX == temp) { return; }
@@ -90,7 +90,7 @@ namespace GalvaVan.ViewModel
         }
         public double GridSpacingY
         {
-            get { return _gridSpacingY; }
+            get { return _isInch ? _gridSpacingY / inchNum : _gridSpacingY; }
             set
             {
                 double temp = value;

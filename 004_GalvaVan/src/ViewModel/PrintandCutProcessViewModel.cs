@@ -139,16 +139,14 @@ namespace GalvaVan.ViewModel
 					temp = Math.Min(value, (_isInch ? AREAX_MAX / inchNum : AREAX_MAX));
 					temp = Math.Max(temp, (_isInch ? AREAX_MIN / inchNum : AREAX_MIN));
 				}
-				// CheckWidth clamps to the millimetre limits. It runs before the inch value is
-				// multiplied back into millimetres.
-				temp = CheckWidth(temp);
-
                 if (_isInch)
                 {
                     // The stored width is always in millimetres. In inch mode the value is
-                    // converted here, after rounding and clamping.
+                    // converted here, before CheckWidth rounds and clamps it in millimetres.
                     temp *= inchNum;
                 }
+
+				temp = CheckWidth(temp);
 
 				// Re-raising the change on an unchanged value lets a bound control snap back to
 				// the stored value after the input was clamped.
@@ -264,12 +262,12 @@ namespace GalvaVan.ViewModel
 					temp = Math.Min(value, (_isInch ? AREAY_MAX / inchNum : AREAY_MAX));
 					temp = Math.Max(temp, (_isInch ? AREAY_MIN / inchNum : AREAY_MIN));
 				}
-                temp = CheckHeight(temp);
-
 				if (_isInch)
 				{
 					temp *= inchNum;
 				}
+
+                temp = CheckHeight(temp);
 
 				if (_printableAreaHeight == temp)
 				{
@@ -629,7 +627,9 @@ namespace GalvaVan.ViewModel
 			}
 			set
 			{
-                if (_inkModeID == value)
+                // The print mode list is replaced when the media changes; the combo box then
+                // hands back no selection for a moment, which is not a print mode.
+                if (_inkModeID == value || value == null)
                 {
                     return;
                 }
@@ -881,8 +881,10 @@ namespace GalvaVan.ViewModel
 		private Action<object> _getdesignAreaAction = x =>
 		{
 			var vm = x as PrintandCutProcessViewModel;
-			vm.PrintableAreaWidth = GalvaVan.ViewModel.MasterDesignViewModel.GetInstance().SheetSize.Width;
-			vm.PrintableAreaHeight = GalvaVan.ViewModel.MasterDesignViewModel.GetInstance().SheetSize.Height;
+			// The setters take the unit shown; the design area is in millimetres.
+			double unit = vm.IsInchUnit ? inchNum : 1.0;
+			vm.PrintableAreaWidth = GalvaVan.ViewModel.MasterDesignViewModel.GetInstance().SheetSize.Width / unit;
+			vm.PrintableAreaHeight = GalvaVan.ViewModel.MasterDesignViewModel.GetInstance().SheetSize.Height / unit;
 		};
 		#endregion
 

@@ -95,6 +95,8 @@ namespace GalvaVan.Commands.DesignCommands
             }
 
             MasterDesignViewModel.GetInstance().SelectedDocument.Clear();
+            // The object tree drops the cut shapes, as after a delete.
+            MasterDesignDataModel.GetInstance().ObjectManagerViewModel.Update(MasterDesignDataModel.GetInstance().DesignID, MasterDesignDataModel.GetInstance().DesignDocument);
 
             //Undo/Redo履歴の格納
             MasterDesignDataModel.GetInstance().TransitionUndoRedoList();

@@ -28,9 +28,9 @@ namespace GalvaVan.Commands.DesignCommands
             }
 
             string rootText = Clipboard.GetText();
-            // Only clipboard text containing the document root tag followed by CRLF is treated as
-            // copied shapes.
-            if (rootText.Contains("<R-Wroks_Document>\r\n"))
+            // Only clipboard text containing the document root tag followed by a line break (CRLF
+            // or LF, as the copy was written) is treated as copied shapes.
+            if (IsCopiedDocument(rootText))
                 canExecute = true;
 
             e.CanExecute = canExecute;
@@ -41,10 +41,15 @@ namespace GalvaVan.Commands.DesignCommands
             ExecutePaste();
         }
 
+        private static bool IsCopiedDocument(string text)
+        {
+            return text.Contains("<R-Wroks_Document>\r\n") || text.Contains("<R-Wroks_Document>\n");
+        }
+
         public static void ExecutePaste()
         {
             string rootText = Clipboard.GetText();
-            if (!rootText.Contains("<R-Wroks_Document>\r\n"))
+            if (!IsCopiedDocument(rootText))
                 return;
 
             // The current document is saved before changes so the paste can be undone; on failure
@@ -68,10 +73,10 @@ namespace GalvaVan.Commands.DesignCommands
                 {
                     int propertyId = PropertyIdUtility.MakeId(usedPropertyIds);
                     // Pasted shapes get fresh ids so pasting the same clipboard twice cannot
-                    // duplicate PropertyIds.
-                    shapesElement.Attribute("PropertyId").SetAttribute(propertyId);
-                    // The negated id is added to the used list, so MakeId's handling of these
-                    // entries decides whether later pasted shapes avoid it.
+                    // duplicate PropertyIds. The id is negated like every new element's: the shape
+                    // is not in the data pool yet, and saving creates its entries.
+                    shapesElement.Attribute("PropertyId").SetAttribute(-propertyId);
+                    // The negated id is added to the used list, so later pasted shapes avoid it.
                     usedPropertyIds.Add(-propertyId);
                     shapesElement.SetXElementIsDecorate(true);
                     // Each pasted shape must have a PropertyId attribute; an absent one throws and

@@ -94,30 +94,10 @@ namespace GalvaVan.Commands.DesignCommands
 		/// </summary>
 		public static void ExecuteSave()
 		{
-			BrowsePageViewModel browsePageViewModel = MainWindowViewModel.GetInstance().BrowsePageViewModel;
-
-			//ブラウザが選択されていない場合は作図されないため処理を行う必要がない。
-			if (browsePageViewModel == null || browsePageViewModel.SelectedItems.Count != 1)
-				return;
-
-            BrowserItemInfo browserItemInfo = browsePageViewModel.BrowserItems.FindInfo(browsePageViewModel.SelectedItems[0]);
-
-			//フォルダの場合は図面がないので、処理を終了する
-			if (browserItemInfo.IsFolderInfo)
-				return;
-
-            //選択されている図面のページを取得する
+            //選択されている図面のページを取得する: the selected tab, as CanExecute tests; the
+            // browse tab saves nothing.
             MainWindowViewModel mainWindowViewModel = MainWindowViewModel.GetInstance();
-
-            IEnumerable<BasePageViewModel> currentDesignPageViewModelList =
-                mainWindowViewModel.TabPageViewModels.Where(x => x is DesignPageViewModel);
-            IEnumerable<BasePageViewModel> selectedDesignPageViewModel =
-                    currentDesignPageViewModelList.Where(x => (x as DesignPageViewModel).DesignID == browserItemInfo.PropertyId);
-
-            // Stop when no open design tab matches the selected item's id.
-            if (selectedDesignPageViewModel.Count() < 1) return;
-
-            DesignPageViewModel designPageViewModel = selectedDesignPageViewModel.First() as DesignPageViewModel;
+            DesignPageViewModel designPageViewModel = mainWindowViewModel.MainTab.SelectedContent as DesignPageViewModel;
             if (designPageViewModel == null) return;
 			// The page's data is written into the data pool before the date, thumbnail and save
 			// steps read from it.

@@ -91,6 +91,8 @@ namespace GalvaVan.Commands.DesignCommands
             MasterDesignDataModel.GetInstance().AddDesignObjectNode(propertyId, 3, "Text", "TextGraphic");
 
             MasterDesignViewModel.GetInstance().AddSelectedDocument(textXml);
+            // The new text gets the text context bar, where its font, size and style are set.
+            MasterDesignViewModel.GetInstance().SelectContextBar(textXml);
         }
 
         //如果已经画出了text，当鼠标对准text时，使其变而哦小亲编辑状态

@@ -2,6 +2,11 @@ using System;
 using System.Windows.Input;
 using System.Windows.Data;
 using System.Windows;
+using System.Windows.Controls;
+using GalvaVan.Dictionary;
+using GalvaVan.States;
+using GalvaVan.Thumbs;
+using GalvaVan.Utilities;
 
 namespace GalvaVan.Commands.MultipurposeViewerCommands
 {
@@ -20,10 +25,15 @@ namespace GalvaVan.Commands.MultipurposeViewerCommands
         public event EventHandler CanExecuteChanged = delegate { };
 
         // コマンドを実行
+        /// <summary>
+        /// Puts the pan thumb over the viewer's content: the parameter is the scroll viewer it
+        /// scrolls, whose content panel holds the mouse input layers.
+        /// </summary>
         public void Execute(object parameter)
         {
-            // Only writes a marker to the console.
-            Console.Write("!\n");
+            ScrollViewer scrollViewer = parameter as ScrollViewer;
+            (TypeDictionary<UIElement, int>.Instance.Create(MouseInputState.PAN) as PanThumb).Scrollviewer = scrollViewer;
+            MouseInputUtility.ChangeMouseInputUIElement(MouseInputState.PAN, (scrollViewer.Content as Panel).Children);
         }
     }
 

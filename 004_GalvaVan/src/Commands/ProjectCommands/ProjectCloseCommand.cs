@@ -70,6 +70,7 @@ namespace GalvaVan.Commands.ProjectCommands
         public override void OnCanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
             base.OnCanExecute(sender, e);
+            e.CanExecute = CanExecute(null);
         }
 
         /// <summary>
@@ -111,10 +112,8 @@ namespace GalvaVan.Commands.ProjectCommands
 
             // デザインの設定
             DesignPageViewModel selectedDesignPageViewModel = ViewModel.MainWindowViewModel.GetInstance().MainTab.SelectedContent as DesignPageViewModel;
-            BrowsePageViewModel browsePageViewModel = SDK.ViewModel.MainWindowViewModel.GetInstance().BrowsePageViewModel;
-            // Closing needs exactly one selected browser item and a design tab as the selected
-            // tab.
-            if (browsePageViewModel.SelectedItems.Count == 1 && selectedDesignPageViewModel != null)
+            // Closing needs a design tab as the selected tab; that tab is the one closed.
+            if (selectedDesignPageViewModel != null)
             {
                 result = true;
             }
@@ -143,42 +142,9 @@ namespace GalvaVan.Commands.ProjectCommands
         /// </summary>
         public static void ExecuteClose()
         {
-            // プロジェクトブラウザのビューモデル
-            BrowsePageViewModel browsePageViewModel = ViewModel.MainWindowViewModel.GetInstance().BrowsePageViewModel;
-
-            if (browsePageViewModel == null)
-            {
-                return;
-            }
-
-            // フォルダ/プロジェクトが 1 つだけ選択されていない場合は処理を行わない
-            if (browsePageViewModel.SelectedItems.Count != 1)
-            {
-                return;
-            }
-
-            // The single selected id must exist in BrowserItems; a failed lookup leaves info null
-            // and the next line throws.
-            BrowserItemInfo info = browsePageViewModel.BrowserItems.FindInfo(browsePageViewModel.SelectedItems[0]) as BrowserItemInfo;
-
-            // 選択アイテムがフォルダの場合は処理を行わない
-            if (info.IsFolderInfo)
-            {
-                return;
-            }
-
+            // The design tab to close is the selected tab; the browse tab closes nothing.
             MainWindowViewModel mainWindow = ViewModel.MainWindowViewModel.GetInstance();
-            IEnumerable<BasePageViewModel> designPages = mainWindow.TabPageViewModels.Where(x => x is DesignPageViewModel);
-            // The design tab to close is the one whose DesignID equals the selected project's
-            // property id.
-            IEnumerable<BasePageViewModel> target = designPages.Where(x => (x as DesignPageViewModel).DesignID == info.PropertyId);
-
-            if (target.Count() < 1)
-            {
-                return;
-            }
-
-            var designVM = target.First() as DesignPageViewModel;
+            var designVM = mainWindow.MainTab.SelectedContent as DesignPageViewModel;
 
             if (designVM == null)
             {

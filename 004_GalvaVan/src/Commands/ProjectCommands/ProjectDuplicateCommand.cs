@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Windows.Input;
 using DataPool.Project;
+using GalvaVan.PrimitiveControls;
 using GalvaVan.ViewModel;
 
 namespace GalvaVan.Commands.ProjectCommands
@@ -26,6 +27,13 @@ namespace GalvaVan.Commands.ProjectCommands
             }
 
             e.CanExecute = MainWindowViewModel.GetInstance().BrowsePageViewModel.IsExistSelectedItems();
+
+            // The browser's duplicate button shows its enabled or greyed image, as the delete
+            // button does.
+            if (sender is ButtonCore)
+            {
+                MainWindowViewModel.GetInstance().BrowsePageViewModel.SetDuplicateEnable(e.CanExecute);
+            }
         }
 
         public override void OnExecute(object sender, ExecutedRoutedEventArgs e)

@@ -122,6 +122,7 @@ namespace GalvaVan.Commands.ProjectCommands
                     // assumed to come from CurrentFolder.
                     currentProperty.Folders.Remove(property.PropertyId);
                     destinationProperty.Folders.Add(property.PropertyId);
+                    property.ParentFolder = destinationProperty.PropertyId;
                 }
                 // プロジェクトだった場合
                 else

@@ -24,10 +24,10 @@ namespace GalvaVan.Commands.ProjectCommands
 
         public override void OnExecute(object sender, ExecutedRoutedEventArgs e)
         {
-            ProjectFolderProperty newFolder = Folder.Create();
-            // The snapshot is pushed before the parent lookup, so an early return below still
-            // leaves an undo entry and clears redo.
+            // The snapshot is pushed before the folder is created, so undo leaves no orphan folder
+            // behind; an early return below still leaves an undo entry and clears redo.
             MainWindowViewModel.GetInstance().BrowsePageViewModel.TransitionUndoRedoList(DataPool.DataPool.Instance.ProjectFolderProperties.CopyProperties());
+            ProjectFolderProperty newFolder = Folder.Create();
  
             ProjectFolderProperty currentFolder = Folder.Find(MainWindowViewModel.GetInstance().BrowsePageViewModel.CurrentFolder.PropertyId);
             if( currentFolder == null ) {

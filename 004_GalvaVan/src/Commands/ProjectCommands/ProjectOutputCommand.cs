@@ -48,6 +48,7 @@ namespace GalvaVan.Commands.ProjectCommands
 
         public override void OnCanExecute(object sender,CanExecuteRoutedEventArgs e) {
             base.OnCanExecute(sender,e);
+            e.CanExecute = CanExecute(null);
         }
 
         public override void OnExecute(object sender, ExecutedRoutedEventArgs e)

@@ -98,6 +98,7 @@ namespace GalvaVan.Commands.ProjectCommands
                 if (folder != null)
                 {
                     current.Folders.Add(id);
+                    folder.ParentFolder = current.PropertyId;
                     continue;
                 }
 
@@ -123,6 +124,7 @@ namespace GalvaVan.Commands.ProjectCommands
                 if (folder != null)
                 {
                     ProjectFolderProperty copiedFolder = Queries.Folder.Copy(folder);
+                    copiedFolder.ParentFolder = current.PropertyId;
                     current.Folders.Add(copiedFolder.PropertyId);
                     continue;
                 }
@@ -131,9 +133,9 @@ namespace GalvaVan.Commands.ProjectCommands
                 if (project != null)
                 {
                     ProjectProperty copiedProject = Queries.Project.Copy(project);
-					// The copied project gets no thumbnail id so it does not share the source
-					// project's thumbnail.
-					copiedProject.ThumbnailId = "";
+					// The copied project gets its own copy of the source's thumbnail, as Folder.Copy
+					// gives the projects it copies, so the two never share one entry.
+					copiedProject.ThumbnailId = ThumbnailImageUtility.DuplicateThumbnail("TorvaTroThumbs.dat", id);
 					current.Projects.Add(copiedProject.PropertyId);
                     continue;
                 }

@@ -33,6 +33,8 @@ namespace GalvaVan.Graphic.PropertyDialog
 				Gap = GraphicPropertyDictionary.Instance.LRGapValue,
 			};
 
+			this.lrgap_tblock_unit.Text = DataPool.DataPool.Instance.Preference.IsUnitInch ? "inch" : "mm";
+
 			// ダイアログ操作オブジェクト登録
 			ActivateDialogState.SetActivityWindow(this);
 		}
@@ -42,6 +44,10 @@ namespace GalvaVan.Graphic.PropertyDialog
 		/// </summary>
 		private void lrgap_bt_OK_Click(object sender, RoutedEventArgs e)
 		{
+			// Enter presses OK without moving the focus, so the box being typed in has not passed
+			// its text to the view model yet; focusing OK makes it do so.
+			this.lrgap_bt_OK.Focus();
+
 			// 入力数値チェック
 			if (!this.CheckGapInput())
 			{

@@ -33,6 +33,9 @@ namespace GalvaVan.Graphic.PropertyDialog
             }
 
             (this.DataContext as ObjectPropertyViewModel).IsInchUnit = DataPool.DataPool.Instance.Preference.IsUnitInch;
+            string unit = DataPool.DataPool.Instance.Preference.IsUnitInch ? "inch" : "mm";
+            obj_size_width_unit.Text = obj_size_height_unit.Text = obj_round_corner_horizontal_unit.Text = obj_round_corner_vertical_unit.Text = unit;
+            obj_rotate_unit.Text = obj_slant_unit.Text = "\u00B0";
             // This registration is undone in Window_Closed, which runs for OK, Cancel and any
             // other way of closing.
             ActivateDialogState.SetActivityWindow(this);
@@ -107,6 +110,9 @@ namespace GalvaVan.Graphic.PropertyDialog
 
         private void btn_OK_Click(object sender, RoutedEventArgs e)
         {
+            // Enter presses OK without moving the focus, so the box being typed in has not passed
+            // its text to the view model yet; focusing OK makes it do so.
+            this.bt_OK.Focus();
             if (!CheckInputValue())
             {
                 return;

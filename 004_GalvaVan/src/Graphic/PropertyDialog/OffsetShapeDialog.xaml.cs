@@ -35,6 +35,7 @@ namespace GalvaVan.Graphic.PropertyDialog {
 			(this.DataContext as OffsetShapeViewModel).SetDirection(isinternal);
 			offset_rb_inside.IsChecked = isinternal;
 			offset_rb_outside.IsChecked = !isinternal;
+			offset_tblock_offset_unit.Text = DataPool.DataPool.Instance.Preference.IsUnitInch ? "inch" : "mm";
 
 			// 重複ウィンドウアクティベート防止
 			ActivateDialogState.SetActivityWindow(this);
@@ -45,6 +46,9 @@ namespace GalvaVan.Graphic.PropertyDialog {
 		/// 実行ボタン押下イベント
 		/// </summary>
 		private void offset_bt_ok_Click(object sender, RoutedEventArgs e) {
+			// Enter presses OK without moving the focus, so the box being typed in has not passed
+			// its text to the view model yet; focusing OK makes it do so.
+			offset_bt_ok.Focus();
 			// 入力チェック-オフセット値
 			if (!CheckOffsetInput()) {
 				InputValueUtility.TextBoxFoucus(offset_tbox_offset);

@@ -31,6 +31,8 @@ namespace GalvaVan.Graphic.PropertyDialog
                 Gap = GraphicPropertyDictionary.Instance.TBGapValue
             };
 
+            this.tbgap_tblock_unit.Text = DataPool.DataPool.Instance.Preference.IsUnitInch ? "inch" : "mm";
+
             // Registered here and cleared in Window_Closed, so the active-window state lasts
             // exactly as long as the dialog.
             ActivateDialogState.SetActivityWindow(this);
@@ -38,6 +40,10 @@ namespace GalvaVan.Graphic.PropertyDialog
 
         private void tbgap_bt_OK_Click(object sender, RoutedEventArgs e)
         {
+            // Enter presses OK without moving the focus, so the box being typed in has not passed
+            // its text to the view model yet; focusing OK makes it do so.
+            this.tbgap_bt_OK.Focus();
+
             // Invalid input keeps the dialog open and leaves the document and undo history
             // untouched.
             if (!CheckGapInput()) return;

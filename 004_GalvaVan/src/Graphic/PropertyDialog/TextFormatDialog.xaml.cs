@@ -50,6 +50,10 @@ namespace GalvaVan.Graphic.PropertyDialog
 
         private void btn_OK_Click( object sender, RoutedEventArgs e )
         {
+            // Enter presses OK without moving the focus, so the box being typed in has not passed
+            // its text to the view model yet; focusing OK makes it do so.
+            this.bt_OK.Focus();
+
             // Invalid input leaves the dialog open and the document unchanged.
             if( !CheckInputValue() )
             {

@@ -19,6 +19,7 @@ namespace GalvaVan.Graphic.PropertyDialog
 			InitializeComponent();
 			// Each dialog owns a fresh GraphicMoveViewModel.
 			this.DataContext = new GraphicMoveViewModel();
+			tbox_obj_pos_X_unit.Text = tbox_obj_pos_Y_unit.Text = DataPool.DataPool.Instance.Preference.IsUnitInch ? "inch" : "mm";
 
 		}
 

@@ -22,6 +22,8 @@ namespace GalvaVan.PreviewGraphics.Cut
 		void CutPreviewGraphic_Loaded(object sender, RoutedEventArgs e)
 		{
 			moveThumb = this.Template.FindName("thumb", this) as MoveThumb;
+			// A preview drawn without a move thumb in its template has nothing to align.
+			if (moveThumb == null) return;
 			moveThumb.RenderTransform = this.RenderTransform.Inverse as Transform;
 			moveThumb.IsHitTestVisible = false;
 		}

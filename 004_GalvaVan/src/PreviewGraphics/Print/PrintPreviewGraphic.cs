@@ -13,9 +13,10 @@ namespace GalvaVan.PreviewGraphics.Print {
 		}
 
 		void PrintPreviewGraphic_Loaded(object sender, RoutedEventArgs e) {
-			// Requires the template to hold a MoveThumb named "thumb", otherwise the next line
-			// throws NullReferenceException.
+			// Looks for a MoveThumb named "thumb" in the template.
 			moveThumb = this.Template.FindName("thumb", this) as MoveThumb;
+			// A preview drawn without a move thumb in its template has nothing to align.
+			if (moveThumb == null) return;
 			// Applying the inverse of the control's own transform cancels it on the thumb. Inverse
 			// is null when the transform is not invertible.
 			moveThumb.RenderTransform = this.RenderTransform.Inverse as Transform;

@@ -30,9 +30,9 @@ namespace TorvaTro.Package
                     uri = System.IO.Packaging.PackUriHelper.ResolvePartUri(new Uri("/", UriKind.Relative), relationship.TargetUri);
                     part = package.GetPart(uri);
                     ExtractPart(part, targetDirectory);
-                    // Progress runs from 0 to 18 over all parts, e.g. part 3 of 6 reports 9. No
-                    // handler attached makes this call throw.
-                    WorkerProgress((((double)i) / num) * 18, "LoadPackage...");
+                    // Progress runs from 0 to 18 over all parts, e.g. part 3 of 6 reports 9, to
+                    // whoever follows it (the splash window while the plug-in tickets load).
+                    if (WorkerProgress != null) WorkerProgress((((double)i) / num) * 18, "LoadPackage...");
                     i++;
                 }
             }

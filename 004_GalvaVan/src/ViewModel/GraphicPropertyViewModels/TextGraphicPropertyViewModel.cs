@@ -272,7 +272,7 @@ namespace GalvaVan.ViewModel.GraphicPropertyViewModels
                     value,
                     () => { return _height == value; },
                     () => { },
-                    "CharHight");
+                    "CharHeight");
             }
         }
 

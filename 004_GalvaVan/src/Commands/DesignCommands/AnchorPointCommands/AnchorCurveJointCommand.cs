@@ -26,8 +26,11 @@ namespace GalvaVan.Commands.DesignCommands.AnchorPointCommands
 
         private void SelectAnchorList_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            // CanExecuteChanged has no null check, so this throws if no listener has subscribed.
-            CanExecuteChanged(this, EventArgs.Empty);
+            // Raised only while a button listens, as the other anchor commands do.
+            if (CanExecuteChanged != null)
+            {
+                CanExecuteChanged(this, EventArgs.Empty);
+            }
         }
 
         public event EventHandler CanExecuteChanged;

@@ -519,6 +519,9 @@ namespace GalvaVan.Commands.DesignCommands.AnchorPointCommands
 
         public static bool IsJointCanExecute()
         {
+            // The buttons ask this whenever the anchor selection changes, with or without a
+            // selected graphic.
+            if (SelectorUtility.Instance.SelectedItems.Count < 1) return false;
 
             CurveGraphic curver = GalvaVan.Utilities.SelectorUtility.Instance.
                         GetCurveGraphic(0);
