@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using System.Windows.Media;
 using GalvaVan.Commands;
 using GalvaVan.Commands.CommonComands;
 using GalvaVan.Commands.ProjectCommands;
@@ -70,6 +71,7 @@ namespace TorvaTro
             }
 
             BrowsePageViewModel browse = new BrowsePageViewModel();
+            browse.Title = "Browse";
             model.AddTabPage(browse);
             browse.InitializeBrowser();
             // BrowsePage binds its buttons in EndInit, so its DataContext is set between BeginInit and EndInit.
@@ -107,12 +109,25 @@ namespace TorvaTro
                 {
                     GraphicToolbar toolbar = GraphicToolbar.Instance;
                     toolbar.DesignPage = FindChildrenUtility.Find(mainTab, x => x is DesignPage) as DesignPage;
+                    // Activate took the mouse layer off the sheet before this page was known: the
+                    // tool goes back to selection and its layer onto this page's sheet.
+                    toolbar.InitializedSelect();
+                    MasterDesignDataModel.GetInstance().OnMouseInputChanged();
                     toolbar.Owner = this;
                     Point position = DataPool.DataPool.Instance.AppSetting.LastDesignToolbarPosition;
                     toolbar.Left = position.X;
                     toolbar.Top = position.Y;
                     toolbar.Show();
                 }), System.Windows.Threading.DispatcherPriority.Loaded);
+            }
+            else
+            {
+                GraphicToolbar.Instance.DesignPage = null;
+                GraphicToolbar.Instance.Hide();
+                // The browse page is kept for the program's life; the presenter that showed it last
+                // time lets it go, so the tab's new template can show it again.
+                ContentPresenter host = VisualTreeHelper.GetParent(BrowsePage) as ContentPresenter;
+                if (host != null) host.Content = null;
             }
         }
 

@@ -13,8 +13,11 @@ namespace GalvaVan.ControlLibrary
         {
             InitializeComponent();
 
-            // The bar list is one shared collection, refilled whenever the selection changes.
-            this.ic_contextbar.ItemsSource = MasterDesignViewModel.GetInstance().SelectedGraphicContextBar;
+            // The bar list is one shared collection, refilled whenever the selection changes. A bar
+            // can stand in one place only, so only the page on screen shows the list (a page left
+            // by a tab change lives on until collected).
+            this.Loaded += (sender, e) => this.ic_contextbar.ItemsSource = MasterDesignViewModel.GetInstance().SelectedGraphicContextBar;
+            this.Unloaded += (sender, e) => this.ic_contextbar.ItemsSource = null;
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using GalvaVan.Commands.MultipurposeViewerCommands;
 using System.ComponentModel;
@@ -345,6 +346,12 @@ namespace GalvaVan.ControlLibrary
 
         private void grahic_toolbar_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
+            // A press on a button or a colour control is theirs: moving the window from it would
+            // take the mouse away before the click completes.
+            for (DependencyObject d = e.OriginalSource as DependencyObject; d != null && d != this; d = VisualTreeHelper.GetParent(d))
+            {
+                if (d is ButtonBase || d == bt_paint_color || d == bt_line_color) return;
+            }
             IntPtr _handle = (new WindowInteropHelper(this)).Handle;
             // Posted rather than sent, so this window handles the message after the current mouse
             // handler returns and the press is not swallowed here.

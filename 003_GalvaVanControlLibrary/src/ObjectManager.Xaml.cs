@@ -207,11 +207,11 @@ namespace GalvaVan.ControlLibrary
         {
             DesignObjectTreeNode target = (((FrameworkElement)e.OriginalSource).DataContext) as DesignObjectTreeNode;
 
-            if (target == null)
+            // _dragControl is set only by DragStart: a drop from outside the panel (a file) moves
+            // nothing.
+            if (target == null || _dragControl == null)
                 return;
 
-            // _dragControl is set only by DragStart, so this relies on the drag having started in
-            // this panel.
             DesignObjectTreeNode dragsource = _dragControl.DataContext as DesignObjectTreeNode;
             if (target == dragsource)
                 return;

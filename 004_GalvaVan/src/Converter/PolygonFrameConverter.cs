@@ -13,6 +13,8 @@ namespace GalvaVan.Converter
         public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             // The values must be in the order count, width, height, as bound by the multi-binding.
+            // A graphic made by its template has no element yet when its bindings first ask.
+            if (Array.IndexOf(values, DependencyProperty.UnsetValue) >= 0) return DependencyProperty.UnsetValue;
             int count = System.Convert.ToInt32(values[0]);
             double w = System.Convert.ToDouble(values[1]);
             double h = System.Convert.ToDouble(values[2]);

@@ -11,6 +11,8 @@ namespace GalvaVan.Converter {
         /// Expects five values in order: angle, width, height, pressure and an "x,y" offset string.
         /// </summary>
         public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture) {
+            // A graphic made by its template has no element yet when its bindings first ask.
+            if (Array.IndexOf(values, DependencyProperty.UnsetValue) >= 0) return DependencyProperty.UnsetValue;
             var angle = System.Convert.ToInt32(values[0]);
             var width = System.Convert.ToDouble(values[1]);
             var height = System.Convert.ToDouble(values[2]);

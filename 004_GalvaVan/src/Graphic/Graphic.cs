@@ -25,7 +25,7 @@ namespace GalvaVan.Graphic
 		public static readonly DependencyProperty ShowDecoratorProperty = System.Windows.DependencyProperty.Register("ShowDecorator", typeof(System.Boolean), typeof(Graphic), new System.Windows.FrameworkPropertyMetadata(false, new PropertyChangedCallback(ShowDecoratorProperty_Changed)));
 		public static readonly DependencyProperty ShowEditDecoratorProperty = System.Windows.DependencyProperty.Register("ShowEditDecorator", typeof(System.Boolean), typeof(Graphic), new System.Windows.FrameworkPropertyMetadata(false, new PropertyChangedCallback(ShowEditDecoratorProperty_Changed)));
 		public static readonly DependencyProperty LockingGraphicProperty = System.Windows.DependencyProperty.Register("LockingGraphic", typeof(System.Boolean), typeof(Graphic), new System.Windows.FrameworkPropertyMetadata(false, new PropertyChangedCallback(LockingGraphicProperty_Changed)));
-		public static readonly DependencyProperty VisualizationProperty = Register<bool,Graphic>("Visualization", OnVisualizationPropertyChanged);
+		public static readonly DependencyProperty VisualizationProperty = System.Windows.DependencyProperty.Register("Visualization", typeof(System.Boolean), typeof(Graphic), new System.Windows.FrameworkPropertyMetadata(true, new PropertyChangedCallback(OnVisualizationPropertyChanged)));
 		public static readonly DependencyProperty ShowResizeAdornerTriggerProperty = Register<bool, Graphic>("ShowResizeAdornerTrigger", OnUpdateShowResizeAdornerTrigger);
 		public static readonly DependencyProperty PenThicknessScaleProperty = Register<double, Graphic>("PenThicknessScale", null);
 		public static readonly DependencyProperty PenColorProperty = Register<Color, Graphic>("PenColor", OnRenderPropertyChanged);
@@ -106,7 +106,7 @@ namespace GalvaVan.Graphic
 				XElementUtility.SetXElementIsEditDecorate(element, false);
 
 			var isLocked = XElementUtility.XParserBool(element, "IsLocked");
-			graphicItem.IsEnabled = !isLocked;
+			graphicItem.IsEnabled = !isLocked && graphicItem.Visualization;
 		}
 
 		public bool Visualization
@@ -554,6 +554,8 @@ namespace GalvaVan.Graphic
 		}
 		private static void OnVisualizationPropertyChanged(DependencyObject obj, DependencyPropertyChangedEventArgs args)
 		{
+			// As the setter does for code: a hidden graphic takes no clicks (nor does a locked one).
+			(obj as Graphic).IsEnabled = (bool)args.NewValue && !(obj as Graphic).LockingGraphic;
 			(obj as Graphic).VisualizationGraphic();
 		}
 	} // class Graphic

@@ -119,6 +119,11 @@ namespace GalvaVan.Graphic
 
 		public static void EditMode(TextGraphic textGraphic, Point p)
 		{
+			// The text before the edit is the undo point, pushed when the edit is committed
+			// (GraphicToolbarViewModel.ShowTextResizeAdorner); a click that only moves the caret
+			// keeps it.
+			if (!(textGraphic.adorner is GalvaVan.Adorners.TextEditAdorner))
+				MasterDesignDataModel.GetInstance().SetPreviousDocument();
 			SelectorUtility.GetInstance().AddSelectedItem(textGraphic);
 			
 			if (textGraphic.ShowDecorator == true)

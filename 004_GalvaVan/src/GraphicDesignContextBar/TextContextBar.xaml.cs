@@ -163,6 +163,11 @@ namespace GalvaVan.GraphicDesignContextBar
         /// </summary>
         private void bt_text_format_Click(object sender, RoutedEventArgs e)
         {
+            // The dialog previews the text's characters.
+            if (!HasCharacters())
+            {
+                return;
+            }
             GraphicPropertyDictionary.Instance[GraphicPropertyDictionary._keyTextFormat]();
         }
     }

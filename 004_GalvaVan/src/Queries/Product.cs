@@ -30,6 +30,12 @@ namespace GalvaVan.Queries
                     product.Processes.Add(process.PropertyId);
                 }
             }
+            // No device is registered in a fresh data pool, yet output reads the first process of
+            // the product, so the product keeps one process of its own.
+            if (product.Processes.Count == 0)
+            {
+                product.Processes.Add(Process.Create().PropertyId);
+            }
 
             return product;
         }

@@ -24,7 +24,10 @@ namespace GalvaVan.Queries
             // A new project always starts with exactly one product and one design; the design id
             // is taken after the project id exists because Design.Create needs it.
             prop.Products.Add(Product.Create().PropertyId);
-            prop.Design = Design.Create(prop.PropertyId, FixedLayer.Create(Utilities.DeviceCapability.Decode(new List<int> { 1 }))).PropertyId;
+            // A fresh data pool holds no spec for device 1, so the design then gets the print (0)
+            // and cut (2) layers of the print & cut device.
+            List<int> outputTypes = Utilities.DeviceCapability.Decode(new List<int> { 1 }) ?? new List<int> { 0, 2 };
+            prop.Design = Design.Create(prop.PropertyId, FixedLayer.Create(outputTypes)).PropertyId;
             return prop;
         }
         public static ProjectProperty Copy(ProjectProperty source)

@@ -137,9 +137,19 @@ namespace GalvaVan.Thumbs
 
             PathFigureCollection MediaCurves = new PathFigureCollection();
             CFitCurveAdapter fit = new CFitCurveAdapter();
-            // When fitting fails this returns with the handlers still attached, the mouse captured
-            // and _created still true.
-            if (!fit.GenerateFitCurve(ref figures, ref MediaCurves)) return;
+            // A press released where it began gives nothing to fit: the stroke is taken back and
+            // the panel lets the mouse go, ready for the next stroke.
+            if (!fit.GenerateFitCurve(ref figures, ref MediaCurves))
+            {
+                MasterDesignDataModel.GetInstance().DesignDocument.Remove((XElement)_curveGraphic.DataContext);
+                MasterDesignDataModel.GetInstance().ObjectManagerViewModel.Update(MasterDesignDataModel.GetInstance().DesignID, MasterDesignDataModel.GetInstance().DesignDocument);
+                _created = false;
+                _propertyId = "";
+                MouseMove -= DrawFreeHandPanel_MouseMove;
+                MouseLeftButtonUp -= DrawCurvePanel_MouseLeftButtonUp;
+                ReleaseMouseCapture();
+                return;
+            }
 
             // Replaces the preview anchors with the fitted curves inside the same element.
             var xml = CreateCurveGraphic(MediaCurves, (XElement)_curveGraphic.DataContext);

@@ -23,6 +23,9 @@ namespace GalvaVan.Utilities
                     ThumbnailImageUtility.CreateDesignSheetFromMaster(),
                     MasterDesignViewModel.GetInstance().SheetSize,
                     MasterDesignDataModel.GetInstance().DesignID);
+                // Saving gave the new layers, groups and graphics their data pool ids; the page is
+                // read back so its document and tree carry them, as the Save command does.
+                designVM.RefineObjectManageViewModel();
             }
             return true;
         }

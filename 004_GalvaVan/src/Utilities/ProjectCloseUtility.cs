@@ -40,6 +40,9 @@ namespace GalvaVan.Utilities
                         ThumbnailImageUtility.CreateDesignSheetFromMaster(),
                         MasterDesignViewModel.GetInstance().SheetSize,
                         MasterDesignDataModel.GetInstance().DesignID);
+                    // The saved page stays open when a later tab cancels the closing, so it is read
+                    // back with the data pool ids saving gave its new layers, groups and graphics.
+                    designVM.RefineObjectManageViewModel();
                 }
             }
             return true;

@@ -196,7 +196,10 @@ namespace GalvaVan.Utilities
         public void TransitionFundamentalAdorner(Graphic.Graphic graphic)
         {
             var current = graphic.adorner;
-            if (current is ResizeAdorner || current is StarResizeAdorner)
+            // A group is turned, not slanted (its members would not follow a slant).
+            if (current is ResizeAdorner && graphic is GroupGraphic)
+                SetAdorner(graphic, new GroupRotateAdorner(graphic));
+            else if (current is ResizeAdorner || current is StarResizeAdorner)
                 SetAdorner(graphic, new RotateSlantAdorner(graphic));
             else if (current is RotateSlantAdorner)
                 SetAdorner(graphic, CreateFundamentalAdorner(graphic));

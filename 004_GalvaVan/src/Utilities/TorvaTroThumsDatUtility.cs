@@ -58,6 +58,13 @@ namespace GalvaVan.Utilities
                 {
                     return typeof(MemoryStream);
                 }
+                // The file also names the declared types of the Hashtable's (null) comparer
+                // members, which .NET Framework binds here too; they are interfaces, so nothing
+                // is built from them.
+                if (typeName == typeof(IComparer).FullName || typeName == "System.Collections.IHashCodeProvider")
+                {
+                    return typeof(Hashtable).Assembly.GetType(typeName);
+                }
                 throw new SerializationException(typeName);
             }
         }

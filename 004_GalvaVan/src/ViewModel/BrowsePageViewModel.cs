@@ -293,6 +293,14 @@ namespace GalvaVan.ViewModel
         {
             InitializedCommnadBinding(elem, new UIElement[] { });
             System.Windows.Input.Mouse.OverrideCursor = null;
+            // A design tab puts its design into the selection; back here the commands act on the
+            // items the list shows selected.
+            if( BrowserListView != null ) {
+                SelectedItems.Clear();
+                foreach( BrowserItemInfo info in BrowserListView.SelectedItems ) {
+                    SelectedItems.Add( info.PropertyId );
+                }
+            }
         }
 
 		private void ClearUndoRedoList()

@@ -231,6 +231,7 @@ namespace GalvaVan.ViewModel
             MasterDesignDataModel.GetInstance().OnMouseInputChanged();
             SwitchHitTestDictionary.Instance.ClearDictionary();//NOTE:Dictionary clear
             this.SendShapesDocument();
+            this.UpdateSelectedItem();//NOTE:Output acts on the browser's selection
             MasterDesignDataModel.GetInstance().SendPropertyChanged("ShapesDocument","Items");
             if ( ObjectManagerUtility.buttons.Count > 0 )
                 MasterDesignDataModel.GetInstance().ObjectManagerViewModel.InitializeButtonCommandBinding( ObjectManagerCommandsGovernor.Instance, ObjectManagerUtility.buttons[0], ObjectManagerUtility.buttons[1], ObjectManagerUtility.buttons[2], ObjectManagerUtility.buttons[3] );

@@ -230,8 +230,10 @@ namespace GalvaVan.ViewModel
             XElementUtility.SetXElementIsDecorate(element, true);
 
             // Runs after the edit is committed, so the undo list takes in the finished text
-            // change.
-            MasterDesignDataModel.GetInstance().TransitionUndoRedoList();
+            // change; only an edit that took a snapshot when it began (TextGraphic.EditMode) has
+            // one to push; a new text got its undo point when it was placed.
+            if (MasterDesignDataModel.GetInstance().HasPreviousDocument)
+                MasterDesignDataModel.GetInstance().TransitionUndoRedoList();
 
             MasterDesignViewModel.GetInstance().SelectContextBar("TextGraphic");
             // Expects at least one graphic context bar after selecting "TextGraphic"; an empty

@@ -124,6 +124,14 @@ namespace GalvaVan.ViewModel
         }
 
         /// <summary>
+        /// True while a snapshot taken by SetPreviousDocument waits for its TransitionUndoRedoList.
+        /// </summary>
+        public bool HasPreviousDocument
+        {
+            get { return _previousDocument.Count > 0; }
+        }
+
+        /// <summary>
         /// _previousDocumentの内容をクリアする。
         /// </summary>
         public void ClearPreviousDocument()
@@ -223,6 +231,8 @@ namespace GalvaVan.ViewModel
                 if (pages != null && (pages.Count() == 1))
                 {
                     (pages.First() as DesignPageViewModel).IsEdited = true;
+                    // Save All asks again whether any tab has edits.
+                    OnSaveAllCommandChanged();
                 }
             }
 

@@ -524,7 +524,8 @@ namespace GalvaVan.ViewModel
 			ObjectManagerUtility.SendSelectedInfo(_selectedNode, true);
 			ObjectManagerUtility.SendDecorateInfo(_selectedNode, delegate(XElement elem)
 			{
-				return !elem.XParserBool("IsLocked");
+				// Only what SendSelectedInfo selected: neither locked nor hidden.
+				return !elem.XParserBool("IsLocked") && elem.XParserBool("IsVisible");
 			}, true);
 			ObjectManagerUtility.ChangeDesignContextBar();
 			SendPropertyChanged("IsEnableOverlap");

@@ -80,12 +80,13 @@ namespace GalvaVan.Commands.ProjectCommands
                 if (info.IsFolderInfo)
                 {
                     ProjectFolderProperty property = Folder.Find(id);
+                    // Any open tab belonging to the folder's contents is closed first, while its
+                    // subfolders can still be found.
+                    ProjectCommandsInnerUtility.DeleteTabPageInFolder(property);
                     Folder.Delete(property);
                     // The id is removed from the parent's child list as well as from the pool, so
                     // the browser no longer lists it.
                     parenetFolder.Folders.Remove(id);
-                    // Any open tab belonging to the deleted folder's contents is closed as well.
-                    ProjectCommandsInnerUtility.DeleteTabPageInFolder(property);                 
                 }
                 else 
                 {

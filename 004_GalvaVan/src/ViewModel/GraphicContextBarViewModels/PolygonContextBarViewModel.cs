@@ -19,8 +19,9 @@ namespace GalvaVan.ViewModel.GraphicContextBarViewModels
         };
 
         /// <summary>
-        /// Any text that parses as a double and differs from the stored value is written as-is, so
-        /// "4.5" passes this check.
+        /// Any text that parses as a double and differs from the stored value passes, so "4.5"
+        /// does; the count is stored as a whole number, which the drawing and the saved property
+        /// read.
         /// </summary>
         public void SetPolygonVertex(string str)
         {
@@ -34,7 +35,7 @@ namespace GalvaVan.ViewModel.GraphicContextBarViewModels
 
             Action memento = () =>
                 {
-                    XElementUtility.SetAttribute(_xData.Attribute("VertexCount"), str); 
+                    XElementUtility.SetAttribute(_xData.Attribute("VertexCount"), (int)double.Parse(str)); 
                 }; 
             MasterDesignDataModel.GetInstance().TransitionUndoRedoList();
             XElementUtility.UpdateGraphic(_xData, memento);

@@ -28,9 +28,9 @@ namespace GalvaVan.ViewModel.GraphicContextBarViewModels
             MasterDesignDataModel.GetInstance().SetPreviousDocument();
             var f = new System.Action(() =>
                      {
-                         // The raw text is stored as typed, so a value such as "5.0" stays in that
-                         // form.
-                         _xData.Attribute("ConvexVertexCount").SetAttribute(str);
+                         // The count is stored as a whole number ("5.0" as 5), which the star's
+                         // drawing and the saved property read.
+                         _xData.Attribute("ConvexVertexCount").SetAttribute((int)double.Parse(str));
                      });
 
             MasterDesignDataModel.GetInstance().TransitionUndoRedoList();

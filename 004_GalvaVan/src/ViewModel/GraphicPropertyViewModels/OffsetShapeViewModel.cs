@@ -83,6 +83,8 @@ namespace GalvaVan.ViewModel.GraphicPropertyViewModels
             OffsetCurves = new PathFigureCollection();
             COffsetShapeAdapter offsetAdapter = new COffsetShapeAdapter();
             if (!offsetAdapter.OffsetShape(ref baseFigures, offsetValue, ref OffsetCurves)) {
+                // Nothing is left of the shape at this distance; the dialog stays open.
+                ShowMessage(dlg);
                 return false;
             }
             return RegisterOffsetCurves(dlg);
