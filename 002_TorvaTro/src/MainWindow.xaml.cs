@@ -89,6 +89,17 @@ namespace TorvaTro
         /// </summary>
         public BrowsePage BrowsePage { get; private set; }
 
+        /// <summary>
+        /// The page every design tab shows (made when the first design tab shows it, once a design
+        /// is open); it works on the design open in the master view models.
+        /// </summary>
+        public DesignPage DesignPage
+        {
+            get { return _designPage ?? (_designPage = new DesignPage()); }
+        }
+
+        private DesignPage _designPage;
+
         public ICommand SaveAllCommand { get; } = new ProjectSaveAllCommand();
 
         public ICommand XButtonCommand { get; } = new ProjectXButtonCommand();
@@ -102,13 +113,16 @@ namespace TorvaTro
             if (page == null) return;
             page.Activate(this);
 
+            // Each page is kept for the program's life: the presenter that showed it before, left
+            // out of the tab by a change of template, lets it go so the new one can show it.
+            Release(page is DesignPageViewModel ? (UIElement)_designPage : BrowsePage);
             if (page is DesignPageViewModel)
             {
-                // The design page is made by the tab's template once the tab shows it.
+                // The design page is shown by the tab's template once the tab shows it.
                 Dispatcher.BeginInvoke(new Action(() =>
                 {
                     GraphicToolbar toolbar = GraphicToolbar.Instance;
-                    toolbar.DesignPage = FindChildrenUtility.Find(mainTab, x => x is DesignPage) as DesignPage;
+                    toolbar.DesignPage = DesignPage;
                     // Activate took the mouse layer off the sheet before this page was known: the
                     // tool goes back to selection and its layer onto this page's sheet.
                     toolbar.InitializedSelect();
@@ -124,11 +138,13 @@ namespace TorvaTro
             {
                 GraphicToolbar.Instance.DesignPage = null;
                 GraphicToolbar.Instance.Hide();
-                // The browse page is kept for the program's life; the presenter that showed it last
-                // time lets it go, so the tab's new template can show it again.
-                ContentPresenter host = VisualTreeHelper.GetParent(BrowsePage) as ContentPresenter;
-                if (host != null) host.Content = null;
             }
+        }
+
+        private void Release(UIElement page)
+        {
+            ContentPresenter host = page == null ? null : VisualTreeHelper.GetParent(page) as ContentPresenter;
+            if (host != null && !host.IsDescendantOf(mainTab)) host.Content = null;
         }
 
         private void xButton_Loaded(object sender, RoutedEventArgs e)
