@@ -121,8 +121,9 @@ namespace GalvaVan.ControlLibrary
             }
 
             // A text thumb being placed is scaled around its centre, so it matches the sheet's
-            // zoom.
-            if ((GraphicToolbarState.Current() == GraphicToolbarState.DRAW_TEXT) &&
+            // zoom; not while the page is left on the browse tab (looking the thumb up sets the
+            // text cursor).
+            if ((this.DataContext is DesignPageViewModel) && (GraphicToolbarState.Current() == GraphicToolbarState.DRAW_TEXT) &&
                 (TypeDictionary<UIElement, int>.Instance.Create(MouseInputState.Current()) is DrawTextThumb))
             {
                 (TypeDictionary<UIElement, int>.Instance.Create(MouseInputState.Current()) as DrawTextThumb).RenderTransformOrigin = new Point(0.5, 0.5);

@@ -54,6 +54,9 @@ namespace GalvaVan.Graphic
 			var graphicItem = (Graphic)d;
 			var showDecorator = (bool)e.NewValue;
 
+			// UpdateGraphic toggles the flag around an attribute change (points, line type): the
+			// outline the move thumb draws is drawn again from the changed attributes.
+			if (graphicItem.moveThumb != null) graphicItem.moveThumb.InvalidateVisual();
 			if (showDecorator == true) graphicItem.ShowFundamentalAdorner();
 			else graphicItem.HideAdorner();
 		}

@@ -35,7 +35,10 @@ namespace GalvaVan.Utilities
 			if (MouseInputUtility.preChildren != null)
 			{
 				// Takes the current tool layer out of the remembered panel and forgets the panel,
-				// so the next call with a collection adopts a new one.
+				// so the next call with a collection adopts a new one. The kept design page keeps
+				// its adorner layer, so the tool is finalized first, as on a change of tool.
+				if (TD.Instance.Create(States.MouseInputState.Current()) is Thumb.IThumbFinalize)
+					(TD.Instance.Create(States.MouseInputState.Current()) as Thumb.IThumbFinalize).ThumbFinalize();
 				MouseInputUtility.preChildren.Remove(TD.Instance.Create(States.MouseInputState.Current()));
 				MouseInputUtility.preChildren = null;
 			}

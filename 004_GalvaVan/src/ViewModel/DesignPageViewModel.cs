@@ -131,6 +131,10 @@ namespace GalvaVan.ViewModel
         public void ReplaceDataPool() {
             
             CursorController.Instance.SetWaitCursor();
+            // A text still being typed has its text written to its element only when the edit
+            // ends (Save by key or menu leaves the editor's focus): the edit is ended first.
+            foreach (var text in SelectorUtility.Instance.SelectedItems.OfType<GalvaVan.Graphic.TextGraphic>().Where(x => x.adorner is GalvaVan.Adorners.TextEditAdorner).ToList())
+                (text.adorner as GalvaVan.Adorners.TextEditAdorner)._textBox_LostFocus(null, null);
             ReplaceDataPoolProc();
             CursorController.Instance.ClearCursor();
         }

@@ -68,6 +68,8 @@ namespace GalvaVan.Commands.ObjectManagerCommands
             ObjectManagerExcuteDeleteDictionary.Instance[key](CreateIDs());
             // The tree is updated after the data delete, then the selection is cleared.
             MasterDesignDataModel.GetInstance().ObjectManagerViewModel.DeleteNode();
+            // A deleted layer may be the one new shapes were going to: they go to the first again.
+            MasterDesignDataModel.GetInstance().ObjectManagerViewModel.InitilizeCurrentNode();
             MasterDesignDataModel.GetInstance().SendPropertyChanged(new string[] { "ShapesDocument","GroupDocument" });
             MasterDesignViewModel.GetInstance().ClearSelectedDocument();
             ObjectManagerUtility.ChangeDesignContextBar();
