@@ -336,6 +336,9 @@ namespace GalvaVan.ControlLibrary
 			Utilities.XElementUtility.SetXElementIsEditDecorate( MasterDesignViewModel.GetInstance().SelectedDocument[0], true );
 			Utilities.SelectorUtility.Instance.AddSelectedItem( (Graphic.Graphic)curveGraphic );
 			curveGraphic.selectAnchor.Clear();
+			// A curve drawn anew by the sheet has no anchor list yet; the edit chrome shows the
+			// listed anchors and selects those kept in SelectedAnchors below.
+			curveGraphic.CreateAnchorList();
 			curveGraphic.ActiveHittestPath();
 
 			Utilities.SelectorUtility.Instance.ClearGraphicItems();

@@ -160,6 +160,8 @@ namespace GalvaVan.ControlLibrary
             (TypeDictionary<UIElement, int>.Instance.Create(MouseInputState.ZOOM) as ZoomThumb).ZoomValue = this.DataContext as IZoomValue;
             (TypeDictionary<UIElement, int>.Instance.Create(MouseInputState.ZOOM) as ZoomThumb).FitCalculation = this as IFitCalculation;
             MouseInputUtility.ChangeMouseInputUIElement(MouseInputState.ZOOM, this._grid.Children);
+            // As for panning: the toolbar shows no tool, so picking its selection tool ends zooming.
+            if (DesignToolUtility.SetState(DesignToolUtility.DesignToolEnum.Viewer_Zoom)) DesignToolUtility.UpdateDesignToolView();
         }        
 
         public Point GetDesignSheetOffset()

@@ -68,9 +68,11 @@ namespace GalvaVan.Thumbs
 			// the adorner is added at most once.
 			if(_initialize){
 				InitializeSize(() => {
-					// The adorner origin follows the Border's offset within its parent.
-					Vector topleft = VisualTreeHelper.GetOffset (this._fitCalculation.Border);
-					_adorner.Origin = new Point (topleft.X, topleft.Y);
+					// The adorner origin follows the Border's offset within its parent, taken from
+					// this thumb (centred there when smaller) and undoing its zoom about its centre.
+					Vector topleft = VisualTreeHelper.GetOffset (this._fitCalculation.Border) - VisualTreeHelper.GetOffset (this);
+					double zoom = this._fitCalculation.SliderValue;
+					_adorner.Origin = new Point (Width / 2 + (topleft.X - Width / 2) / zoom, Height / 2 + (topleft.Y - Height / 2) / zoom);
 					var adorner = AdornerLayer.GetAdornerLayer (Instance);
 					adorner.Add (_adorner);
 

@@ -19,9 +19,10 @@ namespace GalvaVan.Utilities
                 {
                     Queries.Project.FindFromDesign(designVM.DesignID).RefixDate = System.DateTime.Now;
                 }
+                // The sheet of this design's own size: the master view model keeps the shown tab's.
                 ThumbnailImageUtility.CreateThumbnail("TorvaTroThumbs.dat",
                     ThumbnailImageUtility.CreateDesignSheetFromMaster(),
-                    MasterDesignViewModel.GetInstance().SheetSize,
+                    DataPool.DataPool.Instance.DesignProperties.FindProperty(designVM.DesignID).DesignAreaSize,
                     MasterDesignDataModel.GetInstance().DesignID);
                 // Saving gave the new layers, groups and graphics their data pool ids; the page is
                 // read back so its document and tree carry them, as the Save command does.

@@ -35,10 +35,11 @@ namespace GalvaVan.Utilities
                     }
 
                     // The thumbnail is built from the master design sheet, not from designVM, so
-                    // it reflects whichever design is current in the master.
+                    // it reflects whichever design is current in the master; the sheet has this
+                    // design's own size (the master view model keeps the shown tab's).
                     ThumbnailImageUtility.CreateThumbnail("TorvaTroThumbs.dat",
                         ThumbnailImageUtility.CreateDesignSheetFromMaster(),
-                        MasterDesignViewModel.GetInstance().SheetSize,
+                        DataPool.DataPool.Instance.DesignProperties.FindProperty(designVM.DesignID).DesignAreaSize,
                         MasterDesignDataModel.GetInstance().DesignID);
                     // The saved page stays open when a later tab cancels the closing, so it is read
                     // back with the data pool ids saving gave its new layers, groups and graphics.

@@ -303,6 +303,19 @@ namespace GalvaVan.ViewModel
             }
         }
 
+		/// <summary>
+		/// A restored state brings back the cut list with it: what no folder holds (the root
+		/// aside) is what a cut took out and no paste put back, so it can be pasted again, and an
+		/// item a restore put back in a folder is no longer deleted when the cut is cleared.
+		/// </summary>
+		private void RestoreCutItems()
+		{
+            ProjectFolderProperties folders = DataPool.DataPool.Instance.ProjectFolderProperties;
+            CutItems.Clear();
+            CutItems.AddRange( folders.Where( x => x.ParentFolder >= 0 && !folders.Any( y => y.Folders.Contains( x.PropertyId ) ) ).Select( x => x.PropertyId ) );
+            CutItems.AddRange( DataPool.DataPool.Instance.ProjectProperties.Where( x => !folders.Any( y => y.Projects.Contains( x.PropertyId ) ) ).Select( x => x.PropertyId ) );
+		}
+
 		private void ClearUndoRedoList()
 		{
             _undoList.Clear();
@@ -325,6 +338,7 @@ namespace GalvaVan.ViewModel
             _redoList.AddFirst( newMemento );
 
 			_undoList.First.Value.Memento();
+			RestoreCutItems();
 
 			_undoList.RemoveFirst();
 
@@ -359,6 +373,7 @@ namespace GalvaVan.ViewModel
             _undoList.AddFirst( newMemento );
 
 			_redoList.First.Value.Memento();
+			RestoreCutItems();
 			
 			_redoList.RemoveFirst();
 

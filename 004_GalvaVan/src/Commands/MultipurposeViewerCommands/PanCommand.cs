@@ -34,6 +34,8 @@ namespace GalvaVan.Commands.MultipurposeViewerCommands
             ScrollViewer scrollViewer = parameter as ScrollViewer;
             (TypeDictionary<UIElement, int>.Instance.Create(MouseInputState.PAN) as PanThumb).Scrollviewer = scrollViewer;
             MouseInputUtility.ChangeMouseInputUIElement(MouseInputState.PAN, (scrollViewer.Content as Panel).Children);
+            // The toolbar shows no tool while panning, so picking its selection tool again ends it.
+            if (DesignToolUtility.SetState(DesignToolUtility.DesignToolEnum.Viewer_Pan)) DesignToolUtility.UpdateDesignToolView();
         }
     }
 
