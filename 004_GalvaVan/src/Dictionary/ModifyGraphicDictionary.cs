@@ -62,11 +62,12 @@ namespace GalvaVan.Dictionary
             {
                 li.First().TextCharacters.Add(new TextCharProperty());
             }
+            modify_color(element, element.XParserInt("PropertyId"));
         };
 
         private Action<XElement> modify_rectangle = element =>
         {
-
+            modify_color(element, element.XParserInt("PropertyId"));
         };
 
         private Action<XElement> modify_image = element =>
@@ -76,17 +77,17 @@ namespace GalvaVan.Dictionary
 
         private Action<XElement> modify_ellispe = element =>
         {
-
+            modify_color(element, element.XParserInt("PropertyId"));
         };
 
         private Action<XElement> modify_polygon = element =>
         {
-
+            modify_color(element, element.XParserInt("PropertyId"));
         };
 
         private Action<XElement> modify_star = element =>
         {
-
+            modify_color(element, element.XParserInt("PropertyId"));
         };
 
         /// <summary>
@@ -111,6 +112,7 @@ namespace GalvaVan.Dictionary
                 }
                 curve_ps.First().Curves.Add(curve_p);
             }
+            modify_color(element, element.XParserInt("PropertyId"));
         };
 
         

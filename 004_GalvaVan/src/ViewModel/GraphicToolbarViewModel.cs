@@ -203,7 +203,8 @@ namespace GalvaVan.ViewModel
 
         public void ShowTextResizeAdorner()
         {
-            if (MasterDesignViewModel.GetInstance().SelectedDocument.Count == 0) return;
+            // A text among several selected shapes keeps the bar of the selection.
+            if (MasterDesignViewModel.GetInstance().SelectedDocument.Count != 1) return;
 
             var element = MasterDesignViewModel.GetInstance().SelectedDocument.First();
             if (XElementUtility.GetXGraphicTypeName(element) != "TextGraphic") return;

@@ -301,7 +301,9 @@ namespace GalvaVan.Graphic.PropertyDialog
 			// カーソル変更（輪郭検出ボタンの処理速度向上中対策）
 			this.Cursor = System.Windows.Input.Cursors.Wait;
 			// Wait cursor covers registration, which may be slow; null restores the inherited
-			// cursor.
+			// cursor. The outlines are traced at the threshold the slider shows now, whether or not
+			// the Contour button previewed them.
+			vm.DetectImageContour();
 			vm.RegisterContours();
 			this.Cursor = null; // null は親の設定を引き継ぐように指定
 
