@@ -35,9 +35,11 @@ namespace GalvaVan.PrimitiveControls
 
             // Grid and frame use Width and Height, not the actual size. When either is unset it is
             // NaN, every comparison against it is false, and no grid lines are drawn.
+            // The sheet first, then the grid over it, then the frame over both.
+            dc.DrawRectangle(this.Background, null, new Rect(new Point(0, 0), new Size(this.Width, this.Height)));
             CreateGridLine(new Pen(Brushes.LightGray, this.BorderThickness.Top), new Size(Width, Height), dc);
 
-            dc.DrawRectangle(this.Background, new Pen(Brushes.Black, this.BorderThickness.Top), new Rect(new Point(0, 0), new Size(this.Width, this.Height)));
+            dc.DrawRectangle(null, new Pen(Brushes.Black, this.BorderThickness.Top), new Rect(new Point(0, 0), new Size(this.Width, this.Height)));
         }
 
         private void CreateGridLine(Pen pen, Size drawAeria, DrawingContext drawingContext)
@@ -159,13 +161,21 @@ namespace GalvaVan.PrimitiveControls
             Byte[] pixels = new Byte[stride * rows];
 
             //ビットマップを描く
+            // White (bit 1) everywhere; the leftmost pixel of each byte is its highest bit.
             for (int y = 0; y < rows; y++)
             {
                 for (int x = 0; x < cols; x++)
                 {
-                    pixels[(y * stride) + (x / 8)] = 1;
+                    pixels[(y * stride) + (x / 8)] |= (byte)(0x80 >> (x % 8));
                 }
 
+            }
+            // a black pixel (bit 0) at the centre of each dot, one interval apart
+            foreach (Geometry d in dot.Children)
+            {
+                int x = (int)(d.Bounds.X + d.Bounds.Width / 2), y = (int)(d.Bounds.Y + d.Bounds.Height / 2);
+                if (x < cols && y < rows)
+                    pixels[(y * stride) + (x / 8)] &= (byte)~(0x80 >> (x % 8));
             }
 
             //Create the final BitmapSource
