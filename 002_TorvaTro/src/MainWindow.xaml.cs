@@ -214,11 +214,20 @@ namespace TorvaTro
 
         protected override void OnClosing(CancelEventArgs e)
         {
+            DesignPageViewModel shown = mainTab.SelectedItem as DesignPageViewModel;
             if (ProjectCloseUtility.IsSaveAllOK() && !ProjectCloseUtility.SaveCloseProjects(false))
             {
                 e.Cancel = true;
+                // Asking sent each tab's document to the master: the tab on screen takes its own back.
+                if (shown != null)
+                {
+                    shown.SendShapesDocument();
+                    MasterDesignDataModel.GetInstance().SendPropertyChanged("ShapesDocument", "Items");
+                }
                 return;
             }
+            // Projects cut in the browser and never pasted are deleted before the data pool is saved.
+            MainWindowViewModel.GetInstance().BrowsePageViewModel.CleanUpBrowser();
             AppSetting setting = DataPool.DataPool.Instance.AppSetting;
             setting.LastMainWindowPosition = new Point(RestoreBounds.Left, RestoreBounds.Top);
             setting.LastMainWindowSize = RestoreBounds.Size;
