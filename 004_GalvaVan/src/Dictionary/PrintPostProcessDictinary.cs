@@ -181,42 +181,50 @@ namespace GalvaVan.Dictionary
 
         private static void DrawShape(XElement curves, double coefficient, PrintPostProcessStructure st, List<PointCollection> points)
         {
-            Graphics g = CGdiplusOutputPage.Graphics;
             using (GraphicsPath path = CreatePath(curves, coefficient, points))
             {
-                if (path.PointCount == 0) return;
-                bool isCut = IsCutLayer(st.orignalID);
-                bool isEdge = XElementUtility.GetXElementIsEdge(curves);
-                float penWidth = (float)(XElementUtility.XParserDouble(curves, "EdgeWidth") * MillimetrePerPoint * coefficient);
-                if (isCut || !isEdge) penWidth = 0f;
+                DrawPath(path, curves, coefficient, st);
+            }
+        }
 
-                GraphicsState state = g.Save();
-                Clip(g, st, coefficient, penWidth);
-                g.Transform = ToDrawing(ShapeMatrix(curves, coefficient) * CopyMatrix(st, coefficient));
-                if (isCut)
+        /// <summary>
+        /// Draws a path in the shape's local device units, placed by the shape and the copy.
+        /// </summary>
+        private static void DrawPath(GraphicsPath path, XElement curves, double coefficient, PrintPostProcessStructure st)
+        {
+            Graphics g = CGdiplusOutputPage.Graphics;
+            if (path.PointCount == 0) return;
+            bool isCut = IsCutLayer(st.orignalID);
+            bool isEdge = XElementUtility.GetXElementIsEdge(curves);
+            float penWidth = (float)(XElementUtility.XParserDouble(curves, "EdgeWidth") * MillimetrePerPoint * coefficient);
+            if (isCut || !isEdge) penWidth = 0f;
+
+            GraphicsState state = g.Save();
+            Clip(g, st, coefficient, penWidth);
+            g.Transform = ToDrawing(ShapeMatrix(curves, coefficient) * CopyMatrix(st, coefficient));
+            if (isCut)
+            {
+                WpfColor cutColor = CustomColorInfoHolder.Instance.Where(y => y.Name == "CutContour").First().OutputColor;
+                using (Pen pen = new Pen(ToDrawing(cutColor, 1.0), 0f))
                 {
-                    WpfColor cutColor = CustomColorInfoHolder.Instance.Where(y => y.Name == "CutContour").First().OutputColor;
-                    using (Pen pen = new Pen(ToDrawing(cutColor, 1.0), 0f))
+                    g.DrawPath(pen, path);
+                }
+            }
+            else
+            {
+                double opacity = GetOpacity(curves);
+                Fill(g, path, curves, st.inkMode, opacity);
+                if (isEdge)
+                {
+                    using (Pen pen = new Pen(PrintColor(curves.Element("EdgeColors"), st.inkMode, opacity), penWidth))
                     {
+                        float[] dashes = GetDashPattern(curves);
+                        if (dashes != null) pen.DashPattern = dashes;
                         g.DrawPath(pen, path);
                     }
                 }
-                else
-                {
-                    double opacity = GetOpacity(curves);
-                    Fill(g, path, curves, st.inkMode, opacity);
-                    if (isEdge)
-                    {
-                        using (Pen pen = new Pen(PrintColor(curves.Element("EdgeColors"), st.inkMode, opacity), penWidth))
-                        {
-                            float[] dashes = GetDashPattern(curves);
-                            if (dashes != null) pen.DashPattern = dashes;
-                            g.DrawPath(pen, path);
-                        }
-                    }
-                }
-                g.Restore(state);
             }
+            g.Restore(state);
         }
 
         /// <summary>
@@ -349,7 +357,13 @@ namespace GalvaVan.Dictionary
         {
             if (IsCutLayer(st.orignalID))
             {
-                DrawShape(curves, coefficient, st, points);
+                // An image has no curves: its cut is its box, the outline its cut preview shows.
+                System.Windows.Size box = curves.GetXElementWidthHeight();
+                using (GraphicsPath path = new GraphicsPath())
+                {
+                    path.AddRectangle(new RectangleF(0f, 0f, (float)(box.Width * coefficient), (float)(box.Height * coefficient)));
+                    DrawPath(path, curves, coefficient, st);
+                }
                 return;
             }
 
