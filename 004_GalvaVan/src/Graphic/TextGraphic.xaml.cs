@@ -278,6 +278,8 @@ namespace GalvaVan.Graphic
 			target.Arrange(new System.Windows.Rect(new System.Windows.Point(0d, 0d), XElementUtility.GetXElementWidthHeight(this.DataContext as XElement)));
             target.UpdateLayout();
             target.InvalidateVisual();
+			// The move thumb undoes the text's skew and rotation, as the box it draws has them.
+			if (moveThumb != null) moveThumb.InverseTransform = this.RenderTransform.Inverse as Transform;
 		}
 
 		////////////////////////////////////////////////////////////////////////////

@@ -156,10 +156,9 @@ namespace GalvaVan.Thumbs {
             // Specific operation: The horizontal and vertical position when the mouse is moved or rotated. 
           
             Point newPnt;
-            // Only image and text shapes rotate the drag change by the shape's rotation. Other
-            // shapes add the raw horizontal and vertical change directly.
-            if ((_designerItem.DataContext as XElement).Name.LocalName == "ImageGraphic"
-                || (_designerItem.DataContext as XElement).Name.LocalName == "TextGraphic")    // target item is image or text                
+            // Only an image, whose thumb turns with it, rotates the drag change by the shape's
+            // rotation. Other shapes' thumbs undo their transform, so the change is added directly.
+            if ((_designerItem.DataContext as XElement).Name.LocalName == "ImageGraphic")    // target item is image
                 newPnt = _rotateTransform.Transform(new Point(e.HorizontalChange, e.VerticalChange));
             else
                 newPnt = new Point(e.HorizontalChange, e.VerticalChange);
@@ -240,8 +239,9 @@ namespace GalvaVan.Thumbs {
             CreateDrwaingGeometryPen(el);
 
             // The transparent fill keeps the interior hit-testable, so the shape can be grabbed
-            // anywhere inside its outline.
-            drawingContext.DrawGeometry(Brushes.Transparent, _pen, _geometry);
+            // anywhere inside its outline. A text's letters carry its line (TextOnPathElement):
+            // its box is grabbed, not stroked.
+            drawingContext.DrawGeometry(Brushes.Transparent, item is TextGraphic ? null : _pen, _geometry);
 
             // Star is special element which has InvalidateTwist property.
             // if Only InvalidateTwist property is set to 1, star shape is direcly affected to twist.

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Media;
 using System.Xml.Linq;
+using GalvaVan.Converter;
 using GalvaVan.Dictionary;
 using GalvaVan.GraphicTool;
 using GalvaVan.Utilities;
@@ -58,6 +59,8 @@ namespace GalvaVan.Graphic.TextCore
         /// <summary>
         /// 変更を監視しているデータ
         /// </summary>
+        private static readonly LineTypeConverterTextGraphic LineTypes = new LineTypeConverterTextGraphic();
+
         private XElement _element;
 
         /// <summary>
@@ -212,6 +215,8 @@ namespace GalvaVan.Graphic.TextCore
             {
                 // The edge width is in points; 1 pt is 25.4 / 72 mm.
                 pen = new Pen(new SolidColorBrush(edgeColor.Color), element.GetXElementEdgeWidth() * 25.4 / 72.0);
+                // The dashes of the edge line type come from the text's own table, in pen widths.
+                pen.DashStyle = new DashStyle((DoubleCollection)LineTypes.Convert(element.GetAttribute(XElementUtility.LineType), typeof(DoubleCollection), null, null), 0);
             }
             drawingContext.DrawGeometry(fill ?? Brushes.Transparent, pen, geometry);
         }
