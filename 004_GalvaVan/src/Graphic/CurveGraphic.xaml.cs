@@ -176,6 +176,8 @@ namespace GalvaVan.Graphic
             // SetGeometryBounds and SetInsertPoint do nothing, or cannot refresh, until this
             // expression has been captured on load.
             exp = BindingOperations.GetMultiBindingExpression(geometry, PathGeometry.FiguresProperty);
+            // The stored size is the geometry's, the bounds the first anchor move measures growth from.
+            beforeBounds = new Rect(XElementUtility.GetXElementWidthHeight(rXEl));
             // The static CreateCurve always refers to the most recently loaded curve.
             CreateCurve = this;
             Scale = scaleCanvas.RenderTransform;
@@ -440,8 +442,8 @@ namespace GalvaVan.Graphic
             XElementUtility.SetXElementTopLeft(rXEl, left + revX + oX - spX, top + revY + oY - spY);
             XElementUtility.SetXElementWidthHeight(rXEl, mBounds.Width, mBounds.Height);
             exp.UpdateTarget();
-            // This is kept so the next anchor move can measure how much the bounds grew. After the
-            // first call it compares against an empty Rect.
+            // This is kept so the next anchor move can measure how much the bounds grew. Until the
+            // first call it holds the size stored when the curve loaded.
             beforeBounds = mBounds;
         }
 

@@ -165,6 +165,11 @@ namespace GalvaVan.Utilities
         {
             if (graphic is CurveGraphic)
             {
+                // The toolbar's Point mode comes here without CurveGraphicUtility.EditMode: the
+                // curve gets its anchors and, once its move thumb exists, its hit path as there.
+                var curve = (CurveGraphic)graphic;
+                if (curve.AnchorList.Count == 0) curve.CreateAnchorList();
+                if (curve.MoveThumb != null) curve.ActiveHittestPath();
                 SetAdorner(graphic, new CurveAdorner(graphic));
             }
             else if (graphic is TextGraphic)
