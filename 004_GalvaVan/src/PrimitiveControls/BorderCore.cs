@@ -106,14 +106,20 @@ namespace GalvaVan.PrimitiveControls
         
         private static void OnGridIntervalPropertyChanged(DependencyObject obj, DependencyPropertyChangedEventArgs args)
         {
+            // A point grid takes its dots at the new spacing.
+            if ((obj as BorderCore).GridType != 0)
+            {
+                OnGridTypePropertyChanged(obj, args);
+                return;
+            }
             //定規表示再度読み込み
             (obj as BorderCore).InvalidateArrange();
             (obj as BorderCore).InvalidateVisual();
         }
 
         /// <summary>
-        /// The dot bitmap is rebuilt only here, so it reflects Width, Height and GridInterval as
-        /// they are when GridType changes. Interval changes alone only redraw.
+        /// The dot bitmap is rebuilt here, so it reflects Width, Height and GridInterval as they
+        /// are when GridType, or GridInterval of a point grid, changes.
         /// </summary>
         private static void OnGridTypePropertyChanged(DependencyObject obj, DependencyPropertyChangedEventArgs args)
         {
