@@ -176,7 +176,7 @@ namespace GalvaVan.PrimitiveControls
                 }
 
             }
-            // a black pixel (bit 0) at the centre of each dot, one interval apart
+            // A black pixel (bit 0) at the centre of each dot, one interval apart.
             foreach (Geometry d in dot.Children)
             {
                 int x = (int)(d.Bounds.X + d.Bounds.Width / 2), y = (int)(d.Bounds.Y + d.Bounds.Height / 2);

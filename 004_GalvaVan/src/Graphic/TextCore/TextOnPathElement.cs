@@ -57,10 +57,13 @@ namespace GalvaVan.Graphic.TextCore
         public TransformCollection transformCollection = new TransformCollection();
 
         /// <summary>
-        /// 変更を監視しているデータ
+        /// The text's own dash table of the edge line types
         /// </summary>
         private static readonly LineTypeConverterTextGraphic LineTypes = new LineTypeConverterTextGraphic();
 
+        /// <summary>
+        /// 変更を監視しているデータ
+        /// </summary>
         private XElement _element;
 
         /// <summary>
