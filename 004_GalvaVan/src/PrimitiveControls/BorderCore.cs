@@ -117,9 +117,17 @@ namespace GalvaVan.PrimitiveControls
             (obj as BorderCore).InvalidateVisual();
         }
 
+        protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)
+        {
+            base.OnPropertyChanged(e);
+            // A point grid takes its dots at the sheet's new size.
+            if ((e.Property == WidthProperty || e.Property == HeightProperty) && GridType != 0)
+                OnGridTypePropertyChanged(this, e);
+        }
+
         /// <summary>
         /// The dot bitmap is rebuilt here, so it reflects Width, Height and GridInterval as they
-        /// are when GridType, or GridInterval of a point grid, changes.
+        /// are when GridType changes, or, for a point grid, GridInterval, Width or Height.
         /// </summary>
         private static void OnGridTypePropertyChanged(DependencyObject obj, DependencyPropertyChangedEventArgs args)
         {
