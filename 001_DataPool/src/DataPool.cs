@@ -144,9 +144,10 @@ namespace DataPool
 		{
 			try
 			{
-				// SaveDataPool can still show a message box here, which happens on the finalizer
+				// SaveXml is called directly so that no message box is shown on the finalizer
 				// thread.
-				SaveDataPool();
+				Func = () => { return new XmlSerializer(typeof(DataPool)); };
+				SaveXml(_location + "\\" + _xmlname);
 			}
 			catch
 			{ }
