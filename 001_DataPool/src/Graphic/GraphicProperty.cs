@@ -140,7 +140,7 @@ namespace DataPool.Graphic
             gp.RotateAngle = this.RotateAngle;
             gp.SkewAngle = this.SkewAngle;
             gp.IsLocked = this.IsLocked;
-            gp.IsVisible = this.IsVisible;
+            gp.Opacity = this.Opacity;
             gp.IsKeepAspect = this.IsKeepAspect;
             gp.IsHorizontalMirror = this.IsHorizontalMirror;
             gp.IsVerticalMirror = this.IsVerticalMirror;
