@@ -40,7 +40,7 @@ namespace DataPool.Media
     }
 
     // 加工と印刷両方
-    public class PrintEngraveMediaSpecs : TorvaTroProperties<PrintCutMediaSpec>
+    public class PrintEngraveMediaSpecs : TorvaTroProperties<PrintEngraveMediaSpec>
     {
         //// constructor
         public PrintEngraveMediaSpecs()
