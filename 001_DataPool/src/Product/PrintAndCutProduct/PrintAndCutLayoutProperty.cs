@@ -29,10 +29,14 @@ namespace DataPool.Product.PrintAndCutProduct
         /// </summary>
         public IRWorksProperty Clone()
         {
-            // The copy carries PropertyId and DryTimeID; every other field comes from the
-            // constructor.
+            // The copy carries every field of this instance.
             return new PrintAndCutLayoutProperty() {
                 PropertyId = this.PropertyId,
+                OverPrint = this.OverPrint,
+                IsBackToOriginAfterPrint = this.IsBackToOriginAfterPrint,
+                PageIntervalID = this.PageIntervalID,
+                MediaTypeID = this.MediaTypeID,
+                InkModeID = this.InkModeID,
 				DryTimeID = this.DryTimeID
             };
         }
