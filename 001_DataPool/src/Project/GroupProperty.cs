@@ -119,13 +119,27 @@ namespace DataPool.Project
 
 		public IRWorksProperty Clone()
 		{
-			// Only the id, name, lock, visibility and both lists are copied; geometry, scale,
-			// rotation, skew, opacity, aspect and mirror flags return to constructor defaults.
+			// The id, name, type name, geometry, scale, rotation, skew, lock, visibility, opacity,
+			// aspect, mirror flags and both lists are copied.
 			GroupProperty p = new GroupProperty();
 			p.PropertyId = this.PropertyId;
 			p.Name = this.Name;
+			p.GraphicTypeName = this.GraphicTypeName;
+			p.Top = this.Top;
+			p.Left = this.Left;
+			p.Center = this.Center;
+			p.Width = this.Width;
+			p.Height = this.Height;
+			p.ScaleX = this.ScaleX;
+			p.ScaleY = this.ScaleY;
+			p.RotateAngle = this.RotateAngle;
+			p.SkewAngle = this.SkewAngle;
 			p.IsLocked = this.IsLocked;
 			p.IsVisible = this.IsVisible;
+			p.Opacity = this.Opacity;
+			p.IsKeepAspect = this.IsKeepAspect;
+			p.IsHorizontalMirror = this.IsHorizontalMirror;
+			p.IsVerticalMirror = this.IsVerticalMirror;
 			// The lists are copied element by element so the clone does not share them with this
 			// instance.
 			foreach (int i in this.Graphics)
