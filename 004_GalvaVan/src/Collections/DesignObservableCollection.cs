@@ -65,8 +65,8 @@ namespace GalvaVan.Collections
 
             if (flexible == null || flexible.Count() == 0)
             {
-                // Both the element and its group are already added when this throws, so a missing
-                // layer leaves them in the collection without a layer reference.
+                base.Remove(group);
+                base.Remove(element);
                 throw new NotImplementedException("layer not found");
             }
 
@@ -91,6 +91,8 @@ namespace GalvaVan.Collections
 
             if (flexible == null || flexible.Count() == 0)
             {
+                base.Remove(group);
+                base.Remove(element);
                 throw new NotImplementedException("layer not found");
             }
 
