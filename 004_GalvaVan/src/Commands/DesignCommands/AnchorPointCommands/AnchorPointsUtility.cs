@@ -400,7 +400,7 @@ namespace GalvaVan.Commands.DesignCommands.AnchorPointCommands
 			//Curve追加に変更
 			foreach (XElement crv in source.Elements("Curves"))
 			{
-				XElement curve = CreateCurveElement(crv, false);
+				XElement curve = CreateCurveElement(crv, XElementUtility.XParserBool(crv, CLOSED));
 				foreach (XElement anc in crv.Elements(ANCHORS))
 				{
 					po = XElementUtility.GetXElementTopLeft(anc);
@@ -535,7 +535,10 @@ namespace GalvaVan.Commands.DesignCommands.AnchorPointCommands
 
             if (max == 1)
             {
-                if (SearchSamePoint(curver.selectAnchor[0].DataContext as XElement) == null)
+                XElement anchor = curver.selectAnchor[0].DataContext as XElement;
+                XElement same = SearchSamePoint(anchor);
+                if (same == null || AnchorPointsUtility.IsSegmentAnchor(anchor)
+                    || IsClosedCurve(anchor) || IsClosedCurve(same))
                 {
                     return false;
                 }
