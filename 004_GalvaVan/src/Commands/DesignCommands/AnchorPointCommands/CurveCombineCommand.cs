@@ -42,8 +42,8 @@ namespace GalvaVan.Commands.DesignCommands.AnchorPointCommands
 			int index1 = 0;
 			int index2 = 5;
 
-			// Assumes at least one selected item; an empty selection throws before the null check.
-			CurveGraphic selectedCurveGraphic = SelectorUtility.Instance.SelectedItems[0] as CurveGraphic;
+			// An empty selection yields null and is reported by the null check.
+			CurveGraphic selectedCurveGraphic = SelectorUtility.Instance.SelectedItems.Cast<object>().FirstOrDefault() as CurveGraphic;
             if (selectedCurveGraphic == null)
             {
                 MessageBox.Show("AnchorDeleteCommand::Excute()\nAnchor is not Selected!\n");
