@@ -40,7 +40,7 @@ namespace GalvaVan.Commands.ProjectCommands
             var info = browsePageViewModel.BrowserItems.FindInfo(browsePageViewModel.SelectedItems[0]);
 
             // Folders are not opened as designs.
-            if (info.IsFolderInfo)
+            if (info == null || info.IsFolderInfo)
                 return;
 
             browsePageViewModel.UpdateBrowser();
