@@ -70,13 +70,16 @@ namespace GalvaVan.Commands.ProjectCommands
             // Handlers are re-attached on every query. Detaching the previous one first keeps
             // exactly one subscription per collection; without it, each query would add a handler
             // and one change would raise CanExecuteChanged many times.
-            if (browseEvent != null)
+            if (browseEvent != null && MainWindowViewModel.GetInstance().BrowsePageViewModel != null)
             {
                 MainWindowViewModel.GetInstance().BrowsePageViewModel.SelectedItems.CollectionChanged -= browseEvent;
                 browseEvent = null;
             }
             this.browseEvent = new NotifyCollectionChangedEventHandler(this.SelectionProject_CollectionChanged);
-            MainWindowViewModel.GetInstance().BrowsePageViewModel.SelectedItems.CollectionChanged += this.browseEvent;
+            if (MainWindowViewModel.GetInstance().BrowsePageViewModel != null)
+            {
+                MainWindowViewModel.GetInstance().BrowsePageViewModel.SelectedItems.CollectionChanged += this.browseEvent;
+            }
 
             if (designEvent != null)
             {
@@ -141,7 +144,7 @@ namespace GalvaVan.Commands.ProjectCommands
                 return;
             }
             BrowserItemInfo info = context.BrowserItems.FindInfo(context.SelectedItems[0]);
-            if (info.IsFolderInfo)
+            if (info == null || info.IsFolderInfo)
             {
                 return;
             }
