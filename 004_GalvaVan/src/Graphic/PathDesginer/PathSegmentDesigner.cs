@@ -176,6 +176,16 @@ namespace GalvaVan.Graphic.PathDesginer
                 return dy * dy + dx * dx;
             }
 
+            double u = ((point.X - ps.X) * v.X + (point.Y - ps.Y) * v.Y) / v.LengthSquared;
+            if (u <= 0)
+            {
+                return (point - ps).LengthSquared;
+            }
+            if (u >= 1)
+            {
+                return (point - pe).LengthSquared;
+            }
+
             double a = v.Y, b = v.X;
 
             double c = a * (point.X - ps.X) - b * (point.Y - ps.Y);
@@ -261,6 +271,8 @@ namespace GalvaVan.Graphic.PathDesginer
                 cur_curveon.pt = getBezierPoint(myPointCollection, cur_curveon.t);
                 for (int k = 0; k < 10; k++)
                 {
+                    temp_curveon = new BEZIER_ONCURVEPOINT();
+                    curvePoint = new BEZIER_ONCURVEPOINT();
                     // Each step tests the midpoints on both sides of the current best t and moves
                     // the bracket toward the closer one. This halves the bracket width each time,
                     // so ten steps narrow 0.5 to about 0.0005.
