@@ -711,9 +711,9 @@ namespace GraphicProcessor
             int nextIndex = nLeftIndex + 1;
             bool prevFirst = true;
 
-            // If every point is collinear, or the list is empty, this loop never ends because area
-            // stays zero.
-            for (; ; )
+            // If every point is collinear, or the list is empty, area stays zero and the outline
+            // is treated as clockwise.
+            for (int step = 0; step < this.Count; step++)
             {
                 //---- はみ出し防止 ------
                 if (prevIndex < 0) prevIndex = this.Count - 1;
