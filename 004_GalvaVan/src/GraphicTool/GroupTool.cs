@@ -96,9 +96,13 @@ namespace GalvaVan.GraphicTool
                 foreach (XElement element in grp)
                 {
                     IEnumerable<XElement> graphics = element.Elements(Graphics).Elements(GraphicsElement);
-                    // First throws if any other element lacks childId in its Graphics list, and
+                    // Elements that lack childId in their Graphics list are skipped, and
                     // int.Parse throws on a non-numeric entry.
-                    graphics.Where(y => childId == int.Parse(y.Value)).First().Remove();
+                    XElement match = graphics.Where(y => childId == int.Parse(y.Value)).FirstOrDefault();
+                    if (match != null)
+                    {
+                        match.Remove();
+                    }
                 }
             }
         }
