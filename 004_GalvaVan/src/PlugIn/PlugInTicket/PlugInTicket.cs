@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Xml.Serialization;
 using GalvaVan.Common;
 
@@ -14,6 +15,21 @@ namespace GalvaVan.PlugIn.PlugInTicket {
 
         public PlugInTicket() {
         } // end of PlugInTicket
+
+        private static readonly object serializerLock = new object();
+        private static XmlSerializer headerSerializer;
+        private static readonly Dictionary<Type, XmlSerializer> bodySerializers = new Dictionary<Type, XmlSerializer>();
+
+        private static XmlSerializer GetBodySerializer(Type bodyType) {
+            lock (serializerLock) {
+                XmlSerializer s;
+                if (!bodySerializers.TryGetValue(bodyType, out s)) {
+                    s = new XmlSerializer(typeof(PlugInTicket), new System.Type[] { bodyType });
+                    bodySerializers.Add(bodyType, s);
+                }
+                return s;
+            }
+        }
 
         #region "公開プロパティ"
 
@@ -43,7 +59,12 @@ namespace GalvaVan.PlugIn.PlugInTicket {
             xOver.Add(typeof(PlugInTicket), "Body", xAttrs1);
 
             Func = () => {
-                return new XmlSerializer(typeof(PlugInTicket), xOver);
+                lock (serializerLock) {
+                    if (headerSerializer == null) {
+                        headerSerializer = new XmlSerializer(typeof(PlugInTicket), xOver);
+                    }
+                    return headerSerializer;
+                }
             };
             return Load(filename);
         } // end of LoadHeader
@@ -54,7 +75,7 @@ namespace GalvaVan.PlugIn.PlugInTicket {
         /// </summary>
         public bool LoadAll(string filename) {
             Func =() => {
-                return new XmlSerializer(typeof(PlugInTicket), new System.Type[] { Body.GetType() });
+                return GetBodySerializer(Body.GetType());
             };
             return Load(filename);
         } // end of LoadAll
@@ -80,7 +101,7 @@ namespace GalvaVan.PlugIn.PlugInTicket {
         /// </summary>
         public bool Save(string filename) {
             Func = () => {
-                return new XmlSerializer(typeof(PlugInTicket), new System.Type[] { Body.GetType() });
+                return GetBodySerializer(Body.GetType());
             };
             return XMLSave(filename);
         } // end of Save
