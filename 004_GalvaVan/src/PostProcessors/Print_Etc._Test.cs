@@ -37,9 +37,9 @@ namespace GalvaVan.PostProcessors
 		private void MakeCanvasForPrint(Canvas ui,double height,double weight)
 		{
 			// 印刷データ
-			this.printCanvas = ui;
+			this.printCanvas = (Canvas)XamlReader.Parse(XamlWriter.Save(ui));
 
-			// Each path's geometry is flattened in place, so the on-screen canvas is changed too.
+			// Each path's geometry is flattened in place on the print copy.
 			for (int j = 0; j < printCanvas.Children.Count; j++)
 			{
 				if (printCanvas.Children[j] is Path)
