@@ -60,10 +60,11 @@ namespace GalvaVan.PreviewGraphics.Cut {
     public class CurveTransformConverter : IMultiValueConverter {
 
         /// <summary>
-        /// Returns null when either value renders as an empty string, so an unset binding yields no
+        /// Returns null when either value is unset or renders as an empty string, so an unset binding yields no
         /// transform; a null entry throws at ToString before the check.
         /// </summary>
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture) {
+            if (values[0] == DependencyProperty.UnsetValue || values[1] == DependencyProperty.UnsetValue) { return null; }
             if (values[0].ToString().Length < 1 || values[1].ToString().Length < 1) { return null; }
             double angle = System.Convert.ToDouble(values[0]);
             double skew = System.Convert.ToDouble(values[1]);
