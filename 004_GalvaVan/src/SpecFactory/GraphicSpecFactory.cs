@@ -49,9 +49,9 @@ namespace GalvaVan.SpecFactory
 					where ( x.Value.Body as PlugInTicketGraphicBody ).UIElementType == element.ToString()
 					select x;
 
-				// The first element with no matching ticket ends the loop; later elements get no
-				// callback.
-				if( search.Count() <= 0 ) { return; }
+				// An element with no matching ticket is skipped; later elements are still
+				// checked.
+				if( search.Count() <= 0 ) { continue; }
 				Ticket = search.ElementAt( 0 ).Value;
 				action( element );
 			}
