@@ -61,8 +61,8 @@ namespace GalvaVan.Thumbs
 
 			_canvas = p as Canvas;
 			_marker = x.GetXCurveControlPoint(IsFront);
-			// The start vector is taken from the origin, the same point the handle is rotated
-			// around under Shift.
+			// The start vector is taken from the anchor on the canvas, the point the handle is
+			// rotated around under Shift.
 			_startVector = Point.Subtract(Mouse.GetPosition(_canvas), _centerPoint);
 			_prevAngle = 0;
 			_isCW = true;
@@ -81,6 +81,10 @@ namespace GalvaVan.Thumbs
 		private void ControlPointThumb_DragDelta(object sender, DragDeltaEventArgs e)
 		{
 			var element = DataContext as XElement;
+			if (GetCurveGraphic() == null)
+			{
+				return;
+			}
 
 			Point marker;
 			if (KeyInputUtility.IsShiftDown())
@@ -139,7 +143,12 @@ namespace GalvaVan.Thumbs
 		private void ControlPointThumb_DragCompleted(object sender, DragCompletedEventArgs e)
 		{
 			// 座標値の再計上
-			GetCurveGraphic().SetGeometryBounds(true);
+			var gra = GetCurveGraphic();
+			if (gra == null)
+			{
+				return;
+			}
+			gra.SetGeometryBounds(true);
 
 
 			// Undo
