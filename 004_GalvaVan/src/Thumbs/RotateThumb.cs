@@ -168,6 +168,11 @@ namespace GalvaVan.Thumbs
         /// <param name="e"></param>
         private void RotateThumb_DragCompleted(object sender,DragCompletedEventArgs e)
         {
+            if(_designerItem == null)
+            {
+                return;
+            }
+
             var element = _designerItem.DataContext as XElement;
             var xAngle = XElementUtility.GetXElementRotateAngle(element);
             // The stored angle is kept within -360 through 0: 30 becomes -330 and -400 becomes
