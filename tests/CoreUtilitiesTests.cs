@@ -167,6 +167,10 @@ namespace Tests
             // A portrait shape in a landscape view is fitted by its height.
             Assert.Equal(1.25, FitCalculateUtility.FitCalculation(new Size(1000, 500), new Size(200, 400), ref isHorizontal));
             Assert.False(isHorizontal);
+
+            // A landscape shape squarer than its landscape view is fitted by its height too.
+            Assert.Equal(500.0 / 300, FitCalculateUtility.FitCalculation(new Size(1000, 500), new Size(400, 300), ref isHorizontal), 9);
+            Assert.False(isHorizontal);
         }
 
         [Fact]

@@ -68,16 +68,16 @@ namespace GalvaVan.Utilities
             }
 
             // isHorizontal is true when the width sets the zoom, as in the square branch above.
-            isHorizontal = child.Width < child.Height ? false : true;
+            isHorizontal = parent.Width / child.Width < parent.Height / child.Height;
             if (child.Width < child.Height)
             {
                 //対象の方が縦長
-                return parent.Height / child.Height;
+                return Math.Min(parent.Width / child.Width, parent.Height / child.Height);
             }
             else
             {
                 //対象の方が横長
-                return parent.Width / child.Width;
+                return Math.Min(parent.Width / child.Width, parent.Height / child.Height);
             }
         }
 
