@@ -15,7 +15,7 @@ namespace GalvaVan.Utilities
             try {
                 IsGCExe = true;
                 RunCallBack();
-            }catch(Exception ex) {
+            }catch(OutOfMemoryException ex) {
                 throw new Exception(ex.StackTrace);
             }
         }
@@ -23,7 +23,7 @@ namespace GalvaVan.Utilities
         static void RunCallBack() {
             try {
                 cb();
-            }catch(Exception ex) {
+            }catch(OutOfMemoryException ex) {
                 if (IsGCExe == true) {
                     System.GC.Collect();
                     System.GC.WaitForPendingFinalizers();
