@@ -37,24 +37,25 @@ namespace GalvaVan.ViewModel.GraphicPropertyViewModels
 				{
 					//取得直して
 					var topleft = item.Value.GetXElementTopLeft();
+					double left = value;
 					if (item.Key.Left != topleft.X)
 					{
 						// Corrects for the difference between boundary left and stored left so the
 						// visible edges are spaced evenly.
-						value += Math.Abs(item.Key.Left - topleft.X);
+						left += topleft.X - item.Key.Left;
 					}
 
 					// The old left is read before moving so the group's children can be shifted by
 					// the same amount.
 					var org = item.Value.GetXElementTopLeft();
-					item.Value.SetXElementLeft(value);
+					item.Value.SetXElementLeft(left);
 					var x = item.Value;
 					//グループ要素は内包している要素にも適応
 					if (x.Name.LocalName == "Group")
 					{
 						// Children hold their own positions, so they get the same horizontal shift
 						// as the group.
-						double offset = value - org.X;//Xの場合はXにします
+						double offset = left - org.X;//Xの場合はXにします
 						foreach (var e in x.GetGroupWrapedElments())
 						{
 							e.GetXElementTopLeft();
