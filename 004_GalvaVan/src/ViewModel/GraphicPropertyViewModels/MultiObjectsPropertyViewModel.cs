@@ -210,8 +210,14 @@ namespace GalvaVan.ViewModel.GraphicPropertyViewModels
             // subtracted to get the shift to apply. For example, an offset of 20 at 1.5 times
             // scale gives 30, so the move is 10.
             var offsetPoint = new Point(point.X - _centerPoint.X, point.Y - _centerPoint.Y);
-            offsetPoint.X *= _sizeX / _oldSize.Width;
-            offsetPoint.Y *= _sizeY / _oldSize.Height;
+            if (_oldSize.Width != 0)
+            {
+                offsetPoint.X *= _sizeX / _oldSize.Width;
+            }
+            if (_oldSize.Height != 0)
+            {
+                offsetPoint.Y *= _sizeY / _oldSize.Height;
+            }
             offsetPoint.X -= point.X - _centerPoint.X;
             offsetPoint.Y -= point.Y - _centerPoint.Y;
             XElementUtility.OffsetXElementTopLeft(x, offsetPoint);
