@@ -53,12 +53,12 @@ namespace GalvaVan.ViewModel.GraphicPropertyViewModels
 		///    コレクションを作成
 		/// </summary>
 		/// <returns> 作成したコレクション</returns>
-		protected Dictionary<Rect,XElement> MakeObjectCollection()
+		protected List<KeyValuePair<Rect,XElement>> MakeObjectCollection()
 		{
 			var obs = MasterDesignViewModel.GetInstance().SelectedDocument;
-			// Null, not an empty dictionary, tells callers there is nothing to align.
+			// Null, not an empty list, tells callers there is nothing to align.
 			if (obs.Count < 1) return null;
-			var dic = new Dictionary<Rect, XElement>();
+			var dic = new List<KeyValuePair<Rect, XElement>>();
 			
 			foreach (var xe in obs)
 			{
@@ -70,14 +70,14 @@ namespace GalvaVan.ViewModel.GraphicPropertyViewModels
 					var p = new KeyValuePair<Rect,XElement>(g.CalcuateXBoundary(),g);
 					// Several selected members of one group would otherwise add the same group
 					// twice.
-					if (g != null && !dic.Values.Contains(g))
-						dic.Add(p.Key,p.Value);
+					if (g != null && !dic.Any(x => x.Value == g))
+						dic.Add(p);
 				}
 				else
 				{
-					// Dictionary.Add throws if two shapes have identical bounds, since the
-					// bounding rect is the key.
-					dic.Add(xe.CalcuateXBoundary(),xe);
+					// Shapes with identical bounds, such as a copy pasted in place, each keep their own
+					// entry.
+					dic.Add(new KeyValuePair<Rect,XElement>(xe.CalcuateXBoundary(),xe));
 				}
 			}
 			return dic;
