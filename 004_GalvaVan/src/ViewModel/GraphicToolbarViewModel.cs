@@ -380,8 +380,8 @@ namespace GalvaVan.ViewModel
             EdgeType = edgetype;
             // Colour and spot info always come from the first shape, even when the edge type is
             // Unknown.
-            EdgeColor = edge.Color;
             SetSpotColorInfo(edge);
+            EdgeColor = edge.Color;
 
             FillType = filltype;
             // Setting FillBrush also stores the first selected shape's fill as the default, so
@@ -425,14 +425,13 @@ namespace GalvaVan.ViewModel
                 edgetype = true;
             }
             DataPool.DataPool.Instance.AppSetting.DefaultLineEdge = edgetype;
+            SetSpotColorInfo(DataPool.DataPool.Instance.AppSetting.GetDefaultLineColor());
             if (edgetype)
             {
-                // With no stroke, EdgeColor keeps its last value, but the spot info below is still
+                // With no stroke, EdgeColor keeps its last value, but the spot info above is still
                 // taken from the default.
                 EdgeColor = DataPool.DataPool.Instance.AppSetting.GetDefaultLineColor().Color;
             }
-
-            SetSpotColorInfo(DataPool.DataPool.Instance.AppSetting.GetDefaultLineColor());
 
             if (FillType == GraphicToolbarViewModel.FillTypeEnum.Unknown)
             {
@@ -531,9 +530,8 @@ namespace GalvaVan.ViewModel
             {
                 if (MasterDesignViewModel.GetInstance().SelectedDocument.Count > 0)
                 {
-                    // Spot type is saved in its zero-based toolbar form, unlike the one-based form
-                    // SetSpotColorInfo reads.
-                    SolidColor color = new SolidColor(EdgeColor, SpotEdgeColorType, SpotEdgeColorName);
+                    // Spot type is saved in the one-based form SetSpotColorInfo reads.
+                    SolidColor color = new SolidColor(EdgeColor, IsSpotEdgeColor ? SpotEdgeColorType + 1 : 0, SpotEdgeColorName);
                     DataPool.DataPool.Instance.AppSetting.SetDefaultLineColor(color);
                 }
             }
