@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
@@ -274,12 +275,23 @@ namespace GalvaVan.ViewModel
 		/// <returns></returns>
 		private BitmapSource ToBitmapSource(Bitmap bitmap)
 		{
-			// GetHbitmap creates a GDI handle that this method never releases.
+			// GetHbitmap creates a GDI handle that is released once the BitmapSource is created.
 			var hBitmap = bitmap.GetHbitmap();
-			var ret = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty,
-			                                                                       BitmapSizeOptions.FromEmptyOptions());
-			return ret;
+			try
+			{
+				var ret = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty,
+				                                                                       BitmapSizeOptions.FromEmptyOptions());
+				return ret;
+			}
+			finally
+			{
+				DeleteObject(hBitmap);
+			}
 		}
+
+		[DllImport("gdi32.dll")]
+		[return: MarshalAs(UnmanagedType.Bool)]
+		private static extern bool DeleteObject(IntPtr hObject);
 
 		/// <summary>
 		///     輪郭線を検出
