@@ -38,23 +38,24 @@ namespace GalvaVan.ViewModel.GraphicPropertyViewModels
 					//取得直して
 
 					var topleft = item.Value.GetXElementTopLeft();
+					double top = value;
 					if (item.Key.Top != topleft.Y)
 					{
 						// Boundary top and stored top can differ, for example with rotation;
 						// adding the difference keeps the visible edge on the spacing line.
-						value += Math.Abs(item.Key.Top - topleft.Y);
+						top += topleft.Y - item.Key.Top;
 					}
 
 					// The old top is read before moving so the group's children can be shifted by
 					// the same amount.
 					var org = item.Value.GetXElementTopLeft();
-					item.Value.SetXElementTop(value);
+					item.Value.SetXElementTop(top);
 					
 					//グループ要素は内包している要素にも適応
 					var x = item.Value;
 					if (x.Name.LocalName == "Group")
 					{
-						double offset = value - org.Y;//Xの場合はXにします
+						double offset = top - org.Y;//Xの場合はXにします
 						foreach (var e in x.GetGroupWrapedElments())
 						{
 							e.GetXElementTopLeft();
