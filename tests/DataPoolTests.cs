@@ -2,6 +2,8 @@ using System.IO;
 using System.Xml.Serialization;
 using DataPool.Common.PropertyInitiator;
 using DataPool.Common.XmlLoadSave;
+using DataPool.Graphic;
+using DataPool.Product.PrintAndCutProduct;
 using DataPool.Project;
 using Xunit;
 
@@ -61,6 +63,35 @@ namespace Tests
             folders.DeleteProperty(5);
             Assert.Null(folders.FindProperty(5));
             Assert.Equal(2, folders.Count);
+        }
+
+        [Fact]
+        public void CopiesKeepGeometryOpacityAndPrintSettings()
+        {
+            // Undo snapshots and pasted designs are made from these copies.
+            var groups = new GroupProperties();
+            var group = groups.AddProperty(3);
+            group.Width = 40;
+            group.RotateAngle = 30;
+            group.Opacity = 0.5;
+            group.IsHorizontalMirror = true;
+            var groupCopy = groups.CopyProperties().FindProperty(3);
+            Assert.Equal(40, groupCopy.Width);
+            Assert.Equal(30, groupCopy.RotateAngle);
+            Assert.Equal(0.5, groupCopy.Opacity);
+            Assert.True(groupCopy.IsHorizontalMirror);
+
+            var graphics = new GraphicProperties();
+            graphics.AddProperty(4).Opacity = 0.3;
+            Assert.Equal(0.3, graphics.CopyProperties().FindProperty(4).Opacity);
+
+            var layouts = new PrintAndCutLayoutProperties();
+            var layout = layouts.AddProperty(5);
+            layout.OverPrint = 2;
+            layout.InkModeID = 3;
+            var layoutCopy = layouts.CopyProperty(5, -1);
+            Assert.Equal(2, layoutCopy.OverPrint);
+            Assert.Equal(3, layoutCopy.InkModeID);
         }
     }
 }

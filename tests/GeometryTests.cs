@@ -150,6 +150,11 @@ namespace Tests
 
             square.AdjustRoundDir(true);
             Assert.True(square.IsRoundCCW());
+
+            // A flat outline has no winding: it reads as clockwise instead of searching forever.
+            var flat = System.Threading.Tasks.Task.Run(() => MakeOutline(0, 0, 1, 0, 2, 0).IsRoundCCW());
+            Assert.True(flat.Wait(5000));
+            Assert.False(flat.Result);
         }
     }
 }
