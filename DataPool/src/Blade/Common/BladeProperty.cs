@@ -1,96 +1,45 @@
-using System;
-using System.Collections.Specialized;
 using DataPool.Common;
-using DataPool.Blade.ImpactMarkingPin;
-
-//*****************************************************************************************
-// [フォルダ]
-// Blade/Common
-//
-// [ファイルの概略]
-// 刃物が使うパラメータから、
-// 一括管理する「BladeSpecs」クラスから除いたものを
-// 刃物が使う個々のパラメータを一括で集約するクラス「BladeSpec」として定義する
-//*****************************************************************************************
 
 namespace DataPool.Blade.Common
 {
-    //-------------------------------------
-    // 刃物プロパティ
-    //-------------------------------------
-    public class BladeSpec : IRWorksProperty
+    // 指的是安装刀片后，所有属性设置的结果。//
+
+    public class BladeProperty : IRWorksProperty 
     {
-        public int PropertyId { set; get; }
+        public int PropertyId { get; set; }
 
-        // 刃物の名前
-        public String Name { set; get; }
-
-        // 刃物の種類 1:カットブレード  2:インパクトマーキング  3:レーザー  4:ボールエンドミル
-        public int BladeId { set; get; }
-
-        // 刃物の加工能力
-        static public int BmBcSheetCut = 1;
         /// <summary>
-        /// Each capability is a single bit (1, 2, 4, 8), so several can be combined. The indexer is
-        /// true only when every bit of the mask is set. Example: data 5 makes CanSheetCut and
-        /// CanEngrave true, and CanImpactPrint and CanMill false.
+        /// Starts as an empty string rather than null.
         /// </summary>
-        static public int BmBcImpactPrint = 2;
-        static public int BmBcEngrave = 4;
-        static public int BmBcMill = 8;
-        public BitVector32 Capability { set; get; }
-        public bool CanSheetCut()
-        {
-            return Capability[BmBcSheetCut];
-        }
-        public bool CanImpactPrint()
-        {
-            return Capability[BmBcImpactPrint];
-        }
-        public bool CanEngrave()
-        {
-            return Capability[BmBcEngrave];
-        }
-        public bool CanMill()
-        {
-            return Capability[BmBcMill];
-        }
+        public string Nickname { get; set; }
 
-        public int LifeDuration { set; get; }
+        /// <summary>
+        /// Starts at zero for a newly created blade property.
+        /// </summary>
+        public int UsedHour { get; set; }
 
-        // Constructor
-        public BladeSpec()
+        public BladeProperty()
         {
             PropertyId = -1;
-            Name = "";
-            BladeId = 0;
-            // No capability bits are set, so every Can method returns false until Capability is
-            // assigned.
-            Capability = new BitVector32(0);
-            LifeDuration = 1000;
+            Nickname = "";
+            UsedHour = 0;
         }
 
-        //--------------------------------------
-        // IRWorksProperty members
-        //--------------------------------------
+        // 克隆属性。
         public IRWorksProperty Clone()
         {
-            var bp = new BladeSpec();
-            bp.PropertyId = this.PropertyId;
-            bp.Name = this.Name;
-            bp.BladeId = this.BladeId;
-            // BitVector32 is a struct, so the copy holds the same bits independently.
-            bp.Capability = new BitVector32(Capability);
-            bp.LifeDuration = this.LifeDuration;
-            return bp;
+            // Every field is copied. The string is shared, which is harmless because strings are
+            // immutable.
+            BladeProperty property = new BladeProperty();
+            property.PropertyId = PropertyId;
+            property.Nickname = Nickname;
+            property.UsedHour = UsedHour;
+
+            return property;
         }
     }
 
-    public class BladeSpecs : TorvaTroProperties<BladeSpec>
+    public class BladeProperties : TorvaTroProperties<BladeProperty> 
     {
-        //// constructor
-        public BladeSpecs()
-        {
-        }
     }
 }
