@@ -36,7 +36,7 @@ namespace GalvaVan.ControlLibrary
 			Point hitPoint = e.GetPosition( _itemsControl );
 			DependencyObject obj = (DependencyObject)_itemsControl.InputHitTest( hitPoint );
 
-			IsDesignViewerHit( e.GetPosition( this ) );
+			UpdateIsHitDesignViewer( e.GetPosition( this ) );
 			// A press outside the canvas border that also hits no shape is ignored.
 			// _isHitDesignViewer stays false until the button is released, which also blocks
 			// mouse-move handling.
@@ -361,7 +361,7 @@ namespace GalvaVan.ControlLibrary
 			return result;
 		}
 
-		private void IsDesignViewerHit( Point p )
+		private void UpdateIsHitDesignViewer( Point p )
 		{
 			DependencyObject obj = (DependencyObject)this.InputHitTest( p );
 			if ( obj == null )

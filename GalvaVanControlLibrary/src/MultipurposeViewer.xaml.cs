@@ -186,7 +186,7 @@ namespace GalvaVan.ControlLibrary
             return this._zoomSlider.Value;
         }
 
-        private string IsSingleFile(DragEventArgs args)
+        private string GetSingleDroppedFile(DragEventArgs args)
         {
             if (args.Data.GetDataPresent(DataFormats.FileDrop, true))
             {
@@ -207,7 +207,7 @@ namespace GalvaVan.ControlLibrary
             // The drop is always marked handled, even when no parser matches the extension. A drop
             // the sheet cannot import is therefore ignored.
             e.Handled = true;
-            string pathway = this.IsSingleFile(e);
+            string pathway = this.GetSingleDroppedFile(e);
 
             // The extension is checked here, after drag-over has already shown Copy for any single
             // file.
@@ -222,7 +222,7 @@ namespace GalvaVan.ControlLibrary
 
         protected override void OnPreviewDragOver(DragEventArgs args)
         {
-            if (this.IsSingleFile(args) != null)
+            if (this.GetSingleDroppedFile(args) != null)
             {
                 // This test checks only for one existing file, not its type, so the Copy cursor
                 // can appear for files that will not import.

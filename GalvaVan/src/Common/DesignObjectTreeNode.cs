@@ -223,17 +223,17 @@ namespace GalvaVan.Common
             // registered first and the new ID becomes this node's parent.
             if (IsDataPoolCreate(_id.ToString(), _shapesDocument))
             {
-                int wyty = func2().PropertyId;
+                int groupPropertyId = func2().PropertyId;
                 var w = XElementUtility.GetOrgnaizer("Group", "Graphics", _id.ToString());
-                w.Attribute("PropertyId").Value = wyty.ToString();
-                _parentId = wyty;
+                w.Attribute("PropertyId").Value = groupPropertyId.ToString();
+                _parentId = groupPropertyId;
             }
-            var dfg = _shapesDocument.Where(x => x.Name.LocalName != "FixedLayer" && x.Name.LocalName != "FlexibleLayer" && x.Name.LocalName != "Group");
+            var graphicElements = _shapesDocument.Where(x => x.Name.LocalName != "FixedLayer" && x.Name.LocalName != "FlexibleLayer" && x.Name.LocalName != "Group");
             // A negative ID means the graphic is created through the create table for its type
             // name; otherwise the existing graphic is updated through the modify table.
             if (_id < 0)
             {
-                var w = CreateGraphicDictionary.Instance[_typeName](dfg.Where(x => int.Parse((x.Attribute("PropertyId").Value)) == _id).First());
+                var w = CreateGraphicDictionary.Instance[_typeName](graphicElements.Where(x => int.Parse((x.Attribute("PropertyId").Value)) == _id).First());
                 _shapesDocument.Where(x => x.Name.LocalName != "FixedLayer" && x.Name.LocalName != "FlexibleLayer" && x.Name.LocalName != "Group").Where(j => int.Parse((j.Attribute("PropertyId").Value)) == _id).First().Attribute("PropertyId").Value = w.ToString();
 
                 _id = w;
@@ -241,7 +241,7 @@ namespace GalvaVan.Common
             else
             {
                 var w = ModifyGraphicDictionary.Instance[_typeName];
-                w(dfg.Where(x => int.Parse((x.Attribute("PropertyId").Value)) == _id).First());
+                w(graphicElements.Where(x => int.Parse((x.Attribute("PropertyId").Value)) == _id).First());
             }
         }
         private Boolean IsDataPoolCreate(string id, ObservableCollection<XElement> _shapesDocument)
@@ -269,13 +269,13 @@ namespace GalvaVan.Common
             {
                 foreach (var item in Nodes)
                 {
-                    if (item.State == 3 && item.ID == id)
+                    if (item.State == Graphic && item.ID == id)
                     {
                         return true;
                     }
                     // Only non-graphic nodes are searched further; the ID test is always false
                     // here, because a graphic with a matching ID has already returned.
-                    if (item.State != 3 || item.ID == id)
+                    if (item.State != Graphic || item.ID == id)
                     {
                         if (item.FindChild(id))
                         {
@@ -360,7 +360,7 @@ namespace GalvaVan.Common
                     {
                         return item;
                     }
-                    if (item.State != 3 || item.ID == id)
+                    if (item.State != Graphic || item.ID == id)
                     {
                         var element = item.FindNode(id);
                         if (element != null)

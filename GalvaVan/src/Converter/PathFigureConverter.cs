@@ -19,11 +19,11 @@ namespace GalvaVan.Converter {
             var test = values[0] as ReadOnlyCollection<object>;
             if (test == null) { return null; }
 
-            Collection<XElement> sss = new Collection<XElement>();
+            Collection<XElement> figureElements = new Collection<XElement>();
             foreach (XElement item in test) {
-                sss.Add(item);
+                figureElements.Add(item);
             }
-            return CreatePathFigures(sss);
+            return CreatePathFigures(figureElements);
         } // end of Convert
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture) {

@@ -21,10 +21,10 @@ namespace GalvaVan.Queries
             pro.LayoutPropertyId = ProductLayout.Create().PropertyId;
             pro.OutputProfileId = ProductOutput.Create().PropertyId;
             
-            var lcloth = DataPool.DataPool.Instance.PrintAndCutLayoutProperties.AddProperty(pro.LayoutPropertyId);
+            var printAndCutLayout = DataPool.DataPool.Instance.PrintAndCutLayoutProperties.AddProperty(pro.LayoutPropertyId);
             
-            lcloth.PageIntervalID = 1;
-            lcloth.InkModeID = 0;
+            printAndCutLayout.PageIntervalID = 1;
+            printAndCutLayout.InkModeID = 0;
 
             return pro;
         }

@@ -77,7 +77,7 @@ namespace GalvaVan.Thumbs {
         private Pen _pen = new Pen();
         private Point _marker = new Point();
         private Geometry _geometry = null;
-        private DoubleCollection _dbl = null;
+        private DoubleCollection _dashArray = null;
 
         #endregion
 
@@ -261,12 +261,12 @@ namespace GalvaVan.Thumbs {
             // Converts a point size to millimetres, since one point is 25.4 / 72 mm. For example,
             // a thickness of 2 at scale 1 gives 2 * 25.4 / 72, about 0.706.
             _pen.Thickness = PenThickness * PenThicknessScale * 25.4 / 72.0;    // 25.4mm / 72 == 1point
-            _dbl = LineStyleDictionary.Instance.GetItem(xml);
-            if (_dbl == null)
-                _dbl = new DoubleCollection();
+            _dashArray = LineStyleDictionary.Instance.GetItem(xml);
+            if (_dashArray == null)
+                _dashArray = new DoubleCollection();
             // A line style with no dash pattern falls back to an empty collection, which draws a
             // solid line.
-            _pen.DashStyle = new DashStyle(_dbl, 0);
+            _pen.DashStyle = new DashStyle(_dashArray, 0);
         }
 
         /// <summary>

@@ -72,10 +72,10 @@ namespace GalvaVan.Thumbs {
             start.X += deltaheight;
             Point xy = new Point(start.X - _centerPoint.X,
                                  start.Y - _centerPoint.Y);
-            double xx = CalculationPointX(start, xy.X);
-            double xy1 = CalculationPointY(start, xy.Y);
-            Point xxxy = new Point(xx, xy1);
-            (_designerItem.DataContext as XElement).SetAttribute("ConcaveDepth", xxxy.ToString());
+            double concaveDepthX = CalculationPointX(start, xy.X);
+            double concaveDepthY = CalculationPointY(start, xy.Y);
+            Point concaveDepth = new Point(concaveDepthX, concaveDepthY);
+            (_designerItem.DataContext as XElement).SetAttribute("ConcaveDepth", concaveDepth.ToString());
             (_designerItem as StarGraphic).GenerateGraphicRender();
         }
 

@@ -124,12 +124,12 @@ namespace GalvaVan.Utilities
 		/// </returns>
 		public static bool IsCtrlDown()
 		{
-			// The local names are swapped relative to the keys, but the result is an OR of both
-			// sides, so order does not matter.
-			var ksL = Keyboard.GetKeyStates(Key.RightCtrl);
-			var ksR = Keyboard.GetKeyStates(Key.LeftCtrl);
+			// The right key is read first, but the result is an OR of both sides, so order does
+			// not matter.
+			var ksR = Keyboard.GetKeyStates(Key.RightCtrl);
+			var ksL = Keyboard.GetKeyStates(Key.LeftCtrl);
 
-			return IsLeftRightDown(ksR,ksL);
+			return IsLeftRightDown(ksL,ksR);
 		}
 
 		/// <summary>
@@ -141,10 +141,10 @@ namespace GalvaVan.Utilities
 		/// </returns>
 		public static bool IsShiftDown()
 		{
-			var ksL = Keyboard.GetKeyStates(Key.RightShift);
-			var ksR = Keyboard.GetKeyStates(Key.LeftShift);
+			var ksR = Keyboard.GetKeyStates(Key.RightShift);
+			var ksL = Keyboard.GetKeyStates(Key.LeftShift);
 
-			return IsLeftRightDown(ksR, ksL);
+			return IsLeftRightDown(ksL, ksR);
 		}
 
 		/// <summary>

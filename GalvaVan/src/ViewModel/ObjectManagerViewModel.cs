@@ -146,28 +146,28 @@ namespace GalvaVan.ViewModel
 		private List<T> GetPresentationLayer<T>(string target, string listname, List<int> ids = null) where T :DataPool.Common.IRWorksProperty, DataPool.Common.IConcreteObjectList, DataPool.Common.IVisible, DataPool.Common.IName, new()
 		{
 			List<T> flp = new List<T>();
-			IEnumerable<XElement> hoge;
+			IEnumerable<XElement> targetElements;
 			if (ids == null)
 			{
-				hoge = from s in _shapesDocument
+				targetElements = from s in _shapesDocument
 					   where s.Name.LocalName == target
 					   select s;
 			}
 			else
 			{
-				hoge = from id in ids
+				targetElements = from id in ids
 					   from s in _shapesDocument where id == int.Parse(s.Attribute(XName.Get("PropertyId")).Value) select s into q
 					   where q.Name.LocalName == target
 					   select q;
 			}
 
-			if (hoge.Count() == 0)
+			if (targetElements.Count() == 0)
 			{
 				return flp;
 			}
 
 
-			foreach (var e in hoge)
+			foreach (var e in targetElements)
 			{
 				var fixedlayer = new T()
 				{

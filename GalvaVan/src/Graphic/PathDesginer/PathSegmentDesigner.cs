@@ -360,16 +360,16 @@ namespace GalvaVan.Graphic.PathDesginer
             lt.X = coefficient1 * front_hand2.X + t * ltop2.X;
             lt.Y = coefficient1 * front_hand2.Y + t * ltop2.Y;
 
-            Point rttt = new Point();
+            Point insertedFrontHandle = new Point();
             // These are the second-level points on either side of the split, used as the new
             // anchor's handles. At t=0.5 the weights are 0.25, 0.5 and 0.25.
-            rttt.X = coefficient3 * rtop2.X + (2 * coefficient1 * t) * back_hand2.X + coefficient2 * front_hand2.X;
-            rttt.Y = coefficient3 * rtop2.Y + (2 * coefficient1 * t) * back_hand2.Y + coefficient2 * front_hand2.Y;
+            insertedFrontHandle.X = coefficient3 * rtop2.X + (2 * coefficient1 * t) * back_hand2.X + coefficient2 * front_hand2.X;
+            insertedFrontHandle.Y = coefficient3 * rtop2.Y + (2 * coefficient1 * t) * back_hand2.Y + coefficient2 * front_hand2.Y;
 
-            Point ltttt = new Point();
+            Point insertedBackHandle = new Point();
 
-            ltttt.X = coefficient3 * back_hand2.X + (2 * coefficient1 * t) * front_hand2.X + coefficient2 * ltop2.X;
-            ltttt.Y = coefficient3 * back_hand2.Y + (2 * coefficient1 * t) * front_hand2.Y + coefficient2 * ltop2.Y;
+            insertedBackHandle.X = coefficient3 * back_hand2.X + (2 * coefficient1 * t) * front_hand2.X + coefficient2 * ltop2.X;
+            insertedBackHandle.Y = coefficient3 * back_hand2.Y + (2 * coefficient1 * t) * front_hand2.Y + coefficient2 * ltop2.Y;
 
             Point _newAnchorBack = BezierUtilty.ReOffsetP(rt, rtop2);
             front_anchor.SetAttributeValue("BackX", _newAnchorBack.X);
@@ -379,10 +379,10 @@ namespace GalvaVan.Graphic.PathDesginer
             back_anchor.SetAttributeValue("FrontX", _newAnchorFront.X);
             back_anchor.SetAttributeValue("FrontY", _newAnchorFront.Y);
 
-            mResultpoint.Add(new Point(rttt.X, rttt.Y));
+            mResultpoint.Add(new Point(insertedFrontHandle.X, insertedFrontHandle.Y));
             // The new anchor takes the click position rather than the exact curve point at t.
             mResultpoint.Add(new Point(current.X, current.Y));
-            mResultpoint.Add(new Point(ltttt.X, ltttt.Y));
+            mResultpoint.Add(new Point(insertedBackHandle.X, insertedBackHandle.Y));
             return mResultpoint;
 
         }
@@ -424,18 +424,18 @@ namespace GalvaVan.Graphic.PathDesginer
             lt.X = coefficient1 * front_hand2.X + t * ltop2.X;
             lt.Y = coefficient1 * front_hand2.Y + t * ltop2.Y;
 
-            Point rttt = new Point();
-            rttt.X = coefficient3 * rtop2.X + (2 * coefficient1 * t) * back_hand2.X + coefficient2 * front_hand2.X;
-            rttt.Y = coefficient3 * rtop2.Y + (2 * coefficient1 * t) * back_hand2.Y + coefficient2 * front_hand2.Y;
+            Point insertedFrontHandle = new Point();
+            insertedFrontHandle.X = coefficient3 * rtop2.X + (2 * coefficient1 * t) * back_hand2.X + coefficient2 * front_hand2.X;
+            insertedFrontHandle.Y = coefficient3 * rtop2.Y + (2 * coefficient1 * t) * back_hand2.Y + coefficient2 * front_hand2.Y;
 
-            Point ltttt = new Point();
+            Point insertedBackHandle = new Point();
 
-            ltttt.X = coefficient3 * back_hand2.X + (2 * coefficient1 * t) * front_hand2.X + coefficient2 * ltop2.X;
-            ltttt.Y = coefficient3 * back_hand2.Y + (2 * coefficient1 * t) * front_hand2.Y + coefficient2 * ltop2.Y;
+            insertedBackHandle.X = coefficient3 * back_hand2.X + (2 * coefficient1 * t) * front_hand2.X + coefficient2 * ltop2.X;
+            insertedBackHandle.Y = coefficient3 * back_hand2.Y + (2 * coefficient1 * t) * front_hand2.Y + coefficient2 * ltop2.Y;
 
-            mResultpoint.Add(new Point(rttt.X, rttt.Y));
+            mResultpoint.Add(new Point(insertedFrontHandle.X, insertedFrontHandle.Y));
             mResultpoint.Add(new Point(current.X, current.Y));
-            mResultpoint.Add(new Point(ltttt.X, ltttt.Y));
+            mResultpoint.Add(new Point(insertedBackHandle.X, insertedBackHandle.Y));
             return mResultpoint;
         }
         /// <summary>
@@ -473,14 +473,14 @@ namespace GalvaVan.Graphic.PathDesginer
             lt.X = coefficient1 * front_hand2.X + t * ltop2.X;
             lt.Y = coefficient1 * front_hand2.Y + t * ltop2.Y;
 
-            Point rttt = new Point();
-            rttt.X = coefficient3 * rtop2.X + (2 * coefficient1 * t) * back_hand2.X + coefficient2 * front_hand2.X;
-            rttt.Y = coefficient3 * rtop2.Y + (2 * coefficient1 * t) * back_hand2.Y + coefficient2 * front_hand2.Y;
+            Point insertedFrontHandle = new Point();
+            insertedFrontHandle.X = coefficient3 * rtop2.X + (2 * coefficient1 * t) * back_hand2.X + coefficient2 * front_hand2.X;
+            insertedFrontHandle.Y = coefficient3 * rtop2.Y + (2 * coefficient1 * t) * back_hand2.Y + coefficient2 * front_hand2.Y;
 
-            Point ltttt = new Point();
+            Point insertedBackHandle = new Point();
 
-            ltttt.X = coefficient3 * back_hand2.X + (2 * coefficient1 * t) * front_hand2.X + coefficient2 * ltop2.X;
-            ltttt.Y = coefficient3 * back_hand2.Y + (2 * coefficient1 * t) * front_hand2.Y + coefficient2 * ltop2.Y;
+            insertedBackHandle.X = coefficient3 * back_hand2.X + (2 * coefficient1 * t) * front_hand2.X + coefficient2 * ltop2.X;
+            insertedBackHandle.Y = coefficient3 * back_hand2.Y + (2 * coefficient1 * t) * front_hand2.Y + coefficient2 * ltop2.Y;
 
             Point _newAnchorBack = BezierUtilty.ReOffsetP(rt, rtop2);
             leftAnchor.SetAttributeValue("BackX", _newAnchorBack.X);
