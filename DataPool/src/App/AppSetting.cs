@@ -154,7 +154,7 @@ namespace DataPool.App
             // The enum is kept as its int value, and WindowState.Normal is 0.
             LastMainWindowState = (int)WindowState.Normal;
             LastDesignToolbarPosition = new Point(-1,-1);
-            DefaultFillType = 1;
+            DefaultFillType = VectorGraphicProperty.SolidFill;
             DefaultLineEdge = true;
         }
     }

@@ -59,7 +59,7 @@ namespace GalvaVan.Adorners
 
             // A nonzero FitCurveState means the text follows a curve, so that path is outlined
             // with a thin 0.1 red pen.
-            if (AdornedElement is TextGraphic && (AdornedElement as TextGraphic).target.FitCurveState != 0)
+            if (AdornedElement is TextGraphic && (AdornedElement as TextGraphic).target.FitCurveState != DataPool.Graphic.VectorGraphic.TextGraphicProperty.FIT_NONE)
             {
                 drawingContext.DrawGeometry(Brushes.Transparent, new Pen(Brushes.Red, 0.1), (AdornedElement as TextGraphic).target.CurveGraphic.targetPath.Data as PathGeometry); ;
             }

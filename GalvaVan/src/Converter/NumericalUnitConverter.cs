@@ -22,7 +22,7 @@ namespace GalvaVan.Converter
             if (isInch)
             {
                 result = "{0:f3}";
-                origin = origin / 25.4;
+                origin = origin / Utilities.InputValueUtility.INCH;
             }
             else
             {

@@ -31,7 +31,7 @@ namespace GalvaVan.Dictionary
         private Action<UIElement, DrawingContext, bool> render_text = (element, dc, isCaptured) =>
         {
             var text = element as TextGraphic;
-            if (text.target.FitCurveState != 0 && text.target.CurveGraphic != null)
+            if (text.target.FitCurveState != DataPool.Graphic.VectorGraphic.TextGraphicProperty.FIT_NONE && text.target.CurveGraphic != null)
             {
                 dc.DrawGeometry(Brushes.Transparent, _curvePen, text.target.CurveGraphic.targetPath.Data);
             }

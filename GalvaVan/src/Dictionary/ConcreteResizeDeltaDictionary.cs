@@ -38,7 +38,7 @@ namespace GalvaVan.Dictionary
         /// </summary>
         internal static Action<XElement, Size, Graphic.Graphic> resize_text = (xml, orgSize, graphic) =>
         {
-            if (XElementUtility.XParserInt(xml, "FitCurveState") == 0 && MementoElements != null)
+            if (XElementUtility.XParserInt(xml, "FitCurveState") == DataPool.Graphic.VectorGraphic.TextGraphicProperty.FIT_NONE && MementoElements != null)
             {
                 Size memento = new Size(XElementUtility.XParserDouble(MementoElements, "CharWidth"),
                                         XElementUtility.XParserDouble(MementoElements, "CharHeight"));
@@ -89,7 +89,7 @@ namespace GalvaVan.Dictionary
         /// </summary>
         private Action<XElement, Size, Graphic.Graphic> complete_text = (xml, orgSize, graphic) =>
         {
-            if (XElementUtility.XParserInt(xml, "FitCurveState") != 0)
+            if (XElementUtility.XParserInt(xml, "FitCurveState") != DataPool.Graphic.VectorGraphic.TextGraphicProperty.FIT_NONE)
             {
                 TextGraphicUtility.ResizeFitCurve(xml, orgSize);
                 var text = graphic as TextGraphic;

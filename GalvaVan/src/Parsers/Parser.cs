@@ -168,7 +168,7 @@ namespace GalvaVan.Parsers
                                                                      new XAttribute("IsEdge", true),
                                                                      new XAttribute("EdgeLineType", "SolidLine"),
                                                                      new XAttribute("EdgeWidth", 1.0),
-                                                                     new XAttribute("FillType", 0),
+                                                                     new XAttribute("FillType", VectorGraphicProperty.FillNone),
                                                                      XElementUtility.CreateSolidColorXElement("EdgeColors", set.GetDefaultLineColor()),
                                                                      XElementUtility.CreateSolidColorXElement("SolidFillColors", set.GetDefaultSolidFillColor()),
                                                                      XElementUtility.CreateGradationXElement("Gradations", set.GetDefaultGradation()),

@@ -286,7 +286,7 @@ namespace GalvaVan.Utilities
         private static void ResizeTextGraphic( XElement x, Size y, Size mementoChar, Size mementoGraphic, Graphic.Graphic g )
         {
             int fitCurveState = XElementUtility.XParserInt( x, "FitCurveState" );
-            if( fitCurveState != 0 ) {
+            if( fitCurveState != DataPool.Graphic.VectorGraphic.TextGraphicProperty.FIT_NONE ) {
                 TextGraphicUtility.ResizeFitCurve( x, y);
                 ( g as TextGraphic ).target.InvalidatePathFigure = !( SelectorUtility.Instance.GraphicItems[0] as TextGraphic ).target.InvalidatePathFigure;
                 ( g as TextGraphic ).adorner.InvalidateVisual();

@@ -246,7 +246,7 @@ namespace GalvaVan.ViewModel
             target = str;
             // Only PropertyId 99, the custom size, accepts typed dimensions; preset sizes ignore
             // the input.
-            if (_selected.PropertyId == 99)
+            if (_selected.PropertyId == (int)DesignAreaEnum.Custom)
             {
                 _selected.Size = func.Invoke(double.Parse(target));
             }
@@ -260,7 +260,7 @@ namespace GalvaVan.ViewModel
                 return false;
             }
 
-            if (Selected.PropertyId == 99)
+            if (Selected.PropertyId == (int)DesignAreaEnum.Custom)
             {
                 return true;
             }
@@ -277,7 +277,7 @@ namespace GalvaVan.ViewModel
 
             // A custom size has no orientation; for presets, any size other than the stored one
             // counts as Horizon.
-            if (id == 99)
+            if (id == (int)DesignAreaEnum.Custom)
             {
                 return PrintDirectionEnum.NoDefined;
             }

@@ -261,7 +261,7 @@ namespace GalvaVan.ViewModel
             if (!double.TryParse(str, out num)) return;
             // This assignment changes only the local parameter, not the caller's field.
             target = str;
-            if (_selected.PropertyId == 99)
+            if (_selected.PropertyId == (int)DesignAreaEnum.Custom)
             {
                 _selected.Size = func(double.Parse(target));
             }
@@ -270,7 +270,7 @@ namespace GalvaVan.ViewModel
         private bool IsCustom()
         {
             if (this.Selected == null) return false;
-            if (this.Selected.PropertyId == 99)
+            if (this.Selected.PropertyId == (int)DesignAreaEnum.Custom)
             {
                 return true;
             }
@@ -287,7 +287,7 @@ namespace GalvaVan.ViewModel
             if(!SearchDesignAreaProperty(id,out target))
                 return PrintDirectionEnum.NoDefined;
 
-            if (id == 99) return PrintDirectionEnum.NoDefined;
+            if (id == (int)DesignAreaEnum.Custom) return PrintDirectionEnum.NoDefined;
 
             if (!src.Equals(target.Size))
             {

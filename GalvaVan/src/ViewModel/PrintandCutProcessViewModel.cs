@@ -318,7 +318,7 @@ namespace GalvaVan.ViewModel
                 OutputCirculationUtility.CalculateOffsetCoords(new Point(_printableAreaWidth, _printableAreaHeight), new Point(this._designSize.Width * _printableSizeScaleX / 100, this._designSize.Height * _printableSizeScaleY / 100), new Point(_positionLeft, _positionTop), _gulf, ref _circulation, ref _offsetCoords);
                 this.CirculationMax = CalcCirculationMax();
                 SendPropertyChanged("Circulation", "Value", "PrintableSizeScaleX");
-                ProcessWindowViewModel.GetInstance().ItemWidth = (double)temp;
+                ProcessWindowViewModel.GetInstance().ItemWidth = temp;
                 ProcessWindowViewModel.GetInstance().CreateCirculations(_circulation, _offsetCoords);
 
                 ProcessWindowViewModel.GetInstance().SendPropertyChanged("Circulations", "ItemWidth", "ItemHeight");
@@ -775,7 +775,7 @@ namespace GalvaVan.ViewModel
 			devmode.inkModeID = short.Parse(InkModeID.Key);
 
 			//プリント、カットの原点に戻るかどうか
-			devmode.isBackToOriginAfterPrint = _isBackToOriginAfterPrint ? (short)_true : (short)_false;
+			devmode.isBackToOriginAfterPrint = _isBackToOriginAfterPrint ? _true : _false;
 
 			//プリント、カットの回数
 			devmode.overPrintCount =  short.Parse(OverPrint.Key);
@@ -783,7 +783,7 @@ namespace GalvaVan.ViewModel
 			devmode.pageIntervalID =  short.Parse(PageIntervalID.Key);
 
 			//鏡像かどうか
-			devmode.isMirror = _isMirror ? (short)_true : (short) _false;
+			devmode.isMirror = _isMirror ? _true : _false;
 			//乾燥時間
 			devmode.WaitTimeForDry = short.Parse(DryTimeID.Key);
             // Spot colours are sent only for ink modes other than "0". The custom colour list must
@@ -1079,7 +1079,7 @@ namespace GalvaVan.ViewModel
 		/// Pixels per millimetre at 100 dpi, about 3.937, until CalcCoefficient replaces it with a
 		/// printer-width ratio.
 		/// </summary>
-		private double coefficient = 100 / 25.4;
+		private double coefficient = 100 / InputValueUtility.INCH;
 		/// <summary>
 		/// OutputRawDataを作る
 		/// </summary>

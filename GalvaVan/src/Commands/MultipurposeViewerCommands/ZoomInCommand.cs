@@ -37,13 +37,13 @@ namespace GalvaVan.Commands.MultipurposeViewerCommands
             var model = parameter as ViewModel.IZoomValue;
 
             // これ以上ズームインできない
-            if ((model.Zoom + 0.25) > 10d)
+            if ((model.Zoom + Utils.FitCalculateUtility.INCREMENT) > Utils.FitCalculateUtility.MAX)
             {
-                model.Zoom = 10d;
+                model.Zoom = Utils.FitCalculateUtility.MAX;
                 return;
             }
 
-            model.Zoom += 0.25;
+            model.Zoom += Utils.FitCalculateUtility.INCREMENT;
         }
 
         #endregion

@@ -37,13 +37,13 @@ namespace GalvaVan.Commands.MultipurposeViewerCommands
             var model = parameter as ViewModel.IZoomValue;
 
             // これ以上ズームアウトできない
-            if (((model.Zoom - 0.25) < 0.01))
+            if (((model.Zoom - Utils.FitCalculateUtility.INCREMENT) < Utils.FitCalculateUtility.MIN))
             {
-                model.Zoom = 0.01;
+                model.Zoom = Utils.FitCalculateUtility.MIN;
                 return;
             }
 
-            model.Zoom -= 0.25;
+            model.Zoom -= Utils.FitCalculateUtility.INCREMENT;
         }
 
         #endregion

@@ -261,7 +261,7 @@ namespace GalvaVan.ViewModel.GraphicPropertyViewModels
             var fitCurveState = XElementUtility.XParserInt(x, "FitCurveState");
             // Text fitted to a curve is resized along its path and needs its live graphic redrawn.
             // Plain text is resized from the stored character and graphic sizes.
-            if (fitCurveState != 0)
+            if (fitCurveState != DataPool.Graphic.VectorGraphic.TextGraphicProperty.FIT_NONE)
             {
                 SelectorUtility.Instance.StayGraphicItems(x);
                 if (SelectorUtility.Instance.GraphicItems.Count < 1)

@@ -306,15 +306,15 @@ namespace GalvaVan.ViewModel.GraphicPropertyViewModels
             {
                 // Any nonzero state counts as fitted to a curve; setting it only ever stores 1 or
                 // 0.
-                if (_fitCurveState != 0)
+                if (_fitCurveState != DataPool.Graphic.VectorGraphic.TextGraphicProperty.FIT_NONE)
                     return true;
                 return false;
             }
             set
             {
                 SetPropertyImpliment(ref _fitCurveState,
-                    value ? 1  :  0,
-                    () => { return _fitCurveState == ( value ? 1 : 0 );
+                    value ? DataPool.Graphic.VectorGraphic.TextGraphicProperty.FIT_PRESETCURVE  :  DataPool.Graphic.VectorGraphic.TextGraphicProperty.FIT_NONE,
+                    () => { return _fitCurveState == ( value ? DataPool.Graphic.VectorGraphic.TextGraphicProperty.FIT_PRESETCURVE : DataPool.Graphic.VectorGraphic.TextGraphicProperty.FIT_NONE );
                    },
                     () => { },
                     "IsFitCurve",
