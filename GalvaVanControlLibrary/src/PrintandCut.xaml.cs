@@ -8,21 +8,21 @@ namespace GalvaVan.ControlLibrary
 	public partial class PrintandCut : UserControl
 	{
 		/// <summary>印刷領域幅最小値</summary>
-		static double AREAX_MIN = (double)(25.4) ;
+		static double AREAX_MIN = 25.4 ;
 		/// <summary>印刷領域幅最大値</summary>
-		static double AREAX_MAX = (double)(480.2) ;
+		static double AREAX_MAX = 480.2 ;
 		/// <summary>印刷領域高さ最小値</summary>
-		static double AREAY_MIN = (double)(25.4) ;
+		static double AREAY_MIN = 25.4 ;
 		/// <summary>印刷領域高さ最大値</summary>
 		static double AREAY_MAX = (double)(10000) ;
 		/// <summary>サイズ最小値</summary>
-		static double SIZE_MIN = (double)(0.1) ;
+		static double SIZE_MIN = 0.1 ;
 		/// <summary>サイズ最大値</summary>
 		static double SIZE_MAX = (double)(1000) ;
 		/// <summary>配置X位置最小値</summary>
 		static double POSX_MIN = (double)(0) ;
 		/// <summary>配置X位置最大値</summary>
-		static double POSX_MAX = (double)(480.2);
+		static double POSX_MAX = 480.2;
 		/// <summary>配置Y位置最小値</summary>
 		static double POSY_MIN = (double)(0) ;
 		/// <summary>配置Y位置最大値</summary>

@@ -42,7 +42,7 @@ namespace DataPool.Renderer {
 			p.EndPoint = EndPoint;
 			p.Highlight = Highlight;
 			foreach (double f in Offsets) {
-				double i = (double) f;
+				double i = f;
 				p.Offsets.Add(i);
 			}
 			// FromRgb rebuilds each color with alpha 255, so the source alpha is not carried over.

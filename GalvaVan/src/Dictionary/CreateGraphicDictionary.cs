@@ -80,13 +80,11 @@ namespace GalvaVan.Dictionary {
         /// Image graphics skip create_color, so any colour elements in their XML are ignored.
         /// </summary>
         private Func<XElement, int> create_image = (element) => {
-            int property_id = Queries.Graphic.Create<
+            return Queries.Graphic.Create<
                 VectorGraphicProperty, VectorGraphicProperties,
                 ImageGraphicProperty, ImageGraphicProperties>(
                 DataPool.DataPool.Instance.VectorGraphicProperties,
                 DataPool.DataPool.Instance.ImageGraphicProperties);
-
-            return property_id;
         };
 
         private Func<XElement, int> create_ellispe = (element) => {

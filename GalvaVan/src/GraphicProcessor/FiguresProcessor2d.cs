@@ -159,9 +159,7 @@ namespace GraphicProcessor
         public Vector2d GetMidPoint()
         {
             // Returns a new vector, so the caller may change it without moving this segment.
-            Vector2d vec = new Vector2d((StartPoint + EndPoint) / 2);
-
-            return vec;
+            return new Vector2d((StartPoint + EndPoint) / 2);
         }
 
         //---------------------------------------------------------

@@ -70,14 +70,13 @@ namespace GalvaVan.GraphicTool
         {
             int id = GraphicToolInnerUtility.MakeId();
 
-            XElement element = new XElement(FlexibleLayerName, new XAttribute("PropertyId", id),
+            return new XElement(FlexibleLayerName, new XAttribute("PropertyId", id),
                                         new XAttribute("Name", FlexibleLayer.NewName(regsterdCount)),
                                         new XAttribute("GraphicTypeName", FlexibleLayerName),
                                         new XAttribute("IsLocked", false),
                                         new XAttribute("IsVisible", true),
                                         new XElement(Groups)
                                         );
-            return element;
         }
     }
 }

@@ -15,10 +15,10 @@ namespace GalvaVan.GraphicTool
     public class GraphicTextTool
     {
         /// <summary>
-        /// memeto holds the right edge of the last character placed on a curve. CreateTrasformGroup
+        /// lastCharRightEdge holds the right edge of the last character placed on a curve. CreateTrasformGroup
         /// reads it for characters past the end of the path.
         /// </summary>
-        static double memeto = 0d;
+        static double lastCharRightEdge = 0d;
         public static XElement CreateXElement(System.Windows.Point pnt, System.Windows.Point area, XElement curve, out int propertyId)
         {
             // propertyId is returned through the out parameter so the caller can refer to the
@@ -30,9 +30,9 @@ namespace GalvaVan.GraphicTool
             var formattedText = new FormattedText("ABCabcjq", new System.Globalization.CultureInfo(DataPool.DataPool.Instance.Preference.Language), FlowDirection.LeftToRight,
                     new Typeface("Arial"), 8.466666666666665, System.Windows.Media.Brushes.White);
             return new XElement("TextGraphic",
-                new XAttribute("PropertyId", (int)propertyId),
+                new XAttribute("PropertyId", propertyId),
                 new XAttribute("Name", "Text"), new XAttribute("GraphicTypeName", "TextGraphic"),
-                new XAttribute("Text", ""), new XAttribute("FontPoint", 24d), new XAttribute("Top", (double)pnt.Y), new XAttribute("Left", (double)pnt.X),
+                new XAttribute("Text", ""), new XAttribute("FontPoint", 24d), new XAttribute("Top", pnt.Y), new XAttribute("Left", pnt.X),
                             new XAttribute("Center", "0,0"), new XAttribute("Width", 200d), new XAttribute("Height", formattedText.Height),
                     new XAttribute("ScaleX", 1d), new XAttribute("ScaleY", 1d), new XAttribute("RotateAngle", 0d), new XAttribute("SkewAngle", 0d), new XAttribute("IsLocked", false),
                     new XAttribute("IsVisible", true), new XAttribute("Opacity", 1d), new XAttribute("IsKeepAspect", true),
@@ -134,7 +134,7 @@ namespace GalvaVan.GraphicTool
             var datacontext = new object[] { element.Elements("Curves") };
             var FontPoint = element.XParserDouble("FontPoint");
             var scale = new Size(element.XParserDouble("CharWidth"), element.XParserDouble("CharHeight"));
-            var path = CreatePathFiguresRawXElement2(element.Elements("Curves").First(), scale) as PathGeometry;
+            var path = CreatePathGeometry(element.Elements("Curves").First(), scale);
             List<TextOnPathCommon.Row_Info> length = new List<TextOnPathCommon.Row_Info>();
             List<TextOnPathFormattedText> buf = new List<TextOnPathFormattedText>();
             CreaateFormattedText(element, element.GetAttribute("Text"), FontPoint, element.XParserDouble("Whitespace"), ref buf, ref length);
@@ -236,7 +236,7 @@ namespace GalvaVan.GraphicTool
             return new Point(source.X + double.Parse(x), source.Y + double.Parse(y));
         }
 
-        private static PathGeometry CreatePathFiguresRawXElement2(XElement collection, Size scale)
+        private static PathGeometry CreatePathGeometry(XElement collection, Size scale)
         {
             if (null == collection)
                 return null;
@@ -249,8 +249,7 @@ namespace GalvaVan.GraphicTool
             anchorPointCollection.RemoveAt(0);
             pathBeziersegment.Points = anchorPointCollection;
             pathFigure.Segments.Add(pathBeziersegment);
-            var pathGeometry = new PathGeometry() { Figures = new PathFigureCollection() { pathFigure } };
-            return pathGeometry;
+            return new PathGeometry() { Figures = new PathFigureCollection() { pathFigure } };
         }
 
         public static PathGeometry CreateRenderGeometry(
@@ -405,16 +404,16 @@ namespace GalvaVan.GraphicTool
                 // up on the path, so a wider scale spreads the characters further along the curve.
                 pathGeometry.GetPointAtFractionLength(progress * scalefactor.Width, out point, out angle);
                 // Past the end of the curve, each character continues to the right of the previous
-                // one, found from memeto, and the rotation is flattened to horizontal.
+                // one, found from lastCharRightEdge, and the rotation is flattened to horizontal.
                 if (progress > 1d)
                 {
-                    point.X = memeto + width / 2;
+                    point.X = lastCharRightEdge + width / 2;
                     angle = new Point(1d, 0d);
                 }
-                // memeto is static and holds the right edge of the character just placed. It
+                // lastCharRightEdge is static and holds the right edge of the character just placed. It
                 // carries state between calls and between texts, so the transforms must be built
                 // one character at a time, in order, on a single thread.
-                memeto = point.X + width / 2;
+                lastCharRightEdge = point.X + width / 2;
 
                 var result = new TransformGroup();
                 var adjustedBaseline = AdjustBaseLine(defaultText, verticalAlignment, baseline);

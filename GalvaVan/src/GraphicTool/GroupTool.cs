@@ -48,7 +48,7 @@ namespace GalvaVan.GraphicTool
             Windows.Rect bound = new Windows.Rect();
 
             // Opacity starts at 0.0 here, unlike rectangles, which start at 1.0.
-            XElement element = new XElement(GroupTypeName, new XAttribute("PropertyId", id),
+            return new XElement(GroupTypeName, new XAttribute("PropertyId", id),
                                     new XAttribute("Name", GroupTypeName),
                                     new XAttribute("GraphicTypeName", GroupTypeName),
                                     new XAttribute("Top", 0.0),
@@ -70,7 +70,6 @@ namespace GalvaVan.GraphicTool
                                     new XElement(Graphics, new XElement(GraphicsElement,childId)),
                                     new XElement(Bounds, new XElement(BoundElement, bound))
                                 );
-            return element;
         }
 
         public static void AddId(List<XElement> x, int id, int childId)

@@ -193,9 +193,7 @@ namespace GalvaVan.PrimitiveControls
             }
 
             //Create the final BitmapSource
-            BitmapSource bitmap = BitmapSource.Create(cols, rows, DPI, DPI, pf, null, pixels, stride);
-
-           return bitmap;     
+            return BitmapSource.Create(cols, rows, DPI, DPI, pf, null, pixels, stride);
         }
     }
 }

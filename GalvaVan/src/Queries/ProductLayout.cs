@@ -10,9 +10,7 @@ namespace GalvaVan.Queries
         public static ProductLayoutProperty Create()
         {
 
-            var layout = DataPool.DataPool.Instance.ProductLayoutProperties.AddProperty(-1);
-          
-            return layout;
+            return DataPool.DataPool.Instance.ProductLayoutProperties.AddProperty(-1);
         }
 
         /// <summary>

@@ -9,9 +9,7 @@ namespace GalvaVan.Queries
         public static ProductOutputProperty Create()
         {
 
-            var output = DataPool.DataPool.Instance.ProductOutputProperties.AddProperty(-1);
-
-            return output;
+            return DataPool.DataPool.Instance.ProductOutputProperties.AddProperty(-1);
         }
 
         /// <summary>

@@ -188,10 +188,10 @@ namespace GalvaVan.Thumbs
 		private Point calPairControl(Point anchor, Point direction, Point pair)
 		{
 			var drag = new Point(anchor.X - direction.X, anchor.Y - direction.Y);
-			var dist1 = Math.Sqrt((double)drag.X * (double)drag.X + (double)drag.Y * (double)drag.Y);
+			var dist1 = Math.Sqrt(drag.X * drag.X + drag.Y * drag.Y);
 
 			var pairDirec = new Point(anchor.X - pair.X, anchor.Y - pair.Y);
-			var dist2 = Math.Sqrt((double)pairDirec.X * (double)pairDirec.X + (double)pairDirec.Y * (double)pairDirec.Y);
+			var dist2 = Math.Sqrt(pairDirec.X * pairDirec.X + pairDirec.Y * pairDirec.Y);
 
 			var newPoint = new Point();
 			// When the dragged handle sits on the anchor there is no direction, so the pair

@@ -467,8 +467,7 @@ namespace GalvaVan.Thumbs
         {
             // Finds the shape being drawn by _propertyId, which is empty outside a drawing.
             var index = MasterDesignDataModel.GetInstance().ShapesDocument.Index(_propertyId);
-            var xml = MasterDesignDataModel.GetInstance().ShapesDocument[index];
-            return xml;
+            return MasterDesignDataModel.GetInstance().ShapesDocument[index];
         }
 
         /// <summary>

@@ -17,7 +17,7 @@ namespace GalvaVan.Utilities
         public static XElement CreateNewXElement(Point p, double curveFlag)
         {
             // The front handle mirrors the back handle, and both axes use the same offset.
-            XElement bPoint = new XElement("AnchorPoints",
+            return new XElement("AnchorPoints",
                          new XAttribute("IsRelate", true),
                          new XAttribute("Left", p.X),
                          new XAttribute("Top", p.Y),
@@ -26,7 +26,6 @@ namespace GalvaVan.Utilities
                         new XAttribute("BackX", curveFlag),
                         new XAttribute("BackY", curveFlag)
                 );
-            return bPoint;
         }
         public static XElement CreateTargetPointXElement(Point p, int curveFlag, int index, double near)
         {
@@ -117,8 +116,7 @@ namespace GalvaVan.Utilities
             Point c = new Point { X = p2.X + (p3.X - p2.X) * d, Y = p2.Y + (p3.Y - p2.Y) * d };
             Point e = new Point { X = a.X + (b.X - a.X) * d, Y = a.Y + (b.Y - a.Y) * d };
             Point f = new Point { X = b.X + (c.X - b.X) * d, Y = b.Y + (c.Y - b.Y) * d };
-            Point g = new Point { X = e.X + (f.X - e.X) * d, Y = e.Y + (f.Y - e.Y) * d };
-            return g;
+            return new Point { X = e.X + (f.X - e.X) * d, Y = e.Y + (f.Y - e.Y) * d };
         }
     }
 

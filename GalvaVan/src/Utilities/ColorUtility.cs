@@ -45,7 +45,7 @@ namespace GalvaVan.Utilities
 
 		public static Border GenerateShowMetalicItemFromColor(Color color)
 		{
-			Border border = new Border()
+			return new Border()
 			{
 				Background = new SolidColorBrush(color),
 				BorderBrush = new SolidColorBrush(System.Windows.Media.Colors.Black),
@@ -53,8 +53,6 @@ namespace GalvaVan.Utilities
 				Width = 35,
 				Height = 14
 			};
-
-			return border;
 		}
 
 		/// <summary>

@@ -24,14 +24,12 @@ namespace GalvaVan.Utilities {
         public static OpenFileDialog OpenFileImportDialog(string title, string filter, string initial, int index) {
             // Only builds and configures the dialog; the caller must call ShowDialog. FilterIndex
             // is one-based, so index must match a position in filter.
-            var dialog = new OpenFileDialog {
+            return new OpenFileDialog {
                 Title = title,
                 Filter = filter,
                 InitialDirectory = initial,
                 FilterIndex = index
             };
-
-            return dialog;
         }
 
         /// <summary>

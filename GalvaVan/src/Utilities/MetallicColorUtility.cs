@@ -18,11 +18,11 @@ namespace GalvaVan.Utilities
             }
             string colorname = "";
             int colorNumber = XElementUtility.XParserInt(colorObj, "SpotColorType");
-            if (colorNumber == (int)DataPool.Graphic.VectorGraphic.SolidColor.SpotBasic)
+            if (colorNumber == DataPool.Graphic.VectorGraphic.SolidColor.SpotBasic)
             {
                 colorname = GetBasicColorName(xml, isLine);
             }
-            else if (colorNumber == (int)DataPool.Graphic.VectorGraphic.SolidColor.SpotSilver)
+            else if (colorNumber == DataPool.Graphic.VectorGraphic.SolidColor.SpotSilver)
             {
                 colorname = GetSilverColorName(xml, isLine);
             }
@@ -40,12 +40,11 @@ namespace GalvaVan.Utilities
             {
                 colorObj = xml.Element("SolidFillColors");
             }
-            if (XElementUtility.XParserInt(colorObj, "SpotColorType") != (int)DataPool.Graphic.VectorGraphic.SolidColor.SpotBasic)
+            if (XElementUtility.XParserInt(colorObj, "SpotColorType") != DataPool.Graphic.VectorGraphic.SolidColor.SpotBasic)
             {
                 return "";
             }
-            string colorname = XElementUtility.GetAttribute(colorObj, "SpotColorName");
-            return colorname;
+            return XElementUtility.GetAttribute(colorObj, "SpotColorName");
         }
 
         public static string GetSilverColorName(XElement xml, bool isLine)
@@ -59,7 +58,7 @@ namespace GalvaVan.Utilities
             {
                 colorObj = xml.Element("SolidFillColors");
             }
-            if (XElementUtility.XParserInt(colorObj, "SpotColorType") != (int)DataPool.Graphic.VectorGraphic.SolidColor.SpotSilver)
+            if (XElementUtility.XParserInt(colorObj, "SpotColorType") != DataPool.Graphic.VectorGraphic.SolidColor.SpotSilver)
             {
                 return "";
             }

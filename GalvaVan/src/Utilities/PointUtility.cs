@@ -74,8 +74,7 @@ namespace GalvaVan.Utilities
 
         public static Point Coefficient(Point source, double coefficientX, double coefficientY)
         {
-            Point ret = new Point(source.X * coefficientX, source.Y * coefficientY);
-            return ret;
+            return new Point(source.X * coefficientX, source.Y * coefficientY);
         }
     }
 }

@@ -158,9 +158,7 @@ namespace GalvaVan.Utilities
             }
 
             // This overload lets the caller choose the buttons and returns the choice.
-            MessageBoxResult ret = ShowMessage(msg, caption, btn, MessageBoxImage.Exclamation, dlg);
-
-            return ret;
+            return ShowMessage(msg, caption, btn, MessageBoxImage.Exclamation, dlg);
         }
         #endregion 警告メッセージ       
         #region 情報メッセージ

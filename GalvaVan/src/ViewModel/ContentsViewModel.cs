@@ -247,8 +247,7 @@ namespace GalvaVan.ViewModel
 
         private ContentsTypeEnum GetCurrentContentsType()
         {
-            ContentsTypeEnum type = ContentsTypeEnum.Clipart;
-            return type;
+            return ContentsTypeEnum.Clipart;
         }
 
         /// <summary>

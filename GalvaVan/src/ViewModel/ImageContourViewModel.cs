@@ -279,9 +279,8 @@ namespace GalvaVan.ViewModel
 			var hBitmap = bitmap.GetHbitmap();
 			try
 			{
-				var ret = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty,
+				return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty,
 				                                                                       BitmapSizeOptions.FromEmptyOptions());
-				return ret;
 			}
 			finally
 			{

@@ -406,9 +406,7 @@ namespace GalvaVan.ViewModel.GraphicPropertyViewModels
                 this.ColorInfo = new ColorInfo(Colors.Gray);
             }
 
-            var applyColor = this.SpecifiedColor;
-
-            return applyColor;
+            return this.SpecifiedColor;
         }
         /// <summary>
         /// スポットカラーの種類定義を生成
