@@ -68,17 +68,10 @@ namespace GalvaVan.Utilities
             }
 
             // isHorizontal is true when the width sets the zoom, as in the square branch above.
-            isHorizontal = parent.Width / child.Width < parent.Height / child.Height;
-            if (child.Width < child.Height)
-            {
-                //対象の方が縦長
-                return Math.Min(parent.Width / child.Width, parent.Height / child.Height);
-            }
-            else
-            {
-                //対象の方が横長
-                return Math.Min(parent.Width / child.Width, parent.Height / child.Height);
-            }
+            double byWidth = parent.Width / child.Width;
+            double byHeight = parent.Height / child.Height;
+            isHorizontal = byWidth < byHeight;
+            return Math.Min(byWidth, byHeight);
         }
 
         /// <summary>
