@@ -36,19 +36,22 @@ namespace GalvaVan.Commands.DesignCommands.AnchorPointCommands
 
         public void Execute(object parameter)
         {
-			// Fixed anchor indices: index1 is in the first curve, index2 counts across both
-			// curves, so 5 with a first curve of 3 anchors selects the third anchor of the second
-			// curve.
-			int index1 = 0;
-			int index2 = 5;
+			// The two selected anchors, one on each curve, are the ones joined, the one on the
+			// first shape first.
+			List<System.Xml.Linq.XElement> selectedAnchors = CurveGraphic.SelectAnchorList.Select(x => x.DataContext as System.Xml.Linq.XElement)
+				.OrderBy(x => x.Parent.Parent == MasterDesignDataModel.GetInstance().ShapesDocument[0] ? 0 : 1).ToList();
 
 			// An empty selection yields null and is reported by the null check.
 			CurveGraphic selectedCurveGraphic = SelectorUtility.Instance.SelectedItems.Cast<object>().FirstOrDefault() as CurveGraphic;
-            if (selectedCurveGraphic == null)
+            if (selectedCurveGraphic == null || selectedAnchors.Count != 2)
             {
                 MessageBox.Show("AnchorDeleteCommand::Excute()\nAnchor is not Selected!\n");
                 return;
             }
+			// index1 is in the first curve, index2 counts across both curves, so the second
+			// anchor's place in its own curve comes after the first curve's anchors.
+			int index1 = selectedAnchors[0].ElementsBeforeSelf("AnchorPoints").Count();
+			int index2 = selectedAnchors[0].Parent.Elements("AnchorPoints").Count() + selectedAnchors[1].ElementsBeforeSelf("AnchorPoints").Count();
 
             // The previous document is stored before combining so the combination can be undone.
             MasterDesignDataModel.GetInstance().SetPreviousDocument();
@@ -66,11 +69,12 @@ namespace GalvaVan.Commands.DesignCommands.AnchorPointCommands
 			MasterDesignViewModel.GetInstance().SelectedDocument.Remove(comboliedElement);
 			MasterDesignDataModel.GetInstance().DesignDocument.Remove(comboliedElement);
 			
-			// Anchors are rebuilt after the combine, then the saved anchors are reselected for the
-			// joint step.
+			// Anchors are rebuilt after the combine, then the saved anchors replace the selection
+			// for the joint step.
 			selectedCurveGraphic.CreateAnchorList();
             AnchorPointsUtility.UpdateGraphic(selectedCurveGraphic);
 
+			CurveGraphic.SelectAnchorList.Clear();
 			foreach(var item in anchorPoints)
 			{
 				CurveGraphic.SelectAnchorList.Add(new AnchorPoints() { DataContext = item });
