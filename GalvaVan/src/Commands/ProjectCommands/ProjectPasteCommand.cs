@@ -86,7 +86,7 @@ namespace GalvaVan.Commands.ProjectCommands
 
         /// <summary>
         /// Cut-paste adds the existing ids to the target folder instead of copying them; the cut
-        /// list is then emptied so a second paste does nothing.
+        /// list is then emptied of them so a second paste does nothing.
         /// </summary>
         private void OnExecuteCutPaste(ProjectFolderProperty current)
         {
@@ -97,6 +97,8 @@ namespace GalvaVan.Commands.ProjectCommands
                 ProjectFolderProperty folder = Queries.Folder.Find(id);
                 if (folder != null)
                 {
+                    // A folder is not pasted into itself or a folder below it.
+                    if (IsInFolder(current, id)) continue;
                     current.Folders.Add(id);
                     folder.ParentFolder = current.PropertyId;
                     continue;
@@ -109,7 +111,20 @@ namespace GalvaVan.Commands.ProjectCommands
                     continue;
                 }
             }
-            MainWindowViewModel.GetInstance().BrowsePageViewModel.CutItems.Clear();
+            // A folder left out above stays cut, to be pasted elsewhere.
+            MainWindowViewModel.GetInstance().BrowsePageViewModel.CutItems.RemoveAll(id => !IsInFolder(current, id));
+        }
+
+        /// <summary>
+        /// True when the folder is the one with this id or lies below it.
+        /// </summary>
+        private static bool IsInFolder(ProjectFolderProperty folder, int id)
+        {
+            for (; folder != null; folder = Queries.Folder.Find(folder.ParentFolder))
+            {
+                if (folder.PropertyId == id) return true;
+            }
+            return false;
         }
 
         /// <summary>
