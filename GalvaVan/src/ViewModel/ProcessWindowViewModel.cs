@@ -206,14 +206,14 @@ namespace GalvaVan.ViewModel
                                    0.0f,
                                    0.0f);
 
+            // The gulf is set before the copies are created, since the ItemWidth and ItemHeight
+            // stored in each copy include it.
+            _gulf = friendviewmodel.Gulf;
+
             // The collection must exist before CreateCirculations runs, because that method does
             // nothing while it is null.
             _circulations = new ObservableCollection<Circulation>();
             CreateCirculations(friendviewmodel.Circulation, friendviewmodel.OffsetCoords);
-
-            // The gulf is set after the copies are created, so the ItemWidth and ItemHeight stored
-            // in each copy here use the gulf value left over from the previous call.
-            _gulf = friendviewmodel.Gulf;
 
             _zoom = 1.0;
 
