@@ -3,6 +3,7 @@ using System.Xml.Serialization;
 using DataPool.Common.PropertyInitiator;
 using DataPool.Common.XmlLoadSave;
 using DataPool.Graphic;
+using DataPool.Media;
 using DataPool.Product.PrintAndCutProduct;
 using DataPool.Project;
 using Xunit;
@@ -92,6 +93,13 @@ namespace Tests
             var layoutCopy = layouts.CopyProperty(5, -1);
             Assert.Equal(2, layoutCopy.OverPrint);
             Assert.Equal(3, layoutCopy.InkModeID);
+        }
+
+        [Fact]
+        public void EachMediaSpecListHoldsItsOwnSpec()
+        {
+            Assert.IsType<ImpactPrintMediaSpec>(new ImpactPrintMediaSpecs().AddProperty(1));
+            Assert.IsType<PrintEngraveMediaSpec>(new PrintEngraveMediaSpecs().AddProperty(1));
         }
     }
 }

@@ -22,10 +22,7 @@ namespace DataPool.Media
         }
     }
 
-    /// <summary>
-    /// This collection holds ImpactPrintCutMediaSpec items, not ImpactPrintMediaSpec.
-    /// </summary>
-    public class ImpactPrintMediaSpecs : TorvaTroProperties<ImpactPrintCutMediaSpec>
+    public class ImpactPrintMediaSpecs : TorvaTroProperties<ImpactPrintMediaSpec>
     {
     }
 
