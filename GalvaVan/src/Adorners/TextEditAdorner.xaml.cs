@@ -225,9 +225,8 @@ namespace GalvaVan.Adorners
 
             _textBox.TextChanged += _textBox_TextChanged;
             _textBox.SelectionChanged += _textBox_SelectionChanged;
-            _textBox.KeyDown += _textBox_KeyDown;
-            // Registered for both KeyDown and PreviewKeyDown, so a key can reach _textBox_KeyDown
-            // twice when the preview event is not handled.
+            // Registered for PreviewKeyDown alone, so each key reaches _textBox_KeyDown once,
+            // before the TextBox changes its text and caret.
             _textBox.PreviewKeyDown += _textBox_KeyDown;
             _textBox.LostFocus += _textBox_LostFocus;
 
@@ -342,7 +341,8 @@ namespace GalvaVan.Adorners
                 e.Handled = true;
                 return;
             }
-            else if (e.Key == Key.Delete || (e.Key == Key.X && KeyInputUtility.IsCtrlDown()))
+            // Cut takes only a selection: with none the TextBox removes nothing.
+            else if (e.Key == Key.Delete || (e.Key == Key.X && KeyInputUtility.IsCtrlDown() && _textBox.SelectionLength > 0))
             {
                 DeleteEOL(0, 0, '\r');
                 return;
