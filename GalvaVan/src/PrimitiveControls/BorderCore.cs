@@ -44,9 +44,8 @@ namespace GalvaVan.PrimitiveControls
 
         private void CreateGridLine(Pen pen, Size drawAeria, DrawingContext drawingContext)
         {
-            // GridInterval must be positive in both dimensions while the grid is visible, because
-            // each loop advances by it.
-            if (!IsGridVisiblity)
+            // Each loop advances by GridInterval, so a spacing that is not positive draws no grid.
+            if (!IsGridVisiblity || !(GridInterval.Width > 0 && GridInterval.Height > 0))
                 return;
 
             //線でグリッド生成
@@ -133,9 +132,12 @@ namespace GalvaVan.PrimitiveControls
         {
             (obj as BorderCore).dot.Children.Clear();
             Size drawarea = new Size((obj as BorderCore).Width, (obj as BorderCore).Height);
+            // Dots need a positive spacing to step by, and the bitmap a size of at least one pixel
+            // (an unset Width or Height is NaN); until both are there the point grid has no bitmap.
+            bool drawable = (obj as BorderCore).GridInterval.Width > 0 && (obj as BorderCore).GridInterval.Height > 0 && drawarea.Width >= 1 && drawarea.Height >= 1;
 
             (obj as BorderCore).dot.Children.Clear();
-            for (double xAxis = (obj as BorderCore).GridInterval.Width; xAxis < drawarea.Width; xAxis += (obj as BorderCore).GridInterval.Width)
+            for (double xAxis = (obj as BorderCore).GridInterval.Width; drawable && xAxis < drawarea.Width; xAxis += (obj as BorderCore).GridInterval.Width)
             {
                 for (double yAxis = (obj as BorderCore).GridInterval.Height; yAxis < drawarea.Height; yAxis += (obj as BorderCore).GridInterval.Height)
                 {
@@ -143,7 +145,7 @@ namespace GalvaVan.PrimitiveControls
                 }
             }
 
-            (obj as BorderCore).source = CreateMemoryStream(drawarea, (obj as BorderCore).GridInterval, (obj as BorderCore).dot);
+            (obj as BorderCore).source = drawable ? CreateMemoryStream(drawarea, (obj as BorderCore).GridInterval, (obj as BorderCore).dot) : null;
 
             //定規表示再度読み込み
             (obj as BorderCore).InvalidateArrange();
