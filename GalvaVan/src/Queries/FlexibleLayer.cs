@@ -13,15 +13,9 @@ namespace GalvaVan.Queries
     {
         public static FlexibleLayerProperty Create(int fixedid, int fixedlayer_id)
         {
-            var list = new List<int>(
-                DataPool.DataPool.Instance.
-                    FlexibleLayerProperties.Select(x => x.PropertyId));
-
-            // The fixed id is added to the list so that the new id does not clash with it either.
-            list.Add(fixedid);
-
-            // Abs keeps the id non-negative.
-            int id = Math.Abs(PropertyIdUtility.MakeId(list));
+            // The id is free across the fixed (fixedid's among them), flexible, group and graphic
+            // stores, so an id lookup in the tree finds this layer alone.
+            int id = Graphic.MakeId();
 
             var newprop = DataPool.DataPool.Instance.
                 FlexibleLayerProperties.AddProperty(id);
